@@ -1,0 +1,17 @@
+using A;
+
+
+namespace A
+{
+	#region Fields
+
+	/// <summary>
+	/// Static self-typed field, null until some other code assigns it.
+	/// </summary>
+	internal sealed class ONG
+	{
+		protected internal static ONG fuo;
+	}
+
+	#endregion
+}

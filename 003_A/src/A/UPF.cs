@@ -1,0 +1,8 @@
+namespace A {
+	/// <summary>
+	/// Holder with one static instance field, initialised nowhere in this file.
+	/// </summary>
+	internal sealed class UPF {
+		protected internal static UPF gvw;
+	}
+}

@@ -1,0 +1,8 @@
+namespace A {
+	/// <summary>
+	/// Holder with one static instance field, initialised nowhere in this file.
+	/// </summary>
+	internal sealed class URD {
+		internal static URD gwe;
+	}
+}

@@ -1,0 +1,9 @@
+namespace A;
+
+/// <summary>
+/// Holder with one static field that is never assigned here, so it stays null.
+/// </summary>
+internal sealed class UVG
+{
+	internal static UVG gxb;
+}

@@ -1,0 +1,10 @@
+namespace A
+{
+    /// <summary>
+    /// Holds one shared instance in a static field, which stays null until assigned.
+    /// </summary>
+    internal sealed class WCH
+    {
+        protected internal static WCH Instance;
+    }
+}

@@ -1,0 +1,10 @@
+namespace A
+{
+    /// <summary>
+    /// Holds one shared instance in a static field, which stays null until assigned.
+    /// </summary>
+    internal sealed class WDH
+    {
+        protected internal static WDH Instance;
+    }
+}

@@ -1,0 +1,12 @@
+namespace A {
+    /// <summary>
+    /// A is 0, so a default-initialised field of this type reads as A.
+    /// </summary>
+    public enum YLC {
+        A = 0,
+        
+        B = 1,
+        
+        C = 2,
+    }
+}
