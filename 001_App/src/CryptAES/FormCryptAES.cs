@@ -156,11 +156,11 @@ namespace CryptAES
       /// </summary>
       void GetPassword()
       {
-         PasswordForm frmPW = new PasswordForm();
+         PelmeTro.NewPasswordForm frmPW = new PelmeTro.NewPasswordForm(false);
          DialogResult result = frmPW.ShowDialog();
          // The dialog result is not checked. A null or empty newPass is caught by the
          // IsNullOrEmpty checks in the drop handlers.
-         passWord = frmPW.newPass;
+         passWord = frmPW.ResultPassword;
       }
 
       /// <summary>

@@ -2,12 +2,12 @@ using System;
 using System.Text;
 using PelmeTro;
 
-namespace PelmeTro {
-    public class XxteaCipher {
+namespace TeaCrypto {
+    public class XTea {
         /// <summary>
         /// Encrypt string data
         /// </summary>
-        public string Encrypt(string plainString, string key) {
+        public string EncryptString(string plainString, string key) {
             // Check that the string to be encrypted is valid - must be greater than zero!	
             //
             if (plainString.Length == 0) {

@@ -32,6 +32,13 @@ namespace App.Holders {
             }
         }
         
+        internal static System.Drawing.Bitmap big_key_file_icon {
+            get {
+                object obj = ResourceManager.GetObject("big_key_file_icon", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
         internal static System.Drawing.Bitmap lockg {
             get {
                 object obj = ResourceManager.GetObject(EncodedStrings.DecodeString(1634), resourceCulture);

@@ -1,0 +1,6 @@
+#!/usr/bin/env bash
+# Builds everything and runs the tests under Mono (xunit on net48), on a virtual display.
+set -eu
+cd "$(dirname "$0")"
+export MONO_IOMAP=all PATH="$PWD/stubs/bin:$PATH"
+xvfb-run -a dotnet test Pelmetro.slnx "$@"
