@@ -60,7 +60,7 @@ namespace Pelmetro.Tests
             var engine = new RSAUtils.RSAEngine();
             string cipher = engine.EncryptData("licence request", pair.ToXmlString(false));
             Assert.Equal("licence request", engine.DecryptData(cipher, pair.ToXmlString(true)));
-            Assert.ThrowsAny<CryptographicException>(() => engine.DecryptData(cipher, new RSACryptoServiceProvider(1024).ToXmlString(true)));
+            Assert.ThrowsAny<CryptographicException>(() => { engine.DecryptData(cipher, new RSACryptoServiceProvider(1024).ToXmlString(true)); });
         }
     }
 }
