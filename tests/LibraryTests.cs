@@ -42,7 +42,9 @@ namespace Pelmetro.Tests
             {
                 string plain = Path.Combine(env.Home, "plain.txt"), enc = plain + ".aes", back = plain + ".back";
                 File.WriteAllText(plain, "two-way sync of My Google Docs");
-                new AESCryptoLib.AESUtils("right password", "0123456789abcdef", "salt").EncryptFile(plain, enc);
+                var aes = new AESCryptoLib.AESUtils("right password", "0123456789abcdef", "salt");
+                aes.EncryptFile(plain, enc);
+                aes.AddHMACtoFile(enc);
                 Assert.NotEqual(File.ReadAllBytes(plain), File.ReadAllBytes(enc));
 
                 Assert.True(new AESCryptoLib.AESUtils("right password", "0123456789abcdef", "salt").VerifyAndDecryptFile(enc, back));
