@@ -3,4 +3,5 @@
 set -eu
 cd "$(dirname "$0")"
 export MONO_IOMAP=all PATH="$PWD/stubs/bin:$PATH"
-xvfb-run -a dotnet test Pelmetro.slnx "$@"
+dotnet build Pelmetro.slnx
+xvfb-run -a dotnet test Pelmetro.slnx --no-build "$@"
