@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using Google.GData.Spreadsheets;
-using Spider;
 
 namespace Google.GData.Spreadsheets
 {
