@@ -51,6 +51,7 @@ namespace Alphaleonis.Win32.Filesystem
         private System.IO.DirectoryInfo Dir { get { return (System.IO.DirectoryInfo)Info; } }
         public DirectoryInfo Parent { get { return Dir.Parent == null ? null : new DirectoryInfo(Dir.Parent); } }
         public void Create() { Dir.Create(); }
+        public void Delete(bool recursive) { Dir.Delete(recursive); }
         public DirectoryInfo[] GetDirectories(string pattern) { return Dir.GetDirectories(pattern).Select(d => new DirectoryInfo(d)).ToArray(); }
         public FileInfo[] GetFiles(string pattern) { return GetFiles(pattern, SearchOption.TopDirectoryOnly); }
         public FileInfo[] GetFiles(string pattern, SearchOption option) { return Dir.GetFiles(pattern, option).Select(f => new FileInfo(f.FullName)).ToArray(); }

@@ -20,7 +20,7 @@ namespace Pelmetro.Tests
 
                 AppSettingsC.Instance.SaveUserName("bob@example.com");
                 AppSettingsC.Instance.SearchMax = 123;
-                AppSettingsC.Instance.SaveSettings();
+                AppSettingsC.Instance.DoSerialization();
                 Assert.True(File.Exists(Path.Combine(data, "bob@example.com", "appsettings.xml")));
 
                 AppSettingsC.Instance.SearchMax = 5;

@@ -268,6 +268,8 @@ namespace AppSettings
             public string DirectUploadSubDir = "DirectUploads\\";
             public bool MakeSharingSubDir = false;
             public string SharingSubDir = "Public Share\\";
+            // subfolder of the program folder holding the shortcut icons; callers add the '\' on both sides
+            public string BetaSubDirName = "Beta";
 
             public bool MakeSDSpecificFolders = false;
             public string SearchPath2 = "c:\\tmp\\Dir2\\";
@@ -445,7 +447,7 @@ namespace AppSettings
         internal string CommandLineUsername = "";
 
         // Serialization of instance object
-        public void SaveSettings()
+        public void DoSerialization()
         {
             // Nothing is written without an account, and the account check itself can reset the
             // user list. The file name is recomputed first so the XML lands in the current user's
@@ -548,7 +550,7 @@ namespace AppSettings
                     // the portable version the defaults are restored first, then the current
                     // values are written to disk before the error is rethrown with only its
                     // message.
-                    SaveSettings();
+                    DoSerialization();
                     throw new Exception("Settings de-serialization failed, using default settings. Error: " + e.Message);
                 }
             }
@@ -640,7 +642,7 @@ namespace AppSettings
                     }
 
 
-                    // Bumped only on an upgrade. SaveSettings later overwrites it with the running
+                    // Bumped only on an upgrade. DoSerialization later overwrites it with the running
                     // version in any case.
                     temp_instance.PelmetroExeVersion = CurrVersion;
                     
@@ -650,12 +652,12 @@ namespace AppSettings
             catch { };
             return false;
         }
-        internal void ClearUpdatePopup()
+        internal void ClearJustUpdatedPopup()
         {
             JustUpdatedPopup = "";
         }
 
-        internal string GetUpdatePopup()
+        internal string GetJustUpdatedMessage()
         {
             return JustUpdatedPopup;
         }
@@ -1079,7 +1081,7 @@ namespace AppSettings
         /// the current and command-line user names are cleared, UserList.xml is moved to
         /// UserList.xml.backup, the setup folder's appsettings.xml is deleted, and false is
         /// returned so a new account gets set up. Any caller can trigger this, including
-        /// SaveSettings and InitializeDataPaths. Without the marker, true means UserList.xml was
+        /// DoSerialization and InitializeDataPaths. Without the marker, true means UserList.xml was
         /// read, or, outside the portable version, that a command-line user name of more than three
         /// characters was given.
         /// </summary>
@@ -1276,7 +1278,7 @@ namespace AppSettings
         /// A premier account turns off UploadGDirect and DoResUpload, and clearing it turns both
         /// back on.
         /// </summary>
-        internal void SetPremierAccount(bool value)
+        internal void SetPremiumAcct(bool value)
         {
             UserHasPremierAcct = value;
             UploadGDirect = !value;

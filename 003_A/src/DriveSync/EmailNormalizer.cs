@@ -1,15 +1,15 @@
 using System;
 using System.Net.Mail;
 
-namespace DriveSync
+namespace CheckEmail
 {
-    internal class EmailNormalizer
+    internal class CheckEmailAddress
     {
-        public EmailNormalizer()
+        public CheckEmailAddress()
         {
         }
 
-        internal string NormalizeEmail(string email)
+        internal string CheckEmail(string email)
         {
             if (email == null)
             {

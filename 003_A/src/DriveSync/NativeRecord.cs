@@ -1,11 +1,11 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace DriveSync
+namespace WindowsFormsApplication1
 {
-    internal struct NativeRecord
+    internal struct SHFILEINFO
     {
-        public IntPtr FirstPointer;
+        public IntPtr hIcon;
 
         public IntPtr SecondPointer;
 

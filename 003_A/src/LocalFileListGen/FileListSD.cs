@@ -6,9 +6,7 @@ using System.Xml.Serialization;
 using System.Text.RegularExpressions;
 
 using System.Security.Cryptography;
-using Alphaleonis.Win32.Security;
 using Alphaleonis.Win32.Filesystem;
-using DriveSync;
 using Directory = Alphaleonis.Win32.Filesystem.Directory;
 using DirectoryInfo = Alphaleonis.Win32.Filesystem.DirectoryInfo;
 using DriveInfo = System.IO.DriveInfo;
@@ -22,11 +20,11 @@ namespace LocalFileListGen
 
     /// <summary>
     /// Holds the scanned list of local files and folders. XML serialization skips DocFileInfo, so
-    /// the saved form is DFISerialized: call SaveToSerialized before writing and LoadFromSerialized
-    /// after reading.
+    /// the saved form is DFISerialized: call CopyDocFileInfoToCDF before writing and
+    /// CopyCDFtoDocFileInfo after reading.
     /// </summary>
     [Serializable()]
-    public class FileListSD
+    public class FileList
     {
         #region Properties
         /// <summary>
@@ -40,7 +38,7 @@ namespace LocalFileListGen
         bool ListAllFiles; // List all types of files in the Path directory?
 
         [XmlIgnore]
-        public List<DocFileEntry> DocFileInfo;
+        public List<CDocFileInfo> DocFileInfo;
 
         /// <summary>
         /// When set, every file type is listed whatever the account settings say. Otherwise
@@ -72,19 +70,19 @@ namespace LocalFileListGen
 
         #endregion
 
-        public FileListSD()
+        public FileList()
         {
             //a default empty constructor must be declared for a class to be Xml serialized
-            DocFileInfo = new List<DocFileEntry>();
+            DocFileInfo = new List<CDocFileInfo>();
             DFISerialized = new List<SerializedDocFile>();
         }
 
 
         /// <summary>
         /// SearchPath must be set first. Entries are appended to DocFileInfo and never cleared
-        /// here, so call ClearFileEntries before a fresh scan.
+        /// here, so call Wipe before a fresh scan.
         /// </summary>
-        public void ScanRootFolder()
+        public void Build()
         {
             ReparsePointList.Clear();
 
@@ -132,18 +130,18 @@ namespace LocalFileListGen
                 getRecurseDirRecurse(_Path, _Recursion, Settings.FollowReparsePoints);
                 // A folder's path ends in "\" and is a prefix of its contents' paths, so its entry
                 // sorts ahead of them.
-                SortByPath();
+                SortbyPathFile();
             }
             else
                 throw new Exception("Path needs to be set before you could call this function");
         }
 
-        public void ClearFileEntries()
+        public void Wipe()
         {
             DocFileInfo.Clear();
         }
 
-        public void ReloadSettings()
+        public void RenewSettings()
         {
             Settings = AppSettings.AppSettingsC.Instance;
         }
@@ -202,12 +200,12 @@ namespace LocalFileListGen
                             continue;
                         }
 
-                        DocFileEntry DmD = new DocFileEntry();
+                        CDocFileInfo DmD = new CDocFileInfo();
                         try
                         {
                             // The trailing "\" marks the entry as a folder. GetUploadType returns
                             // 0 for it.
-                            DmD.Path = d.FullName + @"\";
+                            DmD.PathFile = d.FullName + @"\";
                         }
                         catch (PathTooLongException ptle)
                         {
@@ -244,7 +242,7 @@ namespace LocalFileListGen
                                     // The link path is built from SearchPath1, not from
                                     // d.FullName. This assumes the folder being scanned at level 0
                                     // is SearchPath1, ending in a separator.
-                                    actualPath = PathHelper.GetFinalPathName(Settings.SearchPath1 + d.Name);
+                                    actualPath = JunctionPointUtils.JunctionPoint.GetTarget(Settings.SearchPath1 + d.Name);
                                     actualPath = actualPath.ToLower();
                                 }
                                 catch
@@ -289,14 +287,14 @@ namespace LocalFileListGen
                         
                         
                         // avoid symlink circular paths
-                            if (string.IsNullOrEmpty(DmD.Path)) DmD.Path = "";
-							// Matches only if BackupPath1 also ends in "\", as DmD.Path always
+                            if (string.IsNullOrEmpty(DmD.PathFile)) DmD.PathFile = "";
+							// Matches only if BackupPath1 also ends in "\", as DmD.PathFile always
 							// does here.
-							if (DmD.Path.ToLower() == Settings.BackupPath1.ToLower() && Settings.MakeSDSpecificFolders)
+							if (DmD.PathFile.ToLower() == Settings.BackupPath1.ToLower() && Settings.MakeSDSpecificFolders)
 								doSkip = true;
 
 							// Backup folders with this name are skipped at any depth.
-							if (DmD.Path.ToLower().EndsWith(@"\originalsbackup\"))
+							if (DmD.PathFile.ToLower().EndsWith(@"\originalsbackup\"))
 								doSkip = true;
 
                         // The folder entry goes into the list before its contents are scanned.
@@ -306,28 +304,28 @@ namespace LocalFileListGen
                             // try every single one to stop freezes due to source folders being removed quietly or having symlinks
                             try
                             {
-                                DmD.LastWriteTime = d.LastWriteTime;
+                                DmD.FileTime = d.LastWriteTime;
                             }
                             catch
                             {
                                 // If the time can't be read, the entry still gets added, stamped
                                 // with the current time.
-                                DmD.LastWriteTime = DateTime.Now;
+                                DmD.FileTime = DateTime.Now;
                             }
 
                             try
                             {
-                                DmD.IsReadOnly = (d.Attributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly;
+                                DmD.ReadOnly = (d.Attributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly;
                             }
                             catch
                             {
-                                DmD.IsReadOnly = false;
+                                DmD.ReadOnly = false;
                             }
 
                             // Every freshly scanned entry starts with this status.
                             DmD.SyncStatus = "unique";
 
-                            if (DmD.Path != null)
+                            if (DmD.PathFile != null)
                             {
                                 DocFileInfo.Add(DmD);
                             }
@@ -358,7 +356,7 @@ namespace LocalFileListGen
             string folderFullName = folder.FullName;
 
             // Not guarded. An access error here leaves this call. At the top level that error
-            // reaches the caller of ScanRootFolder.
+            // reaches the caller of Build.
             FileInfo[] files = folder.GetFiles(_Pattern);
             foreach (FileInfo f in files)
             {
@@ -385,30 +383,30 @@ namespace LocalFileListGen
                     // ShowHiddenFiles is on.
                     if ((CheckForUploadableExtensions(f.Extension) || ListAllFiles) && (ShouldI_check_Name_Extension(f.Name, f.Extension) == false) && ((f.Attributes & FileAttributes.Hidden) == 0 || Settings.ShowHiddenFiles)) // e.g. excludes temp ms file .tmp in distro
                     {
-                        DocFileEntry DmD = new DocFileEntry();
-                        DmD.Path = f.FullName;
+                        CDocFileInfo DmD = new CDocFileInfo();
+                        DmD.PathFile = f.FullName;
 
                         // try every single one to stop freezes due to source folders being removed quietly or having symlinks
                         try
                         {
-                            DmD.LastWriteTime = f.LastWriteTime;
+                            DmD.FileTime = f.LastWriteTime;
                         }
                         catch 
                         {
-                            DmD.LastWriteTime = DateTime.Now;
+                            DmD.FileTime = DateTime.Now;
                         }
                         
                         try
                         {
-                            DmD.IsReadOnly = (f.Attributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly;
+                            DmD.ReadOnly = (f.Attributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly;
                         }
                         catch
                         {
-                            DmD.IsReadOnly = false;
+                            DmD.ReadOnly = false;
                         }
 
                         // Only files get a size; folder entries keep 0.
-                        DmD.Size = f.Length;
+                        DmD.FileSize = f.Length;
                         DmD.SyncStatus = "unique";
                         DocFileInfo.Add(DmD);
                     }
@@ -606,24 +604,24 @@ namespace LocalFileListGen
         /// Sorts in place using the current culture's comparison. List.Sort does not keep the order
         /// of equal entries.
         /// </summary>
-        public void SortByPath()
+        public void SortbyPathFile()
         {
-            DocFileInfo.Sort(new PathComparer());
+            DocFileInfo.Sort(new PathFileComparer());
         }
 
-        public void SortByLastWriteTime()
+        public void SortbyFileTime()
         {
-            DocFileInfo.Sort(new LastWriteTimeComparer());
+            DocFileInfo.Sort(new FileTimeComparer());
         }
 
         /// <summary>
-        /// Needs Size and Path filled, so run it after a scan or LoadFromSerialized.
+        /// Needs FileSize and PathFile filled, so run it after a scan or CopyCDFtoDocFileInfo.
         /// </summary>
-        public void UpdateConversionTypes()
+        public void CheckConvertable()
         {
-            foreach (DocFileEntry dmd in DocFileInfo)
+            foreach (CDocFileInfo dmd in DocFileInfo)
             {
-                dmd.ConversionType = GetUploadType(dmd);
+                dmd.ConvertType = GetUploadType(dmd);
             }
         }
 
@@ -632,12 +630,12 @@ namespace LocalFileListGen
         /// convert but within MaxGFileSize, 6 a pdf under MaxGPdfSize. The size check must stay
         /// ahead of the account switch so oversized files always get 4.
         /// </summary>
-        int GetUploadType(DocFileEntry fi)
+        int GetUploadType(CDocFileInfo fi)
         {
-            if (fi.Path.EndsWith(@"\")) return 0;
+            if (fi.PathFile.EndsWith(@"\")) return 0;
 
             // Check for very large file size before the doc type / premier account switch
-            if (fi.Size > Settings.MaxGFileSize)
+            if (fi.FileSize > Settings.MaxGFileSize)
                 return 4;
 
             // if premier && upload all then upload regardless
@@ -645,14 +643,14 @@ namespace LocalFileListGen
                 return 3;
 
             // Does the file we want to sync have an extension?
-            if (!Path.HasExtension(fi.Path))
+            if (!Path.HasExtension(fi.PathFile))
             {
                 return 3;
             }
             
             // "report.DOCX" gives "docx", so the extension lists must be lower-case and have no
             // dot.
-            string ext = Path.GetExtension(fi.Path).ToLower().TrimStart('.');
+            string ext = Path.GetExtension(fi.PathFile).ToLower().TrimStart('.');
 
             // Parse word processing files, spreadsheets, presentation files that can be converted to the GDocs format
             if (Settings.GDocsDocExt.Contains(ext))
@@ -660,53 +658,53 @@ namespace LocalFileListGen
                 // A file exactly MaxGFileSize long passes the check above but fails both tests
                 // here, so it falls through and ends as 3. If an extension is in more than one
                 // list, the first test that fits wins.
-                if (fi.Size < (long)Settings.MaxGDocSize) return 1;
-                if (fi.Size < Settings.MaxGFileSize) return 2;
+                if (fi.FileSize < (long)Settings.MaxGDocSize) return 1;
+                if (fi.FileSize < Settings.MaxGFileSize) return 2;
 
             }
             if (Settings.GDocsSpreadExt.Contains(ext))
             {
-                if (fi.Size < (long)Settings.MaxGXlsSize) return 1;
-                if (fi.Size < Settings.MaxGFileSize) return 2;
+                if (fi.FileSize < (long)Settings.MaxGXlsSize) return 1;
+                if (fi.FileSize < Settings.MaxGFileSize) return 2;
             }
             if (Settings.GDocsPresExt.Contains(ext))
             {
-                if (fi.Size < (long)Settings.MaxGPptSize) return 1;
-                if (fi.Size < Settings.MaxGFileSize) return 2;
+                if (fi.FileSize < (long)Settings.MaxGPptSize) return 1;
+                if (fi.FileSize < Settings.MaxGFileSize) return 2;
             }
             if (ext == "pdf")
             {
-                if (fi.Size < (long)Settings.MaxGPdfSize) return 6;
-                if (fi.Size < Settings.MaxGFileSize) return 2;
+                if (fi.FileSize < (long)Settings.MaxGPdfSize) return 6;
+                if (fi.FileSize < Settings.MaxGFileSize) return 2;
             }
 
             return 3;
         }
 
         /// <summary>
-        /// Replaces the list. Fields without a saved counterpart, such as Revision and Etag, come
-        /// back at their defaults.
+        /// Replaces the list. Fields without a saved counterpart, such as fastStrippedOfExtHash and
+        /// DownloadUri, come back at their defaults.
         /// </summary>
-        public void LoadFromSerialized()
+        public void CopyCDFtoDocFileInfo()
         {
             DocFileInfo.Clear();
             foreach (SerializedDocFile sdf in DFISerialized)
             {
-                DocFileEntry entry = new DocFileEntry();
-                entry.ResourceId = sdf.ResId;
+                CDocFileInfo entry = new CDocFileInfo();
+                entry.fastResID = sdf.ResId;
                 // The type is stored as its number, so renumbering the enum changes what saved
                 // lists mean.
-                entry.DocumentType = (Google.Documents.Document.DocumentType)sdf.DocumentType;
-                entry.HashedMd5 = sdf.HashedMD5;
-                entry.Md5 = sdf.strMD5;
-                entry.OwnedByUser = sdf.OwnedByUser;
-                entry.Path = sdf.FilePath;
-                entry.LastWriteTime = sdf.FileTime;
-                entry.UploadTime = sdf.UploadTime;
-                entry.Size = sdf.FileSize;
+                entry.fastDocType = (Google.Documents.Document.DocumentType)sdf.DocumentType;
+                entry.HashedMD5 = sdf.HashedMD5;
+                entry.MD5Checksum = sdf.strMD5;
+                entry.IOwnDoc = sdf.OwnedByUser;
+                entry.PathFile = sdf.FilePath;
+                entry.FileTime = sdf.FileTime;
+                entry.UpdatedTime = sdf.UploadTime;
+                entry.FileSize = sdf.FileSize;
                 entry.SyncStatus = sdf.SyncStatus;
-                entry.ConversionType = sdf.ConversionType;
-                entry.IsReadOnly = sdf.IsReadOnly;
+                entry.ConvertType = sdf.ConversionType;
+                entry.ReadOnly = sdf.IsReadOnly;
                 DocFileInfo.Add(entry);
             }
         }
@@ -714,24 +712,24 @@ namespace LocalFileListGen
         /// <summary>
         /// Must run before XML serialization, because DocFileInfo itself is not written.
         /// </summary>
-        public void SaveToSerialized()
+        public void CopyDocFileInfoToCDF()
         {
             DFISerialized.Clear();
-            foreach (DocFileEntry entry in DocFileInfo)
+            foreach (CDocFileInfo entry in DocFileInfo)
             {
                 SerializedDocFile sdf = new SerializedDocFile();
-                sdf.FilePath = entry.Path;
-                sdf.FileTime = entry.LastWriteTime;
-                sdf.UploadTime = entry.UploadTime;
-                sdf.FileSize = entry.Size;
+                sdf.FilePath = entry.PathFile;
+                sdf.FileTime = entry.FileTime;
+                sdf.UploadTime = entry.UpdatedTime;
+                sdf.FileSize = entry.FileSize;
                 sdf.SyncStatus = entry.SyncStatus;
-                sdf.ConversionType = entry.ConversionType;
-                sdf.IsReadOnly = entry.IsReadOnly;
-                sdf.ResId = entry.ResourceId;
-                sdf.strMD5 = entry.Md5;
-                sdf.HashedMD5 = entry.HashedMd5;
-                sdf.OwnedByUser = entry.OwnedByUser;
-                sdf.DocumentType = (int)entry.DocumentType;
+                sdf.ConversionType = entry.ConvertType;
+                sdf.IsReadOnly = entry.ReadOnly;
+                sdf.ResId = entry.fastResID;
+                sdf.strMD5 = entry.MD5Checksum;
+                sdf.HashedMD5 = entry.HashedMD5;
+                sdf.OwnedByUser = entry.IOwnDoc;
+                sdf.DocumentType = (int)entry.fastDocType;
                 DFISerialized.Add(sdf);
             }
         }
@@ -764,7 +762,7 @@ namespace LocalFileListGen
         }
 
         /// <summary>
-        /// 0 scans the whole tree; see ScanRootFolder.
+        /// 0 scans the whole tree; see Build.
         /// </summary>
         public int SearchLevel
         {
@@ -775,7 +773,7 @@ namespace LocalFileListGen
         }
 
         /// <summary>
-        /// Replaces the shared settings instance for this list; ReloadSettings puts the shared one
+        /// Replaces the shared settings instance for this list; RenewSettings puts the shared one
         /// back.
         /// </summary>
         public AppSettings.AppSettingsC FLSettings
@@ -787,9 +785,9 @@ namespace LocalFileListGen
             
         }
 
-        public class ReparsePointPair
+        public class ReparsePtC
         {
-            public string LinkPath;
+            public string LocalName;
             public string TargetPath;
         }
 
@@ -800,7 +798,7 @@ namespace LocalFileListGen
         [XmlIgnore]
         public List<string> ReparsePointList = new List<string>();
         [XmlIgnore]
-        public List<ReparsePointPair> ReparsePointPairs = new List<ReparsePointPair>();
+        public List<ReparsePtC> ReparsePointPairs = new List<ReparsePtC>();
 
         #region Exceptions
 

@@ -3,16 +3,11 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Security.Cryptography;
 using System.ComponentModel;
-using OurCommonUtilities;
 using System.Runtime.Serialization.Json;
 using Google.GData.Client;
 using Google.GData.Extensions;
 using Google.GData.Documents;
 using Google.Documents;
-using Utility;
-using ICSharpCode.SharpZipLib.Checksums;
-using ICSharpCode.SharpZipLib.Zip; 
-using KeyMaker;
 
 namespace LocalFileListGen
 {
@@ -74,6 +69,11 @@ namespace LocalFileListGen
 
 
     }
+
+    /// <summary>
+    /// Status window progress stages handed to SetCurrentFileName.
+    /// </summary>
+    public enum sdStats { scUpload = 3, scDiLoad = 4 }
 
     public class GDirectDoc
     {

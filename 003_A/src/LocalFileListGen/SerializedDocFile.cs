@@ -1,16 +1,12 @@
 using System;
 using System.Runtime;
-using Utility;
-using Google.Apis.Drive.v2;
 using Google.Documents;
-using Google.Apis.Drive.v2.Data;
 using Google.GData.Documents;
 using Google.GData.Client;
 using Google.GData.Extensions;
 using System.Windows.Forms;
 
 using System.Xml.Serialization;
-using Alphaleonis.Win32.Security;
 using Alphaleonis.Win32.Filesystem;
 
 using AppSettings;
@@ -20,7 +16,7 @@ using System.Security.Cryptography;
 namespace LocalFileListGen
 {
     /// <summary>
-    /// Flat form of DocFileEntry for XML. Only the fields below survive a save.
+    /// Flat form of CDocFileInfo for XML. Only the fields below survive a save.
     /// </summary>
     [Serializable()]
     public class SerializedDocFile

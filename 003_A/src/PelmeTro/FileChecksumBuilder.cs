@@ -7,15 +7,15 @@ using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 
-namespace PelmeTro
+namespace WindowsFormsApplication1
 {
 	/// <summary>
 	/// Builds order-independent fingerprints by XOR-ing 16-byte MD5 values into SumDir. Adding the
 	/// same entry twice cancels it out, since 0x3a ^ 0x3a = 0x00.
 	/// </summary>
-	internal class FileChecksumBuilder
+	internal class HashHelpC
 	{
-		private MainForm m_set;
+		private Form1 m_set;
 
 		private string m_prevHashFolder;
 
@@ -26,7 +26,7 @@ namespace PelmeTro
 		private static int SumDirSize = 16;
 
 
-		internal FileChecksumBuilder(MainForm set)
+		internal HashHelpC(Form1 set)
 		{
 			this.m_set = set;
 		}
@@ -35,7 +35,7 @@ namespace PelmeTro
 		/// Random decimal strings never equal a 32-character hex fingerprint, so the first
 		/// comparison after this always reports a change.
 		/// </summary>
-		internal void InitializeRandomHashes()
+		internal void ForceFL2Processing()
 		{
 			Random random = new Random();
 			m_hashFolder = random.Next().ToString();
@@ -111,7 +111,7 @@ namespace PelmeTro
 		/// Call only after every file has been XOR-ed in since the last ClearChecksum. The result
 		/// is stored, so an unchanged sum returns false on the next call.
 		/// </summary>
-		internal bool HasChecksumChanged()
+		internal bool IsNewInRawHash()
 		{
 			string text = ToHexString(SumDir);
 			if (string.IsNullOrEmpty(m_prevHashFolder))
@@ -127,7 +127,7 @@ namespace PelmeTro
 			return true;
 		}
 
-		internal bool HasFileListChanged(FileListSD filesListSD)
+		internal bool HasFileListChanged(FileList filesListSD)
 		{
 			string text = ComputeFileListChecksum(filesListSD);
 			if (string.IsNullOrEmpty(m_hashFolder))
@@ -145,28 +145,28 @@ namespace PelmeTro
 
 		/// <summary>
 		/// Resets SumDir, wiping any running total built by the Xor methods. Entries without a
-		/// GoogleDoc are left out of the fingerprint.
+		/// fastResID are left out of the fingerprint.
 		/// </summary>
-		internal string ComputeFileListChecksum(FileListSD listFiles)
+		internal string ComputeFileListChecksum(FileList listFiles)
 		{
 			ClearChecksum();
-			foreach (DocFileEntry docFileInfo in listFiles.DocFileInfo)
+			foreach (CDocFileInfo docFileInfo in listFiles.DocFileInfo)
 			{
-				if (docFileInfo.GoogleDoc == null)
+				if (docFileInfo.fastResID == null)
 				{
 					continue;
 				}
-				if (docFileInfo.md5 == null || string.IsNullOrEmpty(docFileInfo.md5))
+				if (docFileInfo.MD5Checksum == null || string.IsNullOrEmpty(docFileInfo.MD5Checksum))
 				{
-					byte[] array = GetEntryHash(docFileInfo.ThisFile, docFileInfo.ScannedDate, docFileInfo.deleted);
+					byte[] array = GetEntryHash(docFileInfo.PathFile, docFileInfo.FileTime, docFileInfo.InTrash);
 					for (int i = 0; i < SumDirSize; i++)
 					{
 						SumDir[i] = (byte)(SumDir[i] ^ array[i]);
 					}
 					continue;
 				}
-				byte[] array2 = HexToBytes(docFileInfo.md5);
-				byte[] array3 = GetEntryHash(docFileInfo.ThisFile, docFileInfo.ScannedDate, docFileInfo.deleted);
+				byte[] array2 = HexToBytes(docFileInfo.MD5Checksum);
+				byte[] array3 = GetEntryHash(docFileInfo.PathFile, docFileInfo.FileTime, docFileInfo.InTrash);
 				for (int j = 0; j < SumDirSize; j++)
 				{
 					SumDir[j] = (byte)(SumDir[j] ^ array2[j] ^ array3[j]);
@@ -236,15 +236,15 @@ namespace PelmeTro
 		}
 
 		/// <summary>
-		/// Returns false without reading the file when there is no GoogleDoc, no md5, a zero size
-		/// or no file at the path.
+		/// Returns false without reading the file when there is no fastResID, no MD5Checksum, a zero
+		/// size or no file at the path.
 		/// </summary>
-		internal bool MatchesLocalFile(DocFileEntry fileSD, string FileNameWithPath = null)
+		internal bool CheckMD5(CDocFileInfo fileSD, string FileNameWithPath = null)
 		{
 			string text;
 			if (string.IsNullOrEmpty(FileNameWithPath))
 			{
-				text = m_set.settings.SearchPath1 + fileSD.ThisFile;
+				text = m_set.Settings.SearchPath1 + fileSD.PathFile;
 			}
 			else
 			{
@@ -254,15 +254,15 @@ namespace PelmeTro
 			{
 				return false;
 			}
-			if (fileSD.GoogleDoc == null)
+			if (fileSD.fastResID == null)
 			{
 				return false;
 			}
-			if (fileSD.md5 == null)
+			if (fileSD.MD5Checksum == null)
 			{
 				return false;
 			}
-			if (fileSD.fileSize_ == 0L)
+			if (fileSD.FileSize == 0L)
 			{
 				return false;
 			}
@@ -271,7 +271,7 @@ namespace PelmeTro
 				return false;
 			}
 			byte[] inputBytes = ComputeFileMd5(text);
-			return Md5Comparison(inputBytes, fileSD.md5);
+			return Md5Comparison(inputBytes, fileSD.MD5Checksum);
 		}
 
 		private bool Md5Comparison(byte[] ByteMd5, string strMd5)

@@ -13,32 +13,32 @@ namespace WindowsFormsApplication1
 	{
 		public List<F1HashEntry> F1HashDB = new List<F1HashEntry>();
 
-		private PelmeTro.MainForm MainForm;
+		private Form1 MainForm;
 
 		[NonSerialized]
-		internal int ComputeCount;
+		internal int NewHashesCalculated;
 
 		[NonSerialized]
-		internal bool IsDirty = true;
+		internal bool HashDBDirty = true;
 
 		/// <summary>
-		/// Leaves MainForm null, so SetMainForm must run before any lookup.
+		/// Leaves MainForm null, so SetMain must run before any lookup.
 		/// </summary>
 		public FL1HashC()
 		{
 		}
 
-		internal FL1HashC(PelmeTro.MainForm mainForm)
+		internal FL1HashC(Form1 mainForm)
 		{
 			MainForm = mainForm;
 		}
 
-		internal void SetMainForm(PelmeTro.MainForm mainForm)
+		internal void SetMain(Form1 mainForm)
 		{
 			MainForm = mainForm;
 		}
 
-		internal F1HashEntry GetOrCreateEntry(string path)
+		internal F1HashEntry GetLocalFileHash(string path)
 		{
 			int count = F1HashDB.Count;
 			F1HashEntry f1HashEntry = new F1HashEntry();
@@ -52,7 +52,7 @@ namespace WindowsFormsApplication1
 				}
 				string text = path.ToLower();
 				int hashCode = text.GetHashCode();
-				DateTime dateTime = MainForm.GetFileWriteTime(path);
+				DateTime dateTime = MainForm.SafeGetFileLastWriteTime(path);
 				int num = count - 1;
 				for (int i = 0; i <= num; i++)
 				{
@@ -80,13 +80,13 @@ namespace WindowsFormsApplication1
 			catch (IOException ex)
 			{
 				IOException obj = ex;
-				MainForm.LogStatus("0: Silent error message: " + obj.Message + " getting file hash of " + path + " File probably in use by another program");
+				MainForm.UpdateLogEvent("0: Silent error message: " + obj.Message + " getting file hash of " + path + " File probably in use by another program");
 				f1HashEntry = null;
 			}
 			catch (UnauthorizedAccessException ex2)
 			{
 				UnauthorizedAccessException obj2 = ex2;
-				MainForm.LogStatus("0: Silent error message: " + obj2.Message + " getting file hash of " + path + " File probably in use by another program");
+				MainForm.UpdateLogEvent("0: Silent error message: " + obj2.Message + " getting file hash of " + path + " File probably in use by another program");
 				f1HashEntry = null;
 			}
 			F1HashEntry result3 = f1HashEntry;
@@ -95,21 +95,21 @@ namespace WindowsFormsApplication1
 
 		private F1HashEntry CreateEntry(string path)
 		{
-			this.IsDirty = true;
+			this.HashDBDirty = true;
 			F1HashEntry f1HashEntry = new F1HashEntry();
-			this.ComputeCount++;
-			byte[] array = MainForm.ProgressTracker.ComputeFileHash(path);
+			this.NewHashesCalculated++;
+			byte[] array = MainForm.HashHelp.ComputeFileMd5(path);
 			if (array == null)
 			{
-				// This propagates out of GetOrCreateEntry, which catches only IO and access
+				// This propagates out of GetLocalFileHash, which catches only IO and access
 				// errors.
 				throw new Exception("Calc F1 hash error");
 			}
-			f1HashEntry.FileTime = MainForm.GetFileWriteTime(path);
+			f1HashEntry.FileTime = MainForm.SafeGetFileLastWriteTime(path);
 			f1HashEntry.PathFileNameLC = path.ToLower();
 			F1HashEntry f1HashEntry2 = f1HashEntry;
 			f1HashEntry2.HashedPathFile = f1HashEntry2.PathFileNameLC.GetHashCode();
-			f1HashEntry.FullMD5 = MainForm.ProgressTracker.HashToString(array);
+			f1HashEntry.FullMD5 = MainForm.HashHelp.ToHexString(array);
 			F1HashEntry f1HashEntry3 = f1HashEntry;
 			f1HashEntry3.HashedMD5 = f1HashEntry3.FullMD5.GetHashCode();
 			return f1HashEntry;
@@ -119,11 +119,11 @@ namespace WindowsFormsApplication1
 		{
 			foreach (F1HashEntry current in F1HashDB)
 			{
-				MainForm.LogStatus("F1H: " + current.HashedMD5.ToString() + " " + current.PathFileNameLC);
+				MainForm.UpdateLogEvent("F1H: " + current.HashedMD5.ToString() + " " + current.PathFileNameLC);
 			}
 		}
 
-		internal int RemoveMissingEntries(int maxCount)
+		internal int CleanF1HashDB(int maxCount)
 		{
 			// Missing entries are collected first and removed afterwards, so the scan index is not
 			// shifted.
@@ -147,7 +147,7 @@ namespace WindowsFormsApplication1
 			int num3 = 0;
 			while (num3 < list.Count)
 			{
-				this.IsDirty = true;
+				this.HashDBDirty = true;
 				bool value = F1HashDB.Remove(list[num3]);
 				num3++;
 			}

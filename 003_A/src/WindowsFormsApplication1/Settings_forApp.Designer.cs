@@ -1,15 +1,15 @@
 #pragma warning disable 1591
 
-namespace WindowsFormsApplication1 {
+namespace WindowsFormsApplication1.Properties {
     
     
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "14.0.0.0")]
-    internal sealed partial class Settings_forApp : global::System.Configuration.ApplicationSettingsBase {
+    internal sealed partial class Settings : global::System.Configuration.ApplicationSettingsBase {
         
-        private static Settings_forApp defaultInstance = ((Settings_forApp)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings_forApp())));
+        private static Settings defaultInstance = ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));
         
-        public static Settings_forApp Default {
+        public static Settings Default {
             get {
                 return defaultInstance;
             }
@@ -41,7 +41,22 @@ namespace WindowsFormsApplication1 {
             }
         } // End Prop TestAppSetting1 
         
-    } // End Class Settings_forApp 
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("Fixed3D")]
+        public global::System.Windows.Forms.BorderStyle testsetting
+        {
+            get
+            {
+                return ((global::System.Windows.Forms.BorderStyle)(this["testsetting"]));
+            }
+            set
+            {
+                this["testsetting"] = value;
+            }
+        } // End Prop testsetting 
+        
+    } // End Class Settings 
     
 } // End Namespace
 #pragma warning restore 1591

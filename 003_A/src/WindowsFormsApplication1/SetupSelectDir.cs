@@ -66,10 +66,10 @@ namespace WindowsFormsApplication1
 						tbCurrentDataDir.Text = fbGetSetupDataDir.SelectedPath + "\\";
 					}
 					// On failure SearchPath1 and the saved settings keep their previous value.
-					if (MainForm.Settings.CreateDataPathRoot(tbCurrentDataDir.Text))
+					if (MainForm.Settings.TrySetSearchPath(tbCurrentDataDir.Text))
 					{
 						MainForm.Settings.SearchPath1 = tbCurrentDataDir.Text;
-						MainForm.Settings.FillInInheritedDataPaths(tbCurrentDataDir.Text);
+						MainForm.Settings.EnsureBackupPaths(tbCurrentDataDir.Text);
 						MainForm.UpdateSettings();
 						MainForm.Settings.DoSerialization();
 						MainForm.CreateDeskTopShortCut(MainForm.Settings.SearchPath1);
@@ -111,7 +111,7 @@ namespace WindowsFormsApplication1
 
         private void btnVerifyNext_Click(object sender, EventArgs e)
         {
-            if (MainForm.CmdLinePortableVersion) { MainForm.Settings.FillInDataPath(); }
+            if (MainForm.CmdLinePortableVersion) { MainForm.Settings.InitializeSearchPath(); }
             // In the portable version the text box holds a message, not a path, so the empty check
             // is skipped.
             if (string.IsNullOrEmpty(tbCurrentDataDir.Text) & !MainForm.CmdLinePortableVersion)
