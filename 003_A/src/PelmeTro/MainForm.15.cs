@@ -219,49 +219,6 @@ namespace PelmeTro
             return status;
         }
         
-        private void CheckTrialQuotaNotices()
-        {
-            if (this.editionName.Contains("trial"))
-            {
-                if (this.driveService.QuotaEnforced & quotaStatus == 1 & settings.QExceedDlgShwn == false)
-                {
-                    // QCloseDlgShwn is set too, so the "close to quota" notice never follows the
-                    // "exceeded" one. The flags are saved before the message shows, so each notice
-                    // appears once.
-                    settings.QExceedDlgShwn = true; settings.QCloseDlgShwn = true; settings.SaveSettings();
-                    trayIcon.ShowBalloonTip(settings.TooltipBalloonTime, "Pelmetro", "over file quota", ToolTipIcon.Info);
-                    ShowQuotaMessage("You have exceeded your syncing quota of " + itemLimit + " files");
-                }
-                else if (this.driveService.QuotaEnforced & quotaStatus == 8 & settings.QCloseDlgShwn == false)
-                {
-                    trayIcon.ShowBalloonTip(settings.TooltipBalloonTime, "Pelmetro", "close to file quota", ToolTipIcon.Info);
-                    settings.QCloseDlgShwn = true;
-                    settings.SaveSettings();
-                    ShowQuotaMessage("You may soon exceed your syncing quota of " + itemLimit + " files");
-                }
-            }
-        }
-        private void ShowQuotaMessage(string detail)
-        {
-            QuotaMessage message = new QuotaMessage();
-            message.Host = this;
-            message.Detail = detail;
-            // Runs on the UI thread and blocks the caller until ShowSubWindow returns.
-            object result = this.Invoke(new System.Windows.Forms.MethodInvoker(message.ShowSubWindow));
-        }
-        internal void CheckServerOverloadNotice()
-        {
-            if (this.editionName.Contains("trial"))
-            {
-                // Trial only, and shown once ever because of ShownSrvOL.
-                if (serverErrorCount > 100 & settings.ShownSrvOL == false)
-                {
-                    this.Invoke(new System.Windows.Forms.MethodInvoker(this.ShowQuotaWarningBalloon));
-                    settings.ShownSrvOL = true;
-                    settings.SaveSettings();
-                }
-            }
-        }
         internal void CheckPopUpReminder()
         {
             if (this.editionName.Contains("trial"))
@@ -290,94 +247,6 @@ namespace PelmeTro
             return confirmation.Flag;
         }
 
-        bool CheckUpdateSchedule() // messaging and forced auto update
-        {
-            // -11 marks the first run. Next(4) gives 0 to 3, so the schedule is pushed back by up
-            // to three days.
-            if (randomDayOffset == -11) // first app run
-            { // user gets a grace delay of 0-3 days
-                System.Random random = new System.Random();
-                randomDayOffset = random.Next(4);
-                versionCheckDate = versionCheckDate.AddDays(randomDayOffset);
-            }
-            // The oldest window is tested first because the windows overlap. More than 14 days
-            // past the check date forces the dialog, 0 to 14 days nags, and up to 2 days before it
-            // only checks for updates quietly. Returns true whenever one of these acts.
-            if (System.DateTime.Now > versionCheckDate.AddDays(14)) // big popup and forced auto update after 2 weeks
-            {
-                ShowVersionTooOldDialog(); return true; 
-            } 
-            else if (System.DateTime.Now > versionCheckDate.AddDays(0))
-            {
-                NotifyVersionGettingOld(); return true;
-            } 
-            else if (System.DateTime.Now > versionCheckDate.AddDays(-2))
-            {
-                updater.ForceCheckForUpdate(); return true;
-            }
-            return false;
-        }
-
-        internal bool CheckVersionExpiry(int age) // messaging and forced auto update
-        {
-            int yearOffset = 6;
-            int one = 1;
-            System.DateTime cutoffDate = new System.DateTime(2010 + yearOffset + one + one + 1 + one + 1, 12, 16);
-            // Before the cutoff date this always returns false, whatever the age.
-            if (System.DateTime.Now < cutoffDate) return false; // forced updates only happen after the cutoff date
-            // Integer division means an age of 62 or more forces the update dialog, since 61 / 2
-            // is 30. Ages 3 to 61 only nag, and they return false.
-            if ((age / 2) > 30) { ShowVersionTooOldDialog(); return true; }
-            else if (age > 2) { NotifyVersionGettingOld(); } 
-            return false;
-        }
-
-        void ShowVersionTooOldDialog() // forced upgrade prompt
-        {
-            this.Activate();
-            if (System.Windows.Forms.MessageBox.Show("This version of Pelmetro is too old to work well with the new Google Drive." +
-                 "You should update to a newer version for bug fixes and new feaures.\r\nClick 'OK' to automatically update now." +
-                 "\r\nYou can also update by selecting 'Update Pelmetro' from the Windows Start menu, or by downloading the latest " +
-                 "version of Pelmetro from www.driveapp.example", "Pelmetro Version Too Old", MessageBoxButtons.OKCancel, MessageBoxIcon.Information) == System.Windows.Forms.DialogResult.Cancel)
-            {
-                object result = statusReporter.Invoke(new System.Windows.Forms.MethodInvoker(this.ShowRegistrationWindow));
-            }
-            else {
-                bool updateStarted = this.updater.ForceCheckForUpdate();
-                object result = statusReporter.Invoke(new System.Windows.Forms.MethodInvoker(this.ResetAndShowRegistration));
-            }
-            return;
-        }
-        
-        void NotifyVersionGettingOld()
-        {
-            // Throttles this prompt to once every two days. The time is recorded after the dialog
-            // whatever the user chose.
-            if (System.DateTime.Now < this.lastUpdatePromptTime.AddDays(2)) return;
-            this.Activate();
-            // The sound and balloon are best effort. A failure there must not stop the dialog.
-            try { System.Media.SystemSounds.Question.Play(); 
-                this.trayIcon.ShowBalloonTip(12000, "Pelmetro needs an update", "This version of Pelmetro is getting old, \r\nand needs an update soon.", System.Windows.Forms.ToolTipIcon.Info);
-            } catch { }
-            if (TimedMessageBox.Show("This version of Pelmetro is getting old. Google has just updated Google Drive, some features may no longer work " +
-                 "unless Pelmetro is updated. You should update to a newer version for bug fixes and new feaures.\r\n" +
-                 "Click 'OK' to automatically update now." +
-                 "\r\n" +
-                 "You can also update by selecting 'Update Pelmetro' from the Windows Start menu, or by downloading the latest " +
-                 "version of Pelmetro from www.driveapp.example" +
-                 "\r\n\r\n(this dialog box will close in 1 minute and Pelmetro will resume)", "Pelmetro Version Getting Old", 60000, MessageBoxButtons.OKCancel, System.Windows.Forms.DialogResult.None) != System.Windows.Forms.DialogResult.Cancel)
-            {
-                this.updater.ForceCheckForUpdate();
-                object result = statusReporter.Invoke(new System.Windows.Forms.MethodInvoker(this.ShowRegistrationFresh));
-            }
-            this.lastUpdatePromptTime = DateTime.Now;
-        }
-
-        internal string GetAppVersion()
-        {
-            System.Diagnostics.FileVersionInfo versionInfo = System.Diagnostics.FileVersionInfo.GetVersionInfo(System.Reflection.Assembly.GetExecutingAssembly().Location);
-            return versionInfo.FileMajorPart + "." + versionInfo.FileMinorPart;
-        }
         private void DeleteLegacyFiles()
         {
             #region Delete garbage files
@@ -393,16 +262,6 @@ namespace PelmeTro
             }
             catch { }
             #endregion
-        }
-
-        internal void LogElapsedTime(string label)
-        {
-            System.DateTime now = System.DateTime.Now;
-            // Ticks are 100 ns, so 10^7 make a second. For example, 25,000,000 ticks log as 2.5.
-            float elapsedSeconds = (now.Ticks - (lastTimerTick.Ticks)) / (float)(Math.Pow(10, 7));
-            // A zero interval is not logged.
-            if (elapsedSeconds != 0) { LogStatus("timer:" + label + ",d=" + elapsedSeconds); }
-            lastTimerTick = System.DateTime.Now;
         }
 
         internal void ShowDebugLogAndExit()
@@ -436,45 +295,6 @@ namespace PelmeTro
             // The order matters: "&amp;amp;" must be replaced first. In the other order,
             // "&amp;amp;" would become "&amp;" and stay that way.
             return text.Replace("&amp;amp;", "&").Replace("&amp;", "&");
-        }
-        internal bool CanSyncItem(DocFileEntry entry)
-        {
-            if (settings.SyncSharedWithMe)
-            {
-                return true;
-            }
-            else
-            {
-                // When shared items are excluded, only entries owned by the user sync.
-                return entry.OwnedByMe;
-            }
-
-        }
-        internal void AdjustChecksPerFullCheck(int localItemCount)
-        {
-            //localItemCount is number of local items
-            if (settings.CurrentSyncType == SyncType.SyncToLocal)
-            {
-                // The thresholds are tested in ascending order so the largest one that matches
-                // wins. For example, 4000 items give 48. Counts of 1000 or below leave the setting
-                // unchanged, except exactly 10.
-                if (localItemCount > 1000)
-                {
-                    settings.LocalChecksPerFullCheck = 20; // Slow Down Local Checking, network usage and delays unnoticeable
-                }
-                if (localItemCount > 3000)
-                {
-                    settings.LocalChecksPerFullCheck = 48;
-                }
-                if (localItemCount > 6000)
-                {
-                    settings.LocalChecksPerFullCheck = 96;
-                }
-                if (localItemCount == 10)
-                {
-                    settings.LocalChecksPerFullCheck = 5;
-                }
-            }
         }
 
         internal string GetItemProgressSuffix(int itemNumber)
@@ -510,33 +330,6 @@ namespace PelmeTro
             return suffix;
         }
             
-        /// <summary>
-        /// Get string value between [first] a and [last] b.
-        /// </summary>
-        internal string ExtractBetween(string text, string start, string end)
-        {
-            if (text.Contains(start) && text.Contains(end))
-            {
-                int startIndex = text.IndexOf(start, 0) + start.Length;
-                // The end marker is searched only after the first start marker.
-                int endIndex = text.IndexOf(end, startIndex);
-                return text.Substring(startIndex, endIndex - startIndex);
-            }
-            return "";
-        }
-        /// <summary>
-        /// Get string value after [first] a.
-        /// </summary>
-        internal string ExtractAfter(string text, string start)
-        {
-            if (text.Contains(start))
-            {
-                // Everything after the first match. For example, ("key=val", "=") gives "val".
-                int startIndex = text.IndexOf(start, 0) + start.Length;
-                return text.Substring(startIndex);
-            }
-            return "";
-        }
         /// <summary>
         /// Get string value before [last] b.
         /// </summary>

@@ -168,58 +168,6 @@ namespace PelmeTro
             return PathIsNetworkPath(path); // call the win api to check.
         }
         #region "Setup screen code" - new for 2.2.7
-        private void OnUserNameTextChanged(object sender, EventArgs e)
-        {
-            // Only "@gmail.com" unchecks the box. Text lacking "@" or "." changes neither the box
-            // nor GUserName.
-            if (userNameBox.Text.Contains("@gmail.com")) // these we know can never do Google Apps
-            {
-                customDomainCheck.Checked = false; // uncheck the Google Apps box only if username strongly implies not a google apps account
-                settings.GUserName = userNameBox.Text.ToLower();
-                return; // stop processing now.
-            }
-            if (userNameBox.Text.Contains("@") & userNameBox.Text.Contains("."))
-            {
-                customDomainCheck.Checked = true; // check the Google Apps box if they typed a valid looking username
-                settings.GUserName = userNameBox.Text.ToLower();
-            }
-        }
-
-        internal bool ValidateUserName(string userName) // This function is extremely useful in testing "Sign On As Different User" and provides minimal username check
-        {
-            bool isGoogleApps = false; // this is the Google apps flag - set to true to support google apps
-            // Gmail and googlemail addresses count as not Google Apps. Any other address with "@"
-            // and "." counts as Apps. For anything else the user only gets a warning, GUserName is
-            // left unchanged, and false is returned.
-            if (userName.Contains("@gmail.com") | userName.Contains("@googlemail.") | userName.Contains("@google-mail."))
-            {
-                isGoogleApps = false; // uncheck the Google Apps box only if username strongly implies not a google apps account
-                settings.GUserName = userName.ToLower();
-            }
-            else if (userName.Contains("@") & userName.Contains("."))
-            {
-                isGoogleApps = true; // check the Google Apps box if they typed a valid looking username
-                settings.GUserName = userName.ToLower();
-            }
-            else
-            {
-                DialogResult dr = MessageBox.Show("The Google username you entered (" + userName + ") is probably not a vaild username.\r\nValid names are normally of the form: \t\n username@gmail.com or username@domain.com", "Setup Username May Be Invalid", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-            }
-            return isGoogleApps;
-        }
-
-        internal void ShowPrivacyInfo() // show the privacy information bull screen
-        {
-            DialogResult dr = MessageBox.Show("Your credentials are stored and transmitted securely:\r\nPelmetro uses the secure Windows Credential Manager on your PC or Windows domain controller to securely store your credentials. Pelmetro does not store your credentials on our servers, or anywhere on the Internet.  When communicating your credentials to Google's servers, TLS (SSL) encryption and authentication is used.\r\nPlease see the Pelmetro website for more information.", "Privacy and Security Information", MessageBoxButtons.OK, MessageBoxIcon.Information);
-        }
-        private void RefreshUserNameBox(object sender, EventArgs e)
-        {
-            userNameBox.Text = settings.GUserName; // copy in the current username
-        }
-        private void SaveCredentialsClick(object sender, EventArgs e)
-        {
-            SaveCredentials(userNameBox.Text, passwordBox.Text);
-        }
 
         internal bool SaveCredentials(string userName, string password)
         {
@@ -546,26 +494,10 @@ namespace PelmeTro
         {
             this.ExitApplication();
         }
-        private void ShowQuotaWarningBalloon() // allow for over quota error to interrupt dir scan - 2.9.9
-        {
-            this.trayIcon.ShowBalloonTip(settings.TooltipBalloonTime + 9, "Over Pelmetro file quota", 
-                "Please visit the Pelmetro web site\r\nto register this copy.", ToolTipIcon.Info);
-        }
         private void ShowQuotaExceededBalloon() // 2.9.1 - try we enforce license automatically.
         {
             this.trayIcon.ShowBalloonTip(settings.TooltipBalloonTime + 3, "Pelmetro file quota exceeded", 
                 "Please visit the Pelmetro web site\r\nto register this copy.", ToolTipIcon.Info);
-        }
-        private void ShowRegistrationWindow() // quota exceeded
-        {
-            this.statusReporter.Show();
-            this.statusReporter.Activate();
-        }
-        private void ResetAndShowRegistration() // something weird happened - CHTTL returns 0 bytes
-        {
-            this.statusReporter.ResumeSync();
-            this.statusReporter.Show();
-            this.statusReporter.Activate();
         }
         private void ShowRegistrationFresh() // license expired
         {
@@ -583,16 +515,6 @@ namespace PelmeTro
             "to all the powerful new features!");
             this.statusReporter.Show();
             this.statusReporter.BringToFront();
-        }
-        private void ShowExpiredBalloon() // lic expired - also moved from main form
-        {
-            this.trayIcon.ShowBalloonTip(settings.TooltipBalloonTime + 3, "Pelmetro expired", 
-                "Please visit the Pelmetro web site\r\nto register this copy.", ToolTipIcon.Info);
-        }
-        private void ShowRegisteredBalloon() // registered
-        {
-            this.trayIcon.ShowBalloonTip(settings.TooltipBalloonTime + 6, "Thank you for registering!", 
-                "You now have full access to all \r\nthe powerful Pelmetro features.", ToolTipIcon.Info);
         }
         // the 2 programs below access the "add license" form
         private void ShowSetupDialog()

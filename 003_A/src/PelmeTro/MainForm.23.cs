@@ -189,16 +189,6 @@ namespace PelmeTro {
 			}
 		}
 
-		private sealed class ExpiryBalloonContext {
-			public string DaysLeft;
-			public MainForm Host;
-
-			internal void ShowExpiryBalloon() {
-				// The timeout is the configured balloon time plus 9, so 5 gives 14.
-				Host.trayIcon.ShowBalloonTip(Host.settings.TooltipBalloonTime + 9, "Pelmetro will expire in " + DaysLeft, "Please visit the Pelmetro web site\r\nto register this copy.", ToolTipIcon.Info);
-			}
-		}
-
 		private sealed class DialogRunner {
 			public ShareLinkForm Dialog;
 

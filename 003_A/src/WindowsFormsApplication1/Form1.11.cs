@@ -7,8 +7,6 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using System.Timers;
-using StringSupport;
-using DocModel;
 using LocalFileListGen;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,7 +19,6 @@ using AppSettings;
 using Console = System.Console;
 using Timer = System.Timers.Timer;
 using wyDay.Controls;
-using Serialization;
 
 
 namespace WindowsFormsApplication1

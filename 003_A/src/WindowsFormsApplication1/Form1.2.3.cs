@@ -13,12 +13,9 @@ using System.Threading;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Web;
 using AppSettings;
-using TeltevioCryptoLib;
 using LocalFileListGen;
 using Google.GData.Client;
 using Google.GData.Documents;
-using Google.GData.Extensions;
-using Google.GData.Spreadsheets;
 
 namespace WindowsFormsApplication1
 {

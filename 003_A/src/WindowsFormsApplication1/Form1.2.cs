@@ -9,20 +9,13 @@ namespace WindowsFormsApplication1
     using System.Windows.Forms;
     using System.Text;
     using Google.GData.Client;
-    using Google.GData.Extensions;
     using Google.GData.Documents;
-    using Google.GData.Spreadsheets;
-    using Google.GData.Client.ResumableUpload;
     using Google.Documents;  
-    using HikGDocAPILib;
     using System.Net.NetworkInformation;
     using System.ServiceProcess;
     using System.Security.Cryptography;
     using System.Security.Cryptography.X509Certificates;
     using System.IO.Compression;
-    using AutomaticUpdaterDotNet;
-    using iTextSharp.text;
-    using iTextSharp.text.pdf;
     using System.Security.Principal;
     using LocalFileListGen;
     using AppSettings;
@@ -92,7 +85,7 @@ namespace WindowsFormsApplication1
                 UpdateLogEvent("Successfully stored credentials for user " + Username);
                 // Settings are updated only after the credential write succeeds, so a failed write
                 // leaves the previous user selected.
-                Settings.SetCurrentUserName(Username);
+                Settings.SaveUserName(Username);
                 // GetPassWord reads the credential under GUserName, which is lower-cased here.
                 // StoreCreds writes under the name as typed, so the key only matches when the user
                 // typed it in lower case.
@@ -960,7 +953,7 @@ namespace WindowsFormsApplication1
             StatForm.SetMain("Sharing file");
             StatForm.SetText("Sharing file " + Path.GetFileName(DFI.PathFile));
             string URIFull = DFI.AlternateUri;
-            string EditType = DFI.fastDocType;               
+            string EditType = DFI.fastDocType.ToString();               
             if (Settings.ShareLinkToSearchEngines)
             {
                 URIShort = GDocs.GetShortURL(URIFull);

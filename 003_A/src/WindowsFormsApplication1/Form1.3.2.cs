@@ -276,7 +276,7 @@ namespace WindowsFormsApplication1
         {
             int DFI1TypeConv = 0;
             StatForm.SetCurrentFileName("Uploading", DFI1.PathFile, (int) LocalFileListGen.sdStats.scUpload, DFI1.FileSize);
-            bool SpecialConvert = Settings.IsSpecialConvertFile(DFI1.PathFile);
+            bool SpecialConvert = Settings.ConsumeForceConvertEntry(DFI1.PathFile);
 
             // These settings upload the file as it is with no conversion; only the special-convert
             // check decides conversion.

@@ -8,18 +8,12 @@ using System.Timers;
 using WindowsFormsApplication1;
 using System.Media;
 using System.Threading;
-using DF = GoogleDocRemoteAccess.DocumentFolder;
-using DFI = WindowsFormsApplication1.FileListComparer.DocFileInfo;
 using System.Net.Sockets;
-using NamedPipeWrapper;
 using System.Runtime.Remoting;
 using System.Security.Cryptography;
 using Google.GData.Client;
 using System.Xml.Schema;
 using System.Runtime.Remoting.Channels;
-using Individual.SyncClasses;
-using CloudStatusC;
-using GoogleDocRemoteAccess;
 using System.Web;
 using System.Reflection;
 
@@ -167,10 +161,10 @@ namespace WindowsFormsApplication1
                     {
                         UpdateLogEvent("First instance command line upload: " + FirstViewFromCommandLine);
 
-                        // A "different_user" value is never uploaded and is left in place.
+                        // ReprocessCommandLine(2) above has acted on the path with its own verb; a
+                        // "different_user" value is left in place.
                         if (FirstViewFromCommandLine != "different_user")
                         {
-                            IPCProcess("-upload", FirstViewFromCommandLine);
                             FirstViewFromCommandLine = "";
                         }
                     }

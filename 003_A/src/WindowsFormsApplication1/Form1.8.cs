@@ -137,9 +137,8 @@ namespace WindowsFormsApplication1
         {
             F1HashEntry f1Hashentry = new F1HashEntry();
             string prevMsg = StatForm.CurrentText;
-            // Counts from 1, and the ">50" check below reads it after GetLocalFileHash has run.
-            // This suggests GetLocalFileHash raises it for each hash it works out, though its code
-            // is not shown.
+            // Counts from 1, and the ">50" check below reads it after GetLocalFileHash has run,
+            // which raises it for each hash it works out.
             FL1Hash.NewHashesCalculated = 1;
             string newLocalMatchPath = "";
             foreach (CDocFileInfo fileInfo in FL1.DocFileInfo)

@@ -1,5 +1,4 @@
 using LocalFileListGen;
-using Pelmetro;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -22,7 +21,6 @@ using System.Runtime.Remoting.Lifetime;
 using System.Runtime.Remoting.Channels.Ipc;
 using System.Runtime.Serialization.Formatters;
 using System.Net.NetworkInformation;
-using SevenZip;
 using System.Reflection;
 using wyDay.Controls;
 using System.Xml.XPath;
@@ -285,7 +283,7 @@ namespace WindowsFormsApplication1
 
         private void appsettings_dser_Click(object sender, EventArgs e)
         {
-            Settings.DoDeSerialization();
+            Settings.LoadSettings();
             UpdateSettings();
             UpdateLogEvent("De-Serialization test: " + Settings.DontDelWarning);
         }
@@ -294,7 +292,7 @@ namespace WindowsFormsApplication1
         {
             UpdateLogEvent("Serialization pre reset test: " + Settings.DontDelWarning);
 
-            Settings.ResetDefaults();
+            Settings.ResetToDefaults();
             UpdateSettings();
 
             UpdateLogEvent("Serialization post reset test: " + Settings.DontDelWarning);

@@ -10,12 +10,9 @@ using System.Diagnostics;
 using System.Threading;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Web;
-using TeltevioCryptoLib;
 using LocalFileListGen;
 using Google.GData.Client;
 using Google.GData.Documents;
-using Google.GData.Extensions;
-using Google.GData.Spreadsheets;
 
 namespace WindowsFormsApplication1
 {
@@ -118,7 +115,7 @@ namespace WindowsFormsApplication1
             try
             {
                 LogEvent("Loading settings config file");
-                Settings.DoDeSerialization();     // do the settings file
+                Settings.LoadSettings();     // do the settings file
                 JustUpdatedMessage = Settings.GetJustUpdatedMessage();
                 UpdateSettings();
                 Settings.LogEventsToFile = origLogError; // reset logging if it was true, now that we have loaded the settings
@@ -135,7 +132,7 @@ namespace WindowsFormsApplication1
                 InitialiseFileListEncrytion();
                 RegTools = new RegistryHelpers(this);
                 FillInRegistrySettings();
-                Settings.FillInInheritedDataPaths(Settings.SearchPath1);
+                Settings.EnsureBackupPaths(Settings.SearchPath1);
                 MapGDrive(Settings.MapDrive);
                 FileIconLoader = new FileIconLoaderC();
                 HashHelp = new HashHelpC(this);
@@ -235,7 +232,7 @@ namespace WindowsFormsApplication1
 
                     RegisterHotKey();
 
-                    Settings.FillInInheritedDataPaths(Settings.SearchPath1);
+                    Settings.EnsureBackupPaths(Settings.SearchPath1);
                     ShowUpdatedMessage();
                     ReprocessCommandLine(1);
 

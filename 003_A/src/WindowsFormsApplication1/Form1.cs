@@ -8,10 +8,7 @@ using System.Timers;
 using System.Threading;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using EncString;
-using SortStuff;
 using LocalFileListGen;
-using GDiff;
 
 using System.IO;
 using System.Security.Cryptography;
