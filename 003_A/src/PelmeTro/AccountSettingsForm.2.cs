@@ -3,35 +3,30 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.IO;
 using System.Diagnostics;
-using Google.GData.Client;
-using Google.GData.Contacts;
-using Google.GData.Documents;
-using Google.GData.Extensions;
 using wyDay.Controls;
 
-namespace PelmeTro
+namespace WindowsFormsApplication1
 {
-    public partial class AccountSettingsForm : Form
+    public partial class SettingsForm : Form
     {
         void OnLogErrorsToFileChanged(object sender, EventArgs e)
         {
-            controller.SyncSettings.LogErrorsToFile = checkLogErrorsToFile.Checked;
+            controller.Settings.LogErrorsToFile = checkLogErrorsToFile.Checked;
         }
 
         void OnShowWarningsChanged(object sender, EventArgs e)
         {
-            controller.SyncSettings.ShowWarnings = checkShowWarnings.Checked;
+            controller.Settings.ShowWarnings = checkShowWarnings.Checked;
         }
 
         void OnDumpErrorLogClicked(object sender, EventArgs e)
         {
-            controller.LogIt("Log: " + controller.LogStr.Substring(0, 1) + "ovl" + controller.LogStrV);
             OperatingSystem os = Environment.OSVersion;
-            controller.LogIt("Platform: " + os.Platform);
+            controller.UpdateLogEvent("Platform: " + os.Platform);
             // Scales the stored version number to an integer, e.g. "2.15" becomes 215.
             // Convert.ToDecimal throws if the setting is not a number in the current culture's
             // format.
-            int PelmeTroVersion = (int)(100 * (double)(Convert.ToDecimal(controller.SyncSettings.PelmetroExeVersion)));
+            int PelmeTroVersion = (int)(100 * (double)(Convert.ToDecimal(controller.Settings.PelmetroExeVersion)));
             string wdbVersion = "";
             // If the assembly version can't be read, the log line carries an empty Refv instead of
             // failing the dump.
@@ -40,57 +35,45 @@ namespace PelmeTro
                 wdbVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
             }
             catch { }
-            controller.LogIt("OS: " + os.VersionString + ", SDv: " + PelmeTroVersion + ", Refv: " + wdbVersion);
-            controller.LogIt("WLin:" + controller.LinkExists().ToString() + ", WReg:" + controller.RegistryHelper.RegExists().ToString());
+            controller.UpdateLogEvent("OS: " + os.VersionString + ", SDv: " + PelmeTroVersion + ", Refv: " + wdbVersion);
             Graphics g = this.CreateGraphics();
             float dpiX = g.DpiX;
             float dpiY = g.DpiY;
             Rectangle r = Screen.FromControl(controller).WorkingArea;
-            controller.LogIt("Resolution: " + r.Width + "x" + r.Height + ", DPI " + dpiX + "x" + dpiY);
-            controller.LogIt(controller.CheckAppendAndDispose());
-            controller.LogIt("Error log dump info done.");
-            // The usage shown excludes renamed or deleted data, e.g. 5000 total bytes with 1200
-            // renamed or deleted reports 3800.
-            string info = controller.SyncState.FileCount + " files and folders are using " + controller.AddCommas(controller.SyncState.Root.TotalBytes - controller.SyncState.Root.RenamedOrDeletedBytes);
-            controller.LogIt(info);
-            info = InfoIt();
-            // A null or empty ServerInfo gets a fixed fallback line, so the dump always says
-            // something about the server.
-            if (!String.IsNullOrEmpty(controller.SyncState.ServerInfo))
-                info += "\r\nGoogle " + controller.SyncState.ServerInfo;
-            else
-                info += "\r\nGoogle server info not available";
-            controller.LogIt(info);
+            controller.UpdateLogEvent("Resolution: " + r.Width + "x" + r.Height + ", DPI " + dpiX + "x" + dpiY);
+            controller.UpdateLogEvent("Error log dump info done.");
+            controller.DumpSpace();
+            controller.UpdateLogEvent(GetAccountInfoText());
             // The path is quoted so a file name with spaces reaches notepad as one argument.
-            Process.Start("notepad.exe", "\"" + controller.SyncSettings.ErrorLogFileName + "\"");
+            Process.Start("notepad.exe", "\"" + controller.Settings.ErrorLogFileName + "\"");
         }
 
         void OnOpenEventFileClicked(object sender, EventArgs e)
         {
-            Process.Start("notepad.exe", "\"" + controller.SyncSettings.EventFileName + "\"");
+            Process.Start("notepad.exe", "\"" + controller.Settings.EventFileName + "\"");
         }
 
         void OnUpdateButtonClicked(object sender, EventArgs e)
         {
-            controller.Updater.Update();
+            controller.automaticUpdater1.Update();
 
             // The button does different things depending on the updater's state. While a check,
             // download or extract is running it cancels. When an update is available or downloaded
             // it installs. Otherwise it forces a new check.
-            switch (controller.Updater.UpdateStepOn)
+            switch (controller.automaticUpdater1.UpdateStepOn)
             {
                 case UpdateStepOn.Checking:
                 case UpdateStepOn.DownloadingUpdate:
                 case UpdateStepOn.ExtractingUpdate:
-                    controller.Updater.Cancel();
+                    controller.automaticUpdater1.Cancel();
                     break;
                 case UpdateStepOn.UpdateAvailable:
                 case UpdateStepOn.UpdateDownloaded:
                 case UpdateStepOn.UpdateReadyToInstall:
-                    controller.Updater.InstallNow();
+                    controller.automaticUpdater1.InstallNow();
                     break;
                 default:
-                    controller.Updater.ForceCheckForUpdate();
+                    controller.automaticUpdater1.ForceCheckForUpdate();
                     break;
             }
 
@@ -106,14 +89,10 @@ namespace PelmeTro
 
             if (!isSyncEnabled)
             {
-                // With sync disabled, the saved settings take effect through a full fresh sync and
-                // reload of the sync state, not through the running one.
-                controller.ForceFreshSync = true;
-                controller.ReloadRequired = true;
-                controller.SyncState.IsReady = false;
-                controller.SettingsChanged = true;
-                controller.SyncSettings.Save();
-                controller.RefreshSyncState();
+                // With sync disabled, the settings are saved and handed to the running objects.
+                // Closing the form then forces a full pass (RestartAfterPrefsClose).
+                controller.Settings.DoSerialization();
+                controller.UpdateSettings();
             }
 
             // isDirty is set only by the proxy handlers, so only a proxy change restarts the
@@ -121,10 +100,10 @@ namespace PelmeTro
             if (!isRestricted & isDirty)
             {
                 controller.LogEvent("Restarting as proxy settings have changed.");
-                controller.SyncSettings.Reload();
-                controller.RefreshSyncState();
-                controller.RestartRequested = true;
-                controller.RestartProgram();
+                controller.Settings.LoadSettings();
+                controller.UpdateSettings();
+                controller.DoingRestart = true;
+                controller.RestartPelmetroApp();
             }
             Close();
         }
@@ -138,14 +117,14 @@ namespace PelmeTro
                 return;
             }
             // revert to stored
-            controller.SyncSettings.Reload();
-            // After Reload, an incomplete login has to turn non-Google file type uploads back off,
-            // matching the warning shown when the options load.
-            if (controller.PartialLogin)
+            controller.Settings.LoadSettings();
+            controller.UpdateSettings();
+            // After the reload, an incomplete login has to turn non-Google file type uploads back
+            // off, matching the warning shown when the options load.
+            if (controller.GDirectFailed)
             {
-                controller.SetUploadNonGFileTypes(false);
+                controller.SetGDirectFeatures(false);
             }
-            controller.RefreshSyncState();
             Close();
         }
 
@@ -158,8 +137,8 @@ namespace PelmeTro
 
             if (!isSyncEnabled)
             {
-                controller.SyncSettings.Save();
-                controller.RefreshSyncState();
+                controller.Settings.DoSerialization();
+                controller.UpdateSettings();
             }
         }
 
@@ -170,27 +149,27 @@ namespace PelmeTro
         {
             // When only UseCustomProxy is set, no branch matches, so the radio buttons and
             // groupLogin keep their current state.
-            if (!controller.SyncSettings.UseProxy & !controller.SyncSettings.UseCustomProxy)
+            if (!controller.Settings.UseProxy & !controller.Settings.UseCustomProxy)
             {
                 radioFrequencySlow.Checked = true;
                 groupLogin.Enabled = false;
             }
-            else if (controller.SyncSettings.UseProxy & !controller.SyncSettings.UseCustomProxy)
+            else if (controller.Settings.UseProxy & !controller.Settings.UseCustomProxy)
             {
                 radioFrequencyNormal.Checked = true;
                 groupLogin.Enabled = false;
             }
-            else if (controller.SyncSettings.UseProxy & controller.SyncSettings.UseCustomProxy)
+            else if (controller.Settings.UseProxy & controller.Settings.UseCustomProxy)
             {
                 radioFrequencyFast.Checked = true;
                 groupLogin.Enabled = true;
             }
             // textPort carries the proxy address and textServer the port. The change handlers
             // below use the same pairing, so keep both sides in step.
-            textPort.Text = controller.SyncSettings.ProxyAddress;
-            maskedPassword.Text = controller.SyncSettings.ProxyPassword;
-            textServer.Text = controller.SyncSettings.ProxyPort;
-            textUsername.Text = controller.SyncSettings.ProxyUsername;
+            textPort.Text = controller.Settings.ProxyAddress;
+            maskedPassword.Text = controller.Settings.ProxyPassword;
+            textServer.Text = controller.Settings.ProxyPort;
+            textUsername.Text = controller.Settings.ProxyUsername;
             // Cleared last because assigning Text above raises the change handlers, which set
             // isDirty. Without this, just opening the tab would count as a proxy change and force
             // a restart on OK.
@@ -204,8 +183,8 @@ namespace PelmeTro
             // Only the checked one writes the flags, but either marks the proxy settings dirty.
             if (radioFrequencySlow.Checked)
             {
-                controller.SyncSettings.UseProxy = false;
-                controller.SyncSettings.UseCustomProxy = false;
+                controller.Settings.UseProxy = false;
+                controller.Settings.UseCustomProxy = false;
             }
         }
 
@@ -214,8 +193,8 @@ namespace PelmeTro
             isDirty = true;
             if (radioFrequencyNormal.Checked)
             {
-                controller.SyncSettings.UseProxy = true;
-                controller.SyncSettings.UseCustomProxy = false;
+                controller.Settings.UseProxy = true;
+                controller.Settings.UseCustomProxy = false;
             }
         }
 
@@ -224,8 +203,8 @@ namespace PelmeTro
             isDirty = true;
             if (radioFrequencyFast.Checked)
             {
-                controller.SyncSettings.UseProxy = true;
-                controller.SyncSettings.UseCustomProxy = true;
+                controller.Settings.UseProxy = true;
+                controller.Settings.UseCustomProxy = true;
                 groupLogin.Enabled = true;
             }
             else
@@ -237,19 +216,19 @@ namespace PelmeTro
         void OnProxyAddressChanged(object sender, EventArgs e)
         {
             isDirty = true;
-            controller.SyncSettings.ProxyAddress = textPort.Text;
+            controller.Settings.ProxyAddress = textPort.Text;
         }
 
         void OnProxyPortChanged(object sender, EventArgs e)
         {
             isDirty = true;
-            controller.SyncSettings.ProxyPort = textServer.Text;
+            controller.Settings.ProxyPort = textServer.Text;
         }
 
         void OnProxyUsernameChanged(object sender, EventArgs e)
         {
             isDirty = true;
-            controller.SyncSettings.ProxyUsername = textUsername.Text;
+            controller.Settings.ProxyUsername = textUsername.Text;
         }
 
         void OnProxyPortMaskInputRejected(object sender, MaskInputRejectedEventArgs e)
@@ -259,7 +238,7 @@ namespace PelmeTro
         void OnProxyPasswordChanged(object sender, EventArgs e)
         {
             isDirty = true;
-            controller.SyncSettings.ProxyPassword = maskedPassword.Text;
+            controller.Settings.ProxyPassword = maskedPassword.Text;
         }
 
         void OnInternetOptionsLinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
@@ -272,7 +251,7 @@ namespace PelmeTro
             {
                 // A failure to open the Internet options panel is only logged as a warning, and
                 // the dialog stays usable.
-                controller.LogError(E_SEV.Warning, ex, "Could not start inetcpl.cpl.  You will need to set your system Internet settings from the Control Panel.");
+                controller.ProgramErrorHandler(0, ex, "Could not start inetcpl.cpl.  You will need to set your system Internet settings from the Control Panel.");
             }
         }
 
@@ -283,7 +262,7 @@ namespace PelmeTro
             // The checkbox is inverted: checked means convert on upload.
             // Retry-after-conversion-failure only applies when converting, so it is forced off and
             // locked otherwise.
-            controller.SyncSettings.UploadAllNoConvert = !checkEnableAutoSync.Checked;
+            controller.Settings.UploadAllNoConvert = !checkEnableAutoSync.Checked;
             if (checkEnableAutoSync.Checked == false)
             {
                 checkLogEvents.Checked = false;
@@ -298,18 +277,18 @@ namespace PelmeTro
 
         void OnDownloadAsGDocLinkChanged(object sender, EventArgs e)
         {
-            controller.SyncSettings.DownloadAsGDocLink = !checkUploadRetry.Checked;
+            controller.Settings.DownloadAsGDocLink = !checkUploadRetry.Checked;
         }
 
 
         void OnUploadOnConvFailureChanged(object sender, EventArgs e)
         {
-            controller.SyncSettings.UploadOnConvFailure = checkLogEvents.Checked;
+            controller.Settings.UploadOnConvFailure = checkLogEvents.Checked;
         }
 
         void OnNonGFileTypesChanged(object sender, EventArgs e)
         {
-            controller.SetUploadNonGFileTypes(radioDataRemote.Checked);
+            controller.SetGDirectFeatures(radioDataRemote.Checked);
         }
 
         void OnEmptyEventHandled(object sender, EventArgs e)
@@ -318,39 +297,39 @@ namespace PelmeTro
         
         void OnOfficeFormatChanged(object sender, EventArgs e)
         {
-            controller.SyncSettings.UseMSOffice = radioDirectionOneWay.Checked;
+            controller.Settings.UseMSOffice = radioDirectionOneWay.Checked;
             // The two office format flags are always set to opposite values here.
-            controller.SyncSettings.UseOpenOffice = !radioDirectionOneWay.Checked;
+            controller.Settings.UseOpenOffice = !radioDirectionOneWay.Checked;
         }
         
         void OnGoogleExtChanged(object sender, EventArgs e)
         {
-            controller.SyncSettings.UseGoogleExtIfPossible = checkLogErrors.Checked;
+            controller.Settings.UseGoogleExtIfPossible = checkLogErrors.Checked;
         }
 
         void OnLocalBackupChanged(object sender, EventArgs e)
         {
-            controller.SyncSettings.AppDoLocalBackup = checkOptionFour.Checked;
+            controller.Settings.AppDoLocalBackup = checkOptionFour.Checked;
         }
         
         void OnGlobalDelsRensChanged(object sender, EventArgs e)
         {
-            controller.SyncSettings.SetGlobalHandleDelsAndRens(checkVerbose.Checked);
+            controller.Settings.SetDeleteAndRenameHandling(checkVerbose.Checked);
         }
 
         void OnBackupPathLinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            Process.Start("explorer.exe", "\"" + controller.SyncSettings.BackupPath1 + "\"");
+            Process.Start("explorer.exe", "\"" + controller.Settings.BackupPath1 + "\"");
         }
 
         void OnHideFullGoogleListing(object sender, EventArgs e)
         {
-            controller.SyncSettings.ShowFullGoogleListing = false;
+            controller.Settings.ShowFullGoogleListing = false;
         }
 
         void OnShowFullGoogleListing(object sender, EventArgs e)
         {
-            controller.SyncSettings.ShowFullGoogleListing = true;
+            controller.Settings.ShowFullGoogleListing = true;
         }
 
 
@@ -359,20 +338,20 @@ namespace PelmeTro
 
         void OnUpdateByReplacingChanged(object sender, EventArgs e)
         {
-            controller.SyncSettings.UpdateByReplacing = !checkTimeSync.Checked;
+            controller.Settings.UpdateByReplacing = !checkTimeSync.Checked;
         }
 
         void OnUploadOnUpdateFailureChanged(object sender, EventArgs e)
         {
-            controller.SyncSettings.UploadOnUpdateFailure = checkTimeRetry.Checked;
+            controller.Settings.UploadOnUpdateFailure = checkTimeRetry.Checked;
         }
 
         void OnAllowDuplicatesChanged(object sender, EventArgs e)
         {
-            controller.SyncSettings.AllowDuplicates = checkProxyAuth.Checked;
+            controller.Settings.AllowDuplicates = checkProxyAuth.Checked;
             // AllowDuplicates and DeleteDuplicateGDocs are always opposites when set from this
             // checkbox.
-            controller.SyncSettings.DeleteDuplicateGDocs = !checkProxyAuth.Checked;
+            controller.Settings.DeleteDuplicateGDocs = !checkProxyAuth.Checked;
         }
 
 
@@ -380,7 +359,7 @@ namespace PelmeTro
 
         void OnEchoReadOnlyChanged(object sender, EventArgs e)
         {
-            controller.SyncSettings.EchoGoogleReadOnlyLocally = checkStartWithWindows.Checked;
+            controller.Settings.EchoGoogleReadOnlyLocally = checkStartWithWindows.Checked;
         }
 
         // ---- Load / Save Display ----
@@ -390,58 +369,58 @@ namespace PelmeTro
 
             // LoginWarningShown limits this warning to once per controller, not once per time the
             // dialog opens.
-            if (controller.PartialLogin & !controller.LoginWarningShown)
+            if (controller.GDirectFailed & !controller.GDirectFailedWarningShown)
             {
                 MessageBox.Show("Google login failed to complete properly.\n\rUploading documents without conversion and uploading big file types has been disabled. If you choose to re-enable these settings, you should re-start Pelmetro to attempt a complete Google Documents login.", "Google Docs File Types Warning", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-                controller.LoginWarningShown = true;
+                controller.GDirectFailedWarningShown = true;
             }
-            checkEnableAutoSync.Checked = !controller.SyncSettings.UploadAllNoConvert;
+            checkEnableAutoSync.Checked = !controller.Settings.UploadAllNoConvert;
             checkUploadRetry.Checked =
-                !controller.SyncSettings.DownloadAsGDocLink;
-            radioDataRemote.Checked = controller.SyncSettings.UploadNonGFileTypes;
-            radioDataLocal.Checked = !controller.SyncSettings.UploadNonGFileTypes;
-            radioDirectionOneWay.Checked = controller.SyncSettings.UseMSOffice;
-            radioDirectionBoth.Checked = controller.SyncSettings.UseOpenOffice;
-            checkLogErrors.Checked = controller.SyncSettings.UseGoogleExtIfPossible;
-            checkLogEvents.Checked = controller.SyncSettings.UploadOnConvFailure;
-            checkOptionFour.Checked = controller.SyncSettings.AppDoLocalBackup;
-            checkVerbose.Checked = controller.SyncSettings.GlobalHandleDelsAndRens;
-            radioNotifyPopup.Checked = !controller.SyncSettings.ShowFullGoogleListing;
-            radioNotifyEmail.Checked = controller.SyncSettings.ShowFullGoogleListing;
-            checkTimeSync.Checked = !controller.SyncSettings.UpdateByReplacing;
-            checkTimeRetry.Checked = controller.SyncSettings.UploadOnUpdateFailure;
-            checkProxyAuth.Checked = controller.SyncSettings.AllowDuplicates;
+                !controller.Settings.DownloadAsGDocLink;
+            radioDataRemote.Checked = controller.Settings.UploadNonGFileTypes;
+            radioDataLocal.Checked = !controller.Settings.UploadNonGFileTypes;
+            radioDirectionOneWay.Checked = controller.Settings.UseMSOffice;
+            radioDirectionBoth.Checked = controller.Settings.UseOpenOffice;
+            checkLogErrors.Checked = controller.Settings.UseGoogleExtIfPossible;
+            checkLogEvents.Checked = controller.Settings.UploadOnConvFailure;
+            checkOptionFour.Checked = controller.Settings.AppDoLocalBackup;
+            checkVerbose.Checked = controller.Settings.GlobalHandleDelsAndRens;
+            radioNotifyPopup.Checked = !controller.Settings.ShowFullGoogleListing;
+            radioNotifyEmail.Checked = controller.Settings.ShowFullGoogleListing;
+            checkTimeSync.Checked = !controller.Settings.UpdateByReplacing;
+            checkTimeRetry.Checked = controller.Settings.UploadOnUpdateFailure;
+            checkProxyAuth.Checked = controller.Settings.AllowDuplicates;
             // Enforces the same rule as the convert checkbox handler. Retry-on-conversion-failure
             // is off whenever conversion is off, and that is written back so the stored setting
             // agrees.
             if (checkEnableAutoSync.Checked == false)
             {
                 checkLogEvents.Checked = false;
-                controller.SyncSettings.UploadOnConvFailure = checkLogEvents.Checked;
+                controller.Settings.UploadOnConvFailure = checkLogEvents.Checked;
             }
-            checkStartWithWindows.Checked = controller.SyncSettings.EchoGoogleReadOnlyLocally;
+            checkStartWithWindows.Checked = controller.Settings.EchoGoogleReadOnlyLocally;
             // Repaints the form at once so all the loaded control states show together.
             Update();
         }
 
         void OnEnableSharingChanged(object sender, EventArgs e)
         {
-            controller.SyncSettings.EnableSharing = checkProxyEnabled.Checked;
-            controller.OnSharingChanged();
+            controller.Settings.EnableSharing = checkProxyEnabled.Checked;
+            controller.SetRightClickKeys();
         }
 
         void OnMergeFilesChanged(object sender, EventArgs e)
         {
-            controller.SyncSettings.AppMergeFiles = checkEventsEnabled.Checked;
+            controller.Settings.AppMergeFiles = checkEventsEnabled.Checked;
             // Merging and merging of locked Word files are driven by the one checkbox.
-            controller.SyncSettings.TryToMergeLockedWord = checkEventsEnabled.Checked;
+            controller.Settings.TryToMergeLockedWord = checkEventsEnabled.Checked;
         }
 
 
         void OnStartWithWindowsChanged(object sender, EventArgs e)
         {
-            controller.SyncSettings.StartWithWindows = checkEventDebug.Checked;
-            controller.StartWithWindowsUpdateRunKey();
+            controller.Settings.StartWithWindows = checkEventDebug.Checked;
+            controller.SetStartupKeys();
         }
     }
 }

@@ -2,9 +2,9 @@ using System;
 using System.Windows.Forms;
 using Alphaleonis.Win32.Filesystem; //AlphaFS (to remove 256char limit)
 
-namespace PelmeTro
+namespace WindowsFormsApplication1
 {
-    public partial class AccountSettingsForm : Form
+    public partial class SettingsForm : Form
     {
         /// <summary>
         /// Returns true when nothing needs confirming: not a first run, or the user name was not
@@ -20,13 +20,13 @@ namespace PelmeTro
             if (String.IsNullOrEmpty(maskedLogLimit.Text))
             {
                 DialogResult result1 = MessageBox.Show("Error: Your password is blank, you need to enter a password for your new username.", "Blank Password", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                controller.WriteLog("Error: password is blank on new username");
+                controller.UpdateLogEvent("Error: password is blank on new username");
                 return false;
             }
             if (isInitialized)
             {
                 //Global Account name has been changed
-                controller.WriteLog("username changed");
+                controller.UpdateLogEvent("username changed");
                 string sMsg = "You have changed your Google user account.\r\n" +
                     "  Click OK to proceed\r\n  or Cancel to cancel the account change";
                 if (!isSyncEnabled)
@@ -38,28 +38,28 @@ namespace PelmeTro
                 if (MessageBox.Show(sMsg, "Google account user changed",
                     MessageBoxButtons.OKCancel, MessageBoxIcon.Information) == System.Windows.Forms.DialogResult.OK)
                 {
-                    // Settings for the new name are loaded before GUserName is switched to it.
-                    controller.Settings.LoadUserSettings(textLogPath.Text);
+                    // The new name is recorded as the current account before GUserName is switched to it.
+                    controller.Settings.SaveUserName(textLogPath.Text);
                     controller.Settings.GUserName = textLogPath.Text;
                     // Local settings are wiped only when sync is off and the form is not loading.
                     if (!isSyncEnabled & !isLoading)
                     {
-                        controller.Settings.ClearLocalSettings();
+                        controller.Settings.ResetToDefaults();
                     }
-                    bool bRes = controller.Settings.LoadUserSettings(textLogPath.Text); //Save as new now
+                    bool bRes = controller.Settings.SaveUserName(textLogPath.Text); //Save as new now
                     // A switch to a different user, or a pending restart, is not applied while
-                    // running. The app exits and the user restarts it. Otherwise sync restarts in
-                    // place with AccountSwitched set.
-                    if ((controller.AccountChangeState == "different_user")|(controller.RestartRequired))
+                    // running. The app exits and the user restarts it. Otherwise the program
+                    // restarts itself and loads the new account's settings.
+                    if ((controller.FirstViewFromCommandLine == "different_user")|(controller.DoingRestart))
                     {
                         MessageBox.Show("Pelmetro will now exit, please restart Pelmetro to switch to the new account.", "Manual Restart Required"
                             , MessageBoxButtons.OK, MessageBoxIcon.Information);
-                        controller.ExitApplication();
+                        controller.NotifyMenuExit();
                     }
                     else
                     {
-                        controller.AccountSwitched = true;
-                        controller.RestartSync();
+                        controller.DoingRestart = true;
+                        controller.RestartPelmetroApp();
                     }
 
                     return true;
@@ -70,14 +70,14 @@ namespace PelmeTro
                     // again, and it is put back into GUserName and the text box.
                     textLogPath.Text = pendingMessage;
                     //No, reset the credential back
-                    bool bRes = controller.Settings.LoadUserSettings(pendingMessage);
+                    bool bRes = controller.Settings.SaveUserName(pendingMessage);
                     controller.Settings.GUserName = pendingMessage;
                     textLogPath.Text = controller.Settings.GUserName;
                     // With isInitialized cleared, a later call returns true without asking again.
                     isInitialized = false;
                     this.Update();
 
-                    initScreen(); //Refresh the combobox and resume
+                    PopulateAccountComboBox(); //Refresh the combobox and resume
 
                     return false;
                 }
@@ -89,7 +89,7 @@ namespace PelmeTro
 
         private void OnCheckedOptionChanged(object sender, EventArgs e)
         {
-            controller.Settings.SetLogEnabled(checkLogEnabled.Checked);
+            controller.Settings.SetPremiumAcct(checkLogEnabled.Checked);
         }
 
         private void ApplySelectedAccount(object sender, EventArgs e)
@@ -103,7 +103,7 @@ namespace PelmeTro
                 // combo box.
                 isSyncEnabled = true;
 
-                LoadProfilePassword();
+                CheckChangesAccountState();
                 ValidateAccountChange(); //test the new account
             }
             catch
@@ -130,7 +130,7 @@ namespace PelmeTro
             string cParams = "-u " + cUser.ToLower();
             // IndexOf('@') cannot be -1 here because names without '@' returned above.
             string cName = cUser.Substring(0, cUser.IndexOf('@')).ToLower();
-            controller.CreateShortcut(Application.ExecutablePath, cParams, cName);
+            controller.CreateExeShortcut(Application.ExecutablePath, cParams, cName);
 
             MessageBox.Show("A shortcut to account: " + cUser + " has been created on your desktop.", "Shortcut created"
                             , MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -145,7 +145,7 @@ namespace PelmeTro
         /// <summary>
         /// Refuses names without '@' and the active account, compared case-insensitively. After
         /// confirmation it deletes the account's folder under the roaming AppData Pelmetro folder,
-        /// then drops the account from the controller.
+        /// then overwrites its stored password.
         /// </summary>
         private void DeleteSelectedAccount()
         {
@@ -186,8 +186,8 @@ namespace PelmeTro
                             , MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
-            controller.RemoveAccount(cUser);
-            initScreen();
+            controller.OverwritePWwithJunk(cUser);
+            PopulateAccountComboBox();
 
 
         }
@@ -200,10 +200,10 @@ namespace PelmeTro
         {
             // The open flag is cleared on every close, and sync resumes only when the form is not
             // restricted.
-            controller.OptionsFormOpen = false;
+            controller.SettingsFormActive = false;
             if ((!isRestricted))
             {
-                controller.ResumeSync();
+                controller.RestartAfterPrefsClose();
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(55);
                 Application.DoEvents();
@@ -220,13 +220,13 @@ namespace PelmeTro
 
         private void OnRefreshStatusClicked(object sender, EventArgs e)
         {
-            controller.RefreshStatus();
+            controller.ShowQuotaForm();
             
         }
 
         private void OnRefreshSyncClicked(object sender, EventArgs e)
         {
-            controller.RefreshStatus();
+            controller.ShowQuotaForm();
         }
 
         /// <summary>
@@ -278,7 +278,7 @@ namespace PelmeTro
 
         private void OnHandleDeletesChanged(object sender, EventArgs e)
         {
-            controller.Settings.SetHandleDeletesAndRenames(checkOptionOne.Checked);
+            controller.Settings.SetDeleteAndRenameHandling(checkOptionOne.Checked);
         }
 
         private void OnUploadFilesChanged(object sender, EventArgs e)
@@ -292,8 +292,8 @@ namespace PelmeTro
         }
 
         /// <summary>
-        /// The permission notice and the OAuth step run only when backup goes from off to on. The
-        /// value is written again only if UseOAuth is set afterwards.
+        /// The permission notice runs only when backup goes from off to on. The value is written
+        /// again only if UseOAuth is set.
         /// </summary>
         private void OnContactBackupChanged(object sender, EventArgs e)
         {
@@ -304,7 +304,6 @@ namespace PelmeTro
             {
                 DialogResult result2 = MessageBox.Show("Pelmetro needs your permission to read your Google contacts in order to back them up.\r\nPlease click on 'Allow' in the next Window.", "Read Contact List Permission Needed", MessageBoxButtons.OK, MessageBoxIcon.Information);
 
-                ApplyOAuthState();
                 if (controller.Settings.UseOAuth)
                 {
                     controller.Settings.DoContactBackup = checkNetworkThree.Checked;
@@ -415,7 +414,7 @@ namespace PelmeTro
 
         private void OnMultiAccountLinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            controller.OpenUrl(controller.Settings.AppMultiAcctURL);
+            controller.ShowURLinBrowser(controller.Settings.AppMultiAcctURL);
         }
 
         private void OnAccountPageShown(object sender, EventArgs e)
@@ -435,8 +434,8 @@ namespace PelmeTro
             checkRetentionEnabled.Checked = !controller.Settings.UploadAllNoConvert;
             textBackupPath.Text = controller.Settings.SearchPath1;
             groupRetention.Text = "Change Password for " + controller.Settings.GUserName;
-            RefreshPasswordField();
-            // Runs after RefreshPasswordField so the copy takes the refreshed password text.
+            ShowUsername();
+            // Runs after ShowUsername so the copy takes the refreshed password text.
             maskedRetentionDays.Text = maskedLogLimit.Text;
             groupRetention.Visible = (!controller.Settings.UseOAuth);
             checkLastOption.Checked = controller.Settings.SyncSharedWithMe;
@@ -451,13 +450,13 @@ namespace PelmeTro
         {
             controller.Settings.DefaultOfficeSuite = checkEncryptData.Checked;
             // File associations are rewritten as soon as the setting changes.
-            controller.UpdateFileAssociations();
+            controller.SetOpenKeys();
         }
 
         private void OnPdfViewerChanged(object sender, EventArgs e)
         {
             controller.Settings.DefaultPdfViewer = checkCompressData.Checked;
-            controller.UpdateFileAssociations();
+            controller.SetOpenKeys();
         }
 
         private void OnNewFilePopupsChanged(object sender, EventArgs e)
@@ -467,7 +466,7 @@ namespace PelmeTro
 
         private void OnSearchPathClicked(object sender, EventArgs e)
         {
-            BrowseSearchPath(textBackupPath.Text);
+            ShowAndCheckFolderBrowser(textBackupPath.Text);
         }
 
         private void OnSearchPathSynced(object sender, EventArgs e)

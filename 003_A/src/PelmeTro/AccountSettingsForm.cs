@@ -4,11 +4,11 @@ using System.Windows.Forms;
 using System.Security;
 using System.Security.Permissions;
 
-namespace PelmeTro
+namespace WindowsFormsApplication1
 {
-	public partial class AccountSettingsForm : Form
+	public partial class SettingsForm : Form
 	{
-		MainForm controller;
+		Form1 controller;
 
 		bool isInitialized, isLoading, isFirstRun, isRestricted, isAdvancedShown, isDirty, isSyncEnabled, isLoaded;
 
@@ -78,7 +78,7 @@ namespace PelmeTro
 		GroupBox groupLogFile;
 		Label labelLogSize;
 		Button buttonLogClear;
-		internal Label labelInfo;
+		internal Label labUpdateStatus;
 		Button buttonOpenLogs;
 		Button buttonShowEvents;
 		Label labelEvents;
@@ -225,7 +225,7 @@ namespace PelmeTro
 		
 		string defaultPassword = "blankpass", pendingMessage = "";
 
-		public AccountSettingsForm(MainForm mainForm)
+		public SettingsForm(Form1 mainForm)
 		{
 			InitializeComponent();
 
@@ -233,14 +233,14 @@ namespace PelmeTro
 
 			// Polling is stopped as soon as the form is created. This form itself never restarts
 			// it.
-			controller.StopPollTimer();
+			controller.StopGDocsPollTimer();
 		}
 
 		/// <summary>
 		/// Removes every tab and adds back only the restricted page, so no other page can be
 		/// reached from this form afterwards.
 		/// </summary>
-		internal void ShowRestrictedView()
+		internal void ShowOnlyProxyTab()
 		{
 			isRestricted = true;
 
@@ -270,22 +270,22 @@ namespace PelmeTro
 
 		private void LoadLogOptions(Object sender, EventArgs e)
 		{
-			checkLogEventsToFile.Checked = controller.settings.LogEventsToFile;
-			checkLogErrorsToFile.Checked = controller.settings.LogErrorsToFile;
+			checkLogEventsToFile.Checked = controller.Settings.LogEventsToFile;
+			checkLogErrorsToFile.Checked = controller.Settings.LogErrorsToFile;
 
 			// The item is set as a string, so it is selected only if the list holds that same
 			// string, such as "60".
-			comboSyncWindow.SelectedItem = controller.settings.SameTimeWindow.ToString();
+			comboSyncWindow.SelectedItem = controller.Settings.SameTimeWindow.ToString();
 
-			checkBypassGoogleBug.Checked = controller.settings.ByPassGoogleDocListIncompleteBug;
+			checkBypassGoogleBug.Checked = controller.Settings.ByPassGoogleDocListIncompleteBug;
 
-			checkShowWarnings.Checked = controller.settings.ShowWarnings;
-			checkDownloadMd5.Checked = controller.settings.DoCheckMD5AfterDownloading;
+			checkShowWarnings.Checked = controller.Settings.ShowWarnings;
+			checkDownloadMd5.Checked = controller.Settings.DoCheckMD5AfterDownloading;
 		}
 
 		private void OnMd5CheckChanged(Object sender, EventArgs e)
 		{
-			controller.settings.DoCheckMD5AfterDownloading = checkDownloadMd5.Checked;
+			controller.Settings.DoCheckMD5AfterDownloading = checkDownloadMd5.Checked;
 		}
 
 		/// <summary>
@@ -317,7 +317,7 @@ namespace PelmeTro
 
 			// The setting and the combo box are written back together, so the box always shows the
 			// value that was actually stored.
-			controller.settings.SameTimeWindow = window;
+			controller.Settings.SameTimeWindow = window;
 			comboSyncWindow.SelectedItem = window.ToString();
 
 			Update();
@@ -335,16 +335,15 @@ namespace PelmeTro
 				return;
 			}
 
-			// The defaults are applied first so that FillInRegistrySettings and the refresh work
-			// from the reset values.
-			controller.settings.ResetToDefaults();
+			// ResetToDefaults replaces the settings object, so UpdateSettings picks it up before
+			// FillInRegistrySettings works from the reset values.
+			controller.Settings.ResetToDefaults();
+			controller.UpdateSettings();
 			controller.FillInRegistrySettings();
 
-			// Marks the drive service as uninitialized before the refresh, so
-			// RefreshSettingsAndServices starts it again with the reset settings.
-			controller.driveService.Initialized = false;
-
-			controller.RefreshSettingsAndServices();
+			// Marks the Google session as logged out, so the next pass logs in again with the
+			// reset settings.
+			controller.GDocs.loggedIn = false;
 			Update();
 
 			// The cache question comes after the settings reset. Answering No keeps the caches but
@@ -353,8 +352,8 @@ namespace PelmeTro
 			{
 				// Both sync config files are removed together, so neither cache is left behind
 				// without the other.
-				controller.RecycleOrDelete(controller.settings.SyncConfigFileName);
-				controller.RecycleOrDelete(controller.settings.SyncConfigFileName1);
+				controller.Recycle(controller.Settings.SyncConfigFileName);
+				controller.Recycle(controller.Settings.SyncConfigFileName1);
 			}
 
 			MessageBox.Show("Your settings have been set back their default values.\r\nYou may wish to set your Google Docs data folder now.\r\nOnly your username and password have not been reset.",
@@ -365,7 +364,7 @@ namespace PelmeTro
 			mainTabs.SelectedIndex = 2;
 
 			// The backup path box is given the same text as the search path after a reset.
-			textSearchPath.Text = controller.settings.SearchPath1;
+			textSearchPath.Text = controller.Settings.SearchPath1;
 			textBackupPath.Text = textSearchPath.Text;
 
 			pageSetup.Show();
@@ -378,8 +377,8 @@ namespace PelmeTro
 		{
 			if (MessageBox.Show("Do you want to reset the synchronization caches?", "Clear file cache?", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 			{
-				controller.RecycleOrDelete(controller.settings.SyncConfigFileName);
-				controller.RecycleOrDelete(controller.settings.SyncConfigFileName1);
+				controller.Recycle(controller.Settings.SyncConfigFileName);
+				controller.Recycle(controller.Settings.SyncConfigFileName1);
 			}
 		}
 
@@ -389,10 +388,10 @@ namespace PelmeTro
 		/// </summary>
 		private void OnBypassBugChanged(Object sender, EventArgs e)
 		{
-			controller.settings.ByPassGoogleDocListIncompleteBug = checkBypassGoogleBug.Checked;
+			controller.Settings.ByPassGoogleDocListIncompleteBug = checkBypassGoogleBug.Checked;
 
 			// The warning appears only when the option is turned off. Turning it on shows nothing.
-			if (controller.settings.ByPassGoogleDocListIncompleteBug == false)
+			if (controller.Settings.ByPassGoogleDocListIncompleteBug == false)
 			{
 				MessageBox.Show("This option bypasses May and October 2011 Google server errors. When it is enabled, random file duplication and deletions are prevented, but syncs are slower. \r\nDisabling it is not recommended until Google fixes the errors.", "Warning", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 			}
@@ -401,18 +400,18 @@ namespace PelmeTro
 		private void OnEventFileLinkClicked(Object sender, LinkLabelLinkClickedEventArgs e)
 		{
 			// Opens the event file in Notepad, passing the path from settings as its argument.
-			System.Diagnostics.Process.Start("notepad.exe", controller.settings.EventFileName);
+			System.Diagnostics.Process.Start("notepad.exe", controller.Settings.EventFileName);
 		}
 
 		private void OnLogEventsChanged(Object sender, EventArgs e)
 		{
-			controller.settings.LogEventsToFile = checkLogEventsToFile.Checked;
+			controller.Settings.LogEventsToFile = checkLogEventsToFile.Checked;
 		}
 
 		/// <summary>
 		/// The event-file checkbox and the show-events button are always shown or hidden together.
 		/// </summary>
-		internal void SetLogOptionsVisible(bool visible)
+		internal void ShowLogEvents(bool visible)
 		{
 			checkLogEventsToFile.Visible = visible;
 			buttonShowEvents.Visible = visible;

@@ -2,65 +2,65 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
-namespace PelmeTro
+namespace WindowsFormsApplication1
 {
-	public partial class AccountSettingsForm : Form
+	public partial class SettingsForm : Form
 	{
 		private void cbOfficeSuiteDefault_CheckedChanged(object sender, EventArgs e)
 		{
-			AppController.Config.DefaultOfficeSuite = checkEventError.Checked;
-			AppController.SaveConfigFile();
+			controller.Settings.DefaultOfficeSuite = checkEventError.Checked;
+			controller.Settings.DoSerialization();
 		}
 
 		private void cbPdfSuiteDefault_CheckedChanged(object sender, EventArgs e)
 		{
-			AppController.Config.DefaultPdfViewer = checkEventEnd.Checked;
-			AppController.SaveConfigFile();
+			controller.Settings.DefaultPdfViewer = checkEventEnd.Checked;
+			controller.Settings.DoSerialization();
 		}
 
 		private void cbFileExplorerRightClick_CheckedChanged(object sender, EventArgs e)
 		{
-			AppController.Config.RightClickInExplorer = checkEventInfo.Checked;
-			AppController.InstallShellExtension();
+			controller.Settings.RightClickInExplorer = checkEventInfo.Checked;
+			controller.SetRightClickKeys();
 		}
 
 		private void cbMakeDesktopIcon_CheckedChanged(object sender, EventArgs e)
 		{
-			AppController.Config.CreateDesktopShortCut = checkEventStart.Checked;
-			AppController.CreateShortcut(AppController.Config.SearchPath1);
+			controller.Settings.CreateDesktopShortCut = checkEventStart.Checked;
+			controller.CreateDeskTopShortCut(controller.Settings.SearchPath1);
 		}
 
 		private void cbHotkeyShow_CheckedChanged(object sender, EventArgs e)
 		{
-			AppController.Config.RegisterHotkey = checkNotifyEnabled.Checked;
-			AppController.RegisterHotKey();
+			controller.Settings.RegisterHotkey = checkNotifyEnabled.Checked;
+			controller.RegisterHotKey();
 		}
 
 		private void cbAskBeforeProgramUpdate_CheckedChanged(object sender, EventArgs e)
 		{
-			AppController.Config.AskBeforeProgramUpdate = checkNotifySound.Checked;
+			controller.Settings.AskBeforeProgramUpdate = checkNotifySound.Checked;
 		}
 
 		private void cbAllowConcGoogClient_CheckedChanged(object sender, EventArgs e)
 		{
-			AppController.Config.AllowConcurrentGoogleClient = checkCleanupTemp.Checked;
+			controller.Settings.AllowConcurrentGoogleClient = checkCleanupTemp.Checked;
 		}
 
 		private void cbAppMergeFiles_CheckedChanged(object sender, EventArgs e)
 		{
-			AppController.Config.AppMergeFiles = checkEventsEnabled.Checked;
+			controller.Settings.AppMergeFiles = checkEventsEnabled.Checked;
 		}
 
 		private void cbDontShowStatFormDblClick_CheckedChanged(object sender, EventArgs e)
 		{
 			// The checkbox is worded as "don't show", so its state is stored inverted;
 			// UpdateFields inverts it back when loading.
-			AppController.Config.ShowStatFormOnDblClick = !checkAutoLogin.Checked;
+			controller.Settings.ShowStatFormOnDblClick = !checkAutoLogin.Checked;
 		}
 
 		private void cbDontSHowNewFilePopups_CheckedChanged(object sender, EventArgs e)
 		{
-			AppController.Config.ShowNewFilePopups = checkNetworkOne.Checked;
+			controller.Settings.ShowNewFilePopups = checkNetworkOne.Checked;
 		}
 
 		private void EditSettingsForm_Shown(object sender, EventArgs e)
@@ -70,28 +70,28 @@ namespace PelmeTro
 
 		private void UpdateFields()
 		{
-			checkEventDebug.Checked = AppController.Config.StartWithWindows;
-			checkEventInfo.Checked = AppController.Config.RightClickInExplorer;
-			checkProxyEnabled.Checked = AppController.Config.EnableSharing;
-			checkEventError.Checked = AppController.Config.DefaultOfficeSuite;
-			checkEventEnd.Checked = AppController.Config.DefaultPdfViewer;
-			checkNotifyEnabled.Checked = AppController.Config.RegisterHotkey;
+			checkEventDebug.Checked = controller.Settings.StartWithWindows;
+			checkEventInfo.Checked = controller.Settings.RightClickInExplorer;
+			checkProxyEnabled.Checked = controller.Settings.EnableSharing;
+			checkEventError.Checked = controller.Settings.DefaultOfficeSuite;
+			checkEventEnd.Checked = controller.Settings.DefaultPdfViewer;
+			checkNotifyEnabled.Checked = controller.Settings.RegisterHotkey;
 			// HotKeyValue is shown as a character code, so a value of 83 makes the label read
 			// "Ctrl+Alt+S".
-			checkNotifyEnabled.Text = "Pop up Pelmetro with a hotkey (Ctrl+Alt+" + Convert.ToChar(AppController.Config.HotKeyValue) + ")";
-			checkNotifySound.Checked = AppController.Config.AskBeforeProgramUpdate;
-			checkEventsEnabled.Checked = AppController.Config.AppMergeFiles;
-			checkLogDebug.Checked = AppController.Config.ShowWordRevisions;
-			checkEventStart.Checked = AppController.Config.CreateDesktopShortCut;
-			checkAutoLogin.Checked = !AppController.Config.ShowStatFormOnDblClick;
-			checkNetworkOne.Checked = AppController.Config.ShowNewFilePopups;
-			checkCleanupTemp.Checked = AppController.Config.AllowConcurrentGoogleClient;
+			checkNotifyEnabled.Text = "Pop up Pelmetro with a hotkey (Ctrl+Alt+" + Convert.ToChar(controller.Settings.HotKeyValue) + ")";
+			checkNotifySound.Checked = controller.Settings.AskBeforeProgramUpdate;
+			checkEventsEnabled.Checked = controller.Settings.AppMergeFiles;
+			checkLogDebug.Checked = controller.Settings.ShowWordRevisions;
+			checkEventStart.Checked = controller.Settings.CreateDesktopShortCut;
+			checkAutoLogin.Checked = !controller.Settings.ShowStatFormOnDblClick;
+			checkNetworkOne.Checked = controller.Settings.ShowNewFilePopups;
+			checkCleanupTemp.Checked = controller.Settings.AllowConcurrentGoogleClient;
 			Update();
 		}
 
 		private void cbShowWordRevisions_CheckedChanged(object sender, EventArgs e)
 		{
-			AppController.Config.ShowWordRevisions = checkLogDebug.Checked;
+			controller.Settings.ShowWordRevisions = checkLogDebug.Checked;
 		}
 
 		private void btnBrowseModDocRoot_Click(object sender, EventArgs e)
@@ -99,40 +99,40 @@ namespace PelmeTro
 			// Assigning Checked raises CheckedChanged only when the value actually differs, so
 			// loading these fields writes config back (and may map or dismount the drive) only on
 			// a real change.
-			textSearchPath.Text = AppController.Config.SearchPath1;
+			textSearchPath.Text = controller.Settings.SearchPath1;
 			textBackupPath.Text = textSearchPath.Text;
-			checkFilterEnabled.Checked = AppController.Config.MapDrive;
-			checkNetworkFive.Checked = AppController.Config.RightClickFolderMakesLink;
-			checkNetworkSix.Checked = AppController.Config.DownloadGHiddenRootFolders;
-			checkSearchRecursive.Checked = AppController.Config.MakeSDSpecificFolders;
+			checkFilterEnabled.Checked = controller.Settings.MapDrive;
+			checkNetworkFive.Checked = controller.Settings.RightClickFolderMakesLink;
+			checkNetworkSix.Checked = controller.Settings.DownloadGHiddenRootFolders;
+			checkSearchRecursive.Checked = controller.Settings.MakeSDSpecificFolders;
 			UpdateMapDriveControls();
 		}
 
 		private void UpdateMapDriveControls()
 		{
-			if (AppController.Config.MapDrive)
+			if (controller.Settings.MapDrive)
 			{
 				comboFilter.Enabled = true;
 				// The list is rebuilt from scratch each time. If there is no drive mapper, the
 				// combo stays enabled but empty.
 				comboFilter.Items.Clear();
-				if (AppController.mappedDrives == null)
+				if (controller.VolumeUtils1 == null)
 				{
 					return;
 				}
-				if (!string.IsNullOrEmpty(AppController.mappedDrives.UNCserverName))
+				if (!string.IsNullOrEmpty(controller.VolumeUtils1.CurrentDrive))
 				{
-					comboFilter.Items.Add(AppController.mappedDrives.UNCserverName);
+					comboFilter.Items.Add(controller.VolumeUtils1.CurrentDrive);
 				}
-				AppController.mappedDrives.GetAllAssignedDriveLetters();
-				foreach (string allAssignedDriveLetter in AppController.mappedDrives.AllAssignedDriveLetters)
+				controller.VolumeUtils1.BuildDriveList();
+				foreach (string allAssignedDriveLetter in controller.VolumeUtils1.availableDrives)
 				{
 					comboFilter.Items.Add(allAssignedDriveLetter);
 				}
 				// Only a letter already in the rebuilt list is selected. Because the list was just
 				// cleared, this assignment always changes the index and so raises
 				// cmbDriveLetter_SelectedIndexChanged, which maps the drive.
-				int num = comboFilter.Items.IndexOf(AppController.Config.MapDriveLetter);
+				int num = comboFilter.Items.IndexOf(controller.Settings.MapDriveLetter);
 				if (num != -1)
 				{
 					comboFilter.SelectedIndex = num;
@@ -149,25 +149,25 @@ namespace PelmeTro
 		private void cbMapDrive_CheckedChanged(object sender, EventArgs e)
 		{
 			// Config must be set before UpdateMapDriveControls, which branches on Config.MapDrive.
-			AppController.Config.MapDrive = checkFilterEnabled.Checked;
+			controller.Settings.MapDrive = checkFilterEnabled.Checked;
 			UpdateMapDriveControls();
-			AppController.MapOrDismountDrive(AppController.Config.MapDrive);
+			controller.MapGDrive(controller.Settings.MapDrive);
 		}
 
 		private void cbRightClickMakesLink_CheckedChanged(object sender, EventArgs e)
 		{
-			AppController.Config.RightClickFolderMakesLink = checkNetworkFive.Checked;
+			controller.Settings.RightClickFolderMakesLink = checkNetworkFive.Checked;
 		}
 
 		private void cbDnldHiddenRootFolders_CheckedChanged(object sender, EventArgs e)
 		{
-			AppController.Config.DownloadGHiddenRootFolders = checkNetworkSix.Checked;
+			controller.Settings.DownloadGHiddenRootFolders = checkNetworkSix.Checked;
 		}
 
 		private void cbSDSpecificFolders_CheckedChanged(object sender, EventArgs e)
 		{
 			bool made = checkSearchRecursive.Checked;
-			AppController.Config.SetMakeSDSpecificFolders(made);
+			controller.Settings.SetSpecificFoldersMode(made);
 		}
 
 		private void cmbDriveLetter_SelectedIndexChanged(object sender, EventArgs e)
@@ -175,14 +175,14 @@ namespace PelmeTro
 			// Ignores the empty selection that follows Items.Clear or an empty entry.
 			if (comboFilter.SelectedItem != null && !string.IsNullOrEmpty(comboFilter.SelectedItem.ToString()))
 			{
-				AppController.Config.MapDriveLetter = comboFilter.SelectedItem.ToString();
-				bool num = AppController.MapOrDismountDrive(true);
+				controller.Settings.MapDriveLetter = comboFilter.SelectedItem.ToString();
+				bool num = controller.MapGDrive(true);
 			}
 		}
 
 		private void btnBrowseModDocRoot_Click_1(object sender, EventArgs e)
 		{
-			if (AppController.Config.PortableVersion)
+			if (controller.Settings.PortableVersion)
 			{
 				// The warning only informs; the folder browser opens whatever the user clicks.
 				DialogResult dialogResult = MessageBox.Show("You are running the portable version of Pelmetro. \r\nIt is not recomended that you change this setting, if you do, be careful. \r\nOther PCs will have different drive letter assignments, and your data folder may not be accessible. If you choose a drive folder that is not on this USB stick, then this data will not be stored on the USB stick. The default setting here is safest.\r\nRun Pelmetro with the -OwnSyncPath switch to force your changes", "Portable folders warning", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -200,7 +200,7 @@ namespace PelmeTro
 				DialogResult dialogResult = folderBrowser.ShowDialog();
 				// A cancelled dialog or a disallowed folder leaves every field and setting
 				// unchanged.
-				if (dialogResult != DialogResult.OK || !AppController.IsSyncFolderAllowed(folderBrowser.SelectedPath))
+				if (dialogResult != DialogResult.OK || !controller.IsSelectedFolderLegal(folderBrowser.SelectedPath))
 				{
 					return;
 				}
@@ -219,14 +219,14 @@ namespace PelmeTro
 					textSearchPath.Text = tB_SearchPath;
 					textBackupPath.Text = tB_SearchPath;
 				}
-				if (AppController.Config.IsPathValid(tB_SearchPath))
+				if (controller.Settings.TrySetSearchPath(tB_SearchPath))
 				{
 					// SearchPath1 is assigned first so the shortcut below is created for the new
 					// folder.
-					AppController.Config.SearchPath1 = tB_SearchPath;
-					AppController.Config.CheckLocalExclusionFile(tB_SearchPath);
-					AppController.CreateShortcut(AppController.Config.SearchPath1);
-					AppController.MapOrDismountDrive(AppController.Config.MapDrive);
+					controller.Settings.SearchPath1 = tB_SearchPath;
+					controller.Settings.EnsureBackupPaths(tB_SearchPath);
+					controller.CreateDeskTopShortCut(controller.Settings.SearchPath1);
+					controller.MapGDrive(controller.Settings.MapDrive);
 				}
 				else
 				{
@@ -235,7 +235,7 @@ namespace PelmeTro
 			}
 		}
 
-		internal void ShowOnPage()
+		internal void ShowBasicSettings()
 		{
 			Show();
 			pageLogs.Show();
@@ -247,12 +247,12 @@ namespace PelmeTro
 		private void linkGdocsFolder_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
 		{
 			string text = "https://docs.google.com";
-			AppController.OpenWebbrowser(text);
+			controller.ShowURLinBrowser(text);
 		}
 
 		private void PopulateAccountComboBox()
 		{
-			List<string> list = AppController.Config.UserAccountList();
+			List<string> list = controller.Settings.GetAccountFolders();
 			comboScheduleDay.Items.Clear();
 			if (list.Count > 1)
 			{
@@ -275,7 +275,7 @@ namespace PelmeTro
 
 		private void btnClearCurrentAccount_Click(object sender, LinkLabelLinkClickedEventArgs e)
 		{
-			AppController.CallClearAccountForm();
+			new SetupAccountForm(controller).Show();
 		}
 
 		private void tbUserName_Enter(object sender, EventArgs e)
@@ -285,7 +285,7 @@ namespace PelmeTro
 
 		private void ShowUsername()
 		{
-			textLogPath.Text = AppController.Config.GUserName;
+			textLogPath.Text = controller.Settings.GUserName;
 			if (!isInitialized)
 			{
 				// Captures the username as it was before any edit, and only until the first
@@ -295,20 +295,19 @@ namespace PelmeTro
 			// The password box shows the placeholder rather than the stored password, and
 			// ApplyAccountInfo treats any other text as a new password. The placeholder is
 			// therefore switched so it never equals the stored password.
-			if (AppController.GetStoredPassword() == defaultPassword)
+			if (controller.GetPassWord() == defaultPassword)
 			{
 				defaultPassword = "blank_dupe";
 			}
 			maskedLogLimit.Text = defaultPassword;
-			checkLogEnabled.Checked = AppController.Config.UserHasPremierAcct;
-			AppController.gClientSettings.GoogAcctVerifiedOK = false;
+			checkLogEnabled.Checked = controller.Settings.UserHasPremierAcct;
 			isFirstRun = true;
 			// Enter no longer triggers a button while the user is typing credentials;
 			// ApplyAccountInfo restores it.
 			base.AcceptButton = null;
 			PopulateAccountComboBox();
 			UpdateAccountInfoText();
-			if (AppController.Config.UseOAuth)
+			if (controller.Settings.UseOAuth)
 			{
 				textLogPath.Enabled = false;
 				maskedLogLimit.Enabled = false;
@@ -334,28 +333,28 @@ namespace PelmeTro
 		private string GetAccountInfoText()
 		{
 			string text;
-			// The & operators do not short-circuit, so AccountInfo is dereferenced in every
+			// The & operators do not short-circuit, so AccountData is dereferenced in every
 			// condition and must never be null here.
-			if (!AppController.Config.UseMay2011API & (AppController.gClientSettings.AccountInfoOK & AppController.gClientSettings.AccountInfo.DataOK))
+			if (!controller.Settings.UseMay2011API & (controller.GDocs.loggedIn & controller.GDocs.AccountData.ReadMetaDataOK))
 			{
-				if (AppController.gClientSettings.AccountInfo.ErpIsBusiness)
+				if (controller.GDocs.AccountData.IsPremiumAccount)
 				{
-					text = "This is a Google Apps for Business or Education (Premium) type account, " + AppController.GetAccountInfo();
+					text = "This is a Google Apps for Business or Education (Premium) type account, " + controller.DisplaySpaceUsed();
 				}
-				else if (AppController.gClientSettings.AccountInfo.ErpIsFree)
+				else if (controller.GDocs.AccountData.IsFreeAppsAcct)
 				{
-					text = "This is a limited (free) Google Apps type account, " + AppController.GetAccountInfo();
+					text = "This is a limited (free) Google Apps type account, " + controller.DisplaySpaceUsed();
 				}
 				else
 				{
-					text = "This is a standard Google user type account, " + AppController.GetAccountInfo();
+					text = "This is a standard Google user type account, " + controller.DisplaySpaceUsed();
 				}
 			}
-			else if (AppController.gClientSettings.AccountInfo.DataOK & AppController.Config.UseMay2011API)
+			else if (controller.GDocs.AccountData.ReadMetaDataOK & controller.Settings.UseMay2011API)
 			{
-				text = AppController.GetAccountInfo();
+				text = controller.DisplaySpaceUsed();
 			}
-			else if (AppController.gClientSettings.AccountInfoOK & !AppController.gClientSettings.AccountInfo.DataOK)
+			else if (controller.GDocs.loggedIn & !controller.GDocs.AccountData.ReadMetaDataOK)
 			{
 				text = "Logged in, but no account info from Google server";
 			}
@@ -374,14 +373,14 @@ namespace PelmeTro
 		private void ApplyAccountInfo(string strUserNameToVerify, string strPswdToVerify)
 		{
 			// OAuth accounts have no local password, so nothing is applied.
-			if (AppController.Config.UseOAuth)
+			if (controller.Settings.UseOAuth)
 			{
 				return;
 			}
 			base.AcceptButton = buttonBrowse;
 			if (strPswdToVerify != defaultPassword)
 			{
-				AppController.Config.UseOAuth = false;
+				controller.Settings.UseOAuth = false;
 				// This question is asked only until the first accepted username change. Answering
 				// No adopts the typed text as the placeholder, so a repeated Apply does not ask
 				// again.
@@ -389,20 +388,20 @@ namespace PelmeTro
 				{
 					defaultPassword = strPswdToVerify;
 				}
-				else if (AppController.ChangePasswordInConfigFile(strUserNameToVerify, strPswdToVerify))
+				else if (controller.StoreCreds(strUserNameToVerify, strPswdToVerify))
 				{
-					AppController.LogIt("password changed successfully");
-					// Marks cached account info as stale after the password changes.
-					AppController.gClientSettings.AccountInfoOK = false;
+					controller.UpdateLogEvent("password changed successfully");
+					// Logs out, so the next pass logs in again with the new password.
+					controller.GDocs.loggedIn = false;
 				}
 				else
 				{
-					AppController.LogIt("password not changed successfully");
+					controller.UpdateLogEvent("password not changed successfully");
 				}
 			}
 			else
 			{
-				AppController.LogIt("password not changed");
+				controller.UpdateLogEvent("password not changed");
 			}
 		}
 
@@ -415,7 +414,7 @@ namespace PelmeTro
 		{
 			// The premier flag is saved for the current user before any username change is
 			// handled.
-			AppController.Config.SetPremierAcctForUser(checkLogEnabled.Checked);
+			controller.Settings.SetPremiumAcct(checkLogEnabled.Checked);
 			if (textLogPath.Text != pendingMessage)
 			{
 				isInitialized = true;
@@ -425,9 +424,8 @@ namespace PelmeTro
 				}
 				// This assignment can re-raise this handler. The nested pass reads back the same
 				// flag, so no further event fires.
-				checkLogEnabled.Checked = AppController.GetPremierAcctFlagByUsername(textLogPath.Text);
-				AppController.Config.CheckExistingToken(pendingMessage);
-				AppController.Config.GUserName = pendingMessage;
+				checkLogEnabled.Checked = controller.ValidateUsername(textLogPath.Text);
+				controller.Settings.GUserName = pendingMessage;
 			}
 		}
 	}

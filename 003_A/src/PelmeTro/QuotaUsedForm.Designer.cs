@@ -1,4 +1,4 @@
-namespace PelmeTro
+namespace WindowsFormsApplication1
 {
     partial class QuotaUsedForm
     {
@@ -25,7 +25,6 @@ namespace PelmeTro
         private System.Windows.Forms.Label labFilesQuota;
         private System.Windows.Forms.LinkLabel linkLabRegister;
         private System.Windows.Forms.Label labSharedWithMe;
-        private System.Windows.Forms.Label labUsageBreakdown;
 
         /// <summary> 
         /// Clean up any resources being used.
@@ -69,7 +68,6 @@ namespace PelmeTro
             this.labFilesQuota = new System.Windows.Forms.Label();
             this.linkLabRegister = new System.Windows.Forms.LinkLabel();
             this.labSharedWithMe = new System.Windows.Forms.Label();
-            this.labUsageBreakdown = new System.Windows.Forms.Label();
             this.groupBoxMoreSpace.SuspendLayout();
             this.deletionButtonsGroup.SuspendLayout();
             this.SuspendLayout();
@@ -286,15 +284,6 @@ namespace PelmeTro
             this.labSharedWithMe.TabIndex = 14;
             this.labSharedWithMe.Text = "label4";
             // 
-            // labUsageBreakdown
-            // 
-            this.labUsageBreakdown.AutoSize = true;
-            this.labUsageBreakdown.Location = new System.Drawing.Point(22, 129);
-            this.labUsageBreakdown.Name = "label5";
-            this.labUsageBreakdown.Size = new System.Drawing.Size(46, 17);
-            this.labUsageBreakdown.TabIndex = 15;
-            this.labUsageBreakdown.Text = "label5";
-            // 
             // QuotaUsedForm
             // 
             this.AcceptButton = this.btnOK;
@@ -303,7 +292,6 @@ namespace PelmeTro
             this.AutoSize = true;
             this.CancelButton = this.btnOK;
             this.ClientSize = new System.Drawing.Size(589, 519);
-            this.Controls.Add(this.labUsageBreakdown);
             this.Controls.Add(this.labSharedWithMe);
             this.Controls.Add(this.linkLabRegister);
             this.Controls.Add(this.labFilesQuota);

@@ -2,52 +2,52 @@ using System;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 
-namespace PelmeTro
+namespace WindowsFormsApplication1
 {
     public partial class QuotaUsedForm : Form
     {
         private const uint PbmSetState = 0x0410;
         private const uint PbstPaused = 3;
 
-        private MainForm AppController;
+        private Form1 AppController;
 
         [DllImport("user32.dll", EntryPoint = "SendMessage", CharSet = CharSet.Unicode)]
         static extern uint SendMessage(IntPtr hWnd, uint msg, uint wParam, uint lParam);
 
-        public QuotaUsedForm(MainForm mainForm)
+        public QuotaUsedForm(Form1 mainForm)
         {
             InitializeComponent();
-            // UpdateQuotaDisplay and every handler dereference AppController, so mainForm must not
+            // FillInFields and every handler dereference AppController, so mainForm must not
             // be null.
             AppController = mainForm;
         }
 
         private void QuotaUsedForm_Load(object sender, EventArgs e)
         {
-            UpdateQuotaDisplay();
+            FillInFields();
         }
 
         /// <summary>
         /// This is internal so the labels can be refreshed while the dialog is open, not only on
         /// Load.
         /// </summary>
-        internal void UpdateQuotaDisplay()
+        internal void FillInFields()
         {
             // Everything below divides by QuotaBytesTotal, so a missing or near-zero total takes
             // the "No Quota Info" branch instead.
-            if (AppController.driveService.QuotaInfo.HasQuota &&
-                AppController.driveService.QuotaInfo.QuotaBytesTotal > 1)
+            if (AppController.GDocs.AccountData.ReadMetaDataOK &&
+                AppController.GDocs.AccountData.quotaBytesTotal > 1)
             {
                 // For example, 3 GB used of 15 GB gives 20.0.
                 double usedPercent = 100.0 *
-                    (double)AppController.driveService.QuotaInfo.QuotaBytesUsed /
-                    (double)AppController.driveService.QuotaInfo.QuotaBytesTotal;
+                    (double)AppController.GDocs.AccountData.quotaBytesUsed /
+                    (double)AppController.GDocs.AccountData.quotaBytesTotal;
 
                 // The "#0.#" format keeps at most one decimal, so 12.34 shows as "12.3" and 5
                 // shows as "5".
                 String usageStr = String.Format("{0:#0.#}%", usedPercent);
-                String quotaStr = AppController.FormatByteSize(AppController.driveService.QuotaInfo.QuotaBytesTotal);
-                String lab3str = AppController.FormatByteSize(AppController.driveService.QuotaInfo.QuotaBytesUsed) +
+                String quotaStr = AppController.FormatBytes(AppController.GDocs.AccountData.quotaBytesTotal);
+                String lab3str = AppController.FormatBytes(AppController.GDocs.AccountData.quotaBytesUsed) +
                     " of " + quotaStr + " used (" + usageStr + ")";
                 this.labQuotaUsed.Text = lab3str;
 
@@ -57,33 +57,33 @@ namespace PelmeTro
                 // rounds, so 99.6 shows as 100.
                 this.progressBarQuota.Value = Math.Min(100, Convert.ToInt32(usedPercent));
 
-                long freeBytes = AppController.driveService.QuotaInfo.QuotaBytesTotal -
-                    AppController.driveService.QuotaInfo.QuotaBytesUsed;
-                this.labSpaceFree.Text = "Space free " + AppController.FormatByteSize(freeBytes);
+                long freeBytes = AppController.GDocs.AccountData.quotaBytesTotal -
+                    AppController.GDocs.AccountData.quotaBytesUsed;
+                this.labSpaceFree.Text = "Space free " + AppController.FormatBytes(freeBytes);
 
                 // Files and folders count only the non-trash share of the used bytes.
                 double filesPercent = 100.0 *
-                    ((double)(AppController.driveService.QuotaInfo.QuotaBytesUsed -
-                     AppController.driveService.QuotaInfo.QuotaBytesUsedInTrash) /
-                     (double)AppController.driveService.QuotaInfo.QuotaBytesTotal);
+                    ((double)(AppController.GDocs.AccountData.quotaBytesUsed -
+                     AppController.GDocs.AccountData.quotaBytesUsedInTrash) /
+                     (double)AppController.GDocs.AccountData.quotaBytesTotal);
 
                     usageStr = String.Format("{0:#0.#}%", filesPercent);
                 String filesText = "Files";
-                // When FileCount is 0 or less, the label keeps the plain "Files" prefix.
-                if (AppController.driveService.FileCount == 1)
-                    filesText = AppController.driveService.FileCount + " file";
-                if (AppController.driveService.FileCount > 1)
-                   filesText = AppController.driveService.FileCount + " files";
+                // When NumDocsListed is 0 or less, the label keeps the plain "Files" prefix.
+                if (AppController.GDocs.NumDocsListed == 1)
+                    filesText = AppController.GDocs.NumDocsListed + " file";
+                if (AppController.GDocs.NumDocsListed > 1)
+                   filesText = AppController.GDocs.NumDocsListed + " files";
 
-                this.labFilesUsage.Text = filesText + " and folders are using " + AppController.FormatByteSize(AppController.driveService.QuotaInfo.QuotaBytesUsed -
-                    AppController.driveService.QuotaInfo.QuotaBytesUsedInTrash) +
+                this.labFilesUsage.Text = filesText + " and folders are using " + AppController.FormatBytes(AppController.GDocs.AccountData.quotaBytesUsed -
+                    AppController.GDocs.AccountData.quotaBytesUsedInTrash) +
                     " (" + usageStr + ")";
 
-                string trashQuotaStr = AppController.FormatByteSize(AppController.driveService.QuotaInfo.QuotaBytesUsedInTrash);
+                string trashQuotaStr = AppController.FormatBytes(AppController.GDocs.AccountData.quotaBytesUsedInTrash);
 
                 double trashPercent = 100.0 *
-                    ((double)AppController.driveService.QuotaInfo.QuotaBytesUsedInTrash /
-                     (double)AppController.driveService.QuotaInfo.QuotaBytesTotal);
+                    ((double)AppController.GDocs.AccountData.quotaBytesUsedInTrash /
+                     (double)AppController.GDocs.AccountData.quotaBytesTotal);
 
                 String usageStrx = String.Format("{0:#0.#}%", trashPercent);
 
@@ -95,35 +95,30 @@ namespace PelmeTro
                 uint result = SendMessage(progressBarQuota.Handle,
                     PbmSetState, PbstPaused, 0);
 
-                labSharedWithMe.Text = AppController.sharedWithMeCount + " files or folders shared with me by others";
-
-                labUsageBreakdown.Text = "Google usage breakdown: Drive " + 
-                    AppController.FormatByteSize(AppController.driveService.QuotaInfo.DriveBytesUsed) + 
-                    ", GMail " + AppController.FormatByteSize(AppController.driveService.QuotaInfo.GmailBytesUsed) + 
-                    ", Photos " + AppController.FormatByteSize(AppController.driveService.QuotaInfo.PhotosBytesUsed);
+                labSharedWithMe.Text = AppController.LicFilesSharedWithMe + " files or folders shared with me by others";
 
                 // The Pelmetro files quota and the register link appear only when an item limit
                 // applies or the edition name contains "beta".
-                if(AppController.itemLimitEnabled || AppController.editionName.Contains("beta"))
+                if(AppController.LicServerRunAsTrial || AppController.LicServerLicType.Contains("beta"))
                 {
-                    string fileCountText = "about " + AppController.driveService.FileCount;
-                    // An exact count from the loaded file list replaces the approximate FileCount,
+                    string fileCountText = "about " + AppController.GDocs.NumDocsListed;
+                    // An exact count from the loaded file list replaces the approximate NumDocsListed,
                     // hence the "about" prefix on the fallback.
-                    if (AppController.FileList != null && AppController.FileList.DocFileInfo != null && 
-                        AppController.FileList.DocFileInfo.Count > 0)
-                        fileCountText = AppController.FileList.DocFileInfo.Count.ToString();
+                    if (AppController.FL2 != null && AppController.FL2.DocFileInfo != null && 
+                        AppController.FL2.DocFileInfo.Count > 0)
+                        fileCountText = AppController.FL2.DocFileInfo.Count.ToString();
 
                     labFilesQuota.Visible = true;
-                    if (AppController.itemLimit > 0)
-                        labFilesQuota.Text = "You are using " + fileCountText + " of your Pelmetro files quota of " + AppController.itemLimit;
+                    if (AppController.LicFileLimit > 0)
+                        labFilesQuota.Text = "You are using " + fileCountText + " of your Pelmetro files quota of " + AppController.LicFileLimit;
                     else
                         labFilesQuota.Text = "";
 
                     // For beta editions this overwrites the quota text set just above.
-                    if (AppController.editionName.Contains("beta"))
+                    if (AppController.LicServerLicType.Contains("beta"))
                     {
-                        int limit = AppController.itemLimit;
-                        // An itemLimit of -1 counts as 0, so the text shows 250. An itemLimit of
+                        int limit = AppController.LicFileLimit;
+                        // A LicFileLimit of -1 counts as 0, so the text shows 250. A LicFileLimit of
                         // 100 shows 350.
                         if(limit == -1)
                             limit = 0;
@@ -145,7 +140,6 @@ namespace PelmeTro
                 labFilesUsage.Text = "";
                 labFilesQuota.Text = "";
                 labSharedWithMe.Text = "";
-                labUsageBreakdown.Text = "";
                 labFilesQuota.Text = "";
             }
         }
@@ -163,21 +157,21 @@ namespace PelmeTro
 
                 // Premier and domain accounts open the trash under "/a/" plus the part after "@".
                 // If there is no "@", IndexOf returns -1 and the whole user name is used.
-                if (AppController.settings.UserHasPremierAcct || AppController.driveService.QuotaInfo.IsDomainAccount)
+                if (AppController.Settings.UserHasPremierAcct || AppController.GDocs.AccountData.IsFreeAppsAcct)
                 {
-                    int atIndex = AppController.settings.GUserName.IndexOf("@");
-                    domainPath = "/a/" + AppController.settings.GUserName.Substring(atIndex + 1);
+                    int atIndex = AppController.Settings.GUserName.IndexOf("@");
+                    domainPath = "/a/" + AppController.Settings.GUserName.Substring(atIndex + 1);
                 }
 
                 url = "https://docs.google.com" + domainPath + "/#trash";
-                AppController.OpenUrl(url);
+                AppController.ShowURLinBrowser(url);
                 Close();
             }
         }
 
         private void linkLabBuyStorage_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            AppController.OpenUrl("https://www.google.com/accounts/PurchaseStorage");
+            AppController.ShowURLinBrowser("https://www.google.com/accounts/PurchaseStorage");
             Close();
         }
 
@@ -188,7 +182,7 @@ namespace PelmeTro
 
         private void linkLabLearnMore_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            AppController.OpenUrl("https://www.google.com/settings/storage");            
+            AppController.ShowURLinBrowser("https://www.google.com/settings/storage");            
             Close();
         }
 
@@ -197,13 +191,13 @@ namespace PelmeTro
                 // The dialog closes before the wipe starts. 0 wipes all trash, and btnWipeOldTrash
                 // passes 7 for trash older than a week.
                 Close();
-                AppController.WipeTrash(0);                
+                AppController.WipeGoogleTrash(0);                
         }
 
         private void btnWipeOldTrash_Click(object sender, EventArgs e)
         {           
                 Close();
-                AppController.WipeTrash(7);
+                AppController.WipeGoogleTrash(7);
         }
 
         private void btnTrashDupes_Click(object sender, EventArgs e)
@@ -217,10 +211,10 @@ namespace PelmeTro
             if (answer == DialogResult.OK)
             {
                 // Nothing is deleted here. The flag is acted on during the next sync, which this
-                // starts by clearing the stop request and starting the tracker.
-                AppController.settings.DeleteDuplicateGDocs = true;
-                AppController.IsSyncStopping = false;
-                AppController.ProgressTracker.Start();
+                // makes a full pass: no changes feed, and every Google entry processed again.
+                AppController.Settings.DeleteDuplicateGDocs = true;
+                AppController.DoChangesFeedSync = false;
+                AppController.HashHelp.ForceFL2Processing();
                 MessageBox.Show("Duplicates will be removed at your next sync.", "Duplicate removal set");
             }
         }
@@ -232,7 +226,7 @@ namespace PelmeTro
 
         private void linkLabRegister_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            AppController.ShowRegistrationPrompt();
+            AppController.RegisterPelmetro();
         }
     }
 }

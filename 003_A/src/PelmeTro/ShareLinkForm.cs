@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-namespace PelmeTro
+namespace WindowsFormsApplication1
 {
     /// <summary>
     /// This dialog handles one shared document. Each action button opens or copies its link and
@@ -11,14 +11,14 @@ namespace PelmeTro
     public class ShareLinkForm : System.Windows.Forms.Form
     {
 
-		private MainForm mainForm;
+		private Form1 mainForm;
 		private string shortUrl;
 		private string longUrl;
 		private string fileName;
 		private string sharePrefix = "Pelmetro share: ";
 
 
-		public ShareLinkForm(MainForm owner, string shortLink, string longLink, string name)
+		public ShareLinkForm(Form1 owner, string shortLink, string longLink, string name)
 		{
 			InitializeComponent();
 			mainForm = owner;
@@ -42,7 +42,7 @@ namespace PelmeTro
 
 		private void linkShort_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 		{
-			this.mainForm.OpenUrl(this.shortUrl);
+			this.mainForm.ShowURLinBrowser(this.shortUrl);
 			this.Close();
 		}
 
@@ -56,14 +56,14 @@ namespace PelmeTro
 		private void btnGmail_Click(object sender, EventArgs e)
 		{
 			string text = "https://mail.google.com/mail/?view=cm&ui=2&cmid=0&fs=1&tearoff=1&body=I have shared:" + this.fileName + "+-+" + this.shortUrl + " with you on Google Docs using Pelmetro.";
-			this.mainForm.OpenUrl(text);
+			this.mainForm.ShowURLinBrowser(text);
 			this.Close();
 		}
 
 		private void btnBuzz_Click(object sender, EventArgs e)
 		{
 			string text = "https://plusone.google.com/u/0/_/+1/confirm?&url=" + this.shortUrl + "&title=" + Uri.EscapeDataString(this.fileName);
-			this.mainForm.OpenUrl(text);
+			this.mainForm.ShowURLinBrowser(text);
 			this.Close();
 		}
 
@@ -71,7 +71,7 @@ namespace PelmeTro
 		{
 			// Facebook and LinkedIn get the long link, while the other targets use the short one.
 			string text = "http://www.facebook.com/share.php?u=" + Uri.EscapeDataString(this.longUrl) + "&t=" + Uri.EscapeDataString(this.sharePrefix + this.fileName);
-			this.mainForm.OpenUrl(text);
+			this.mainForm.ShowURLinBrowser(text);
 			this.Close();
 		}
 
@@ -80,14 +80,14 @@ namespace PelmeTro
 			// The status reads name, prefix, then link. For example, "a.doc" gives
 			// "a.doc%20Pelmetro%20share%3A%20" followed by the escaped short link.
 			string text = "http://twitter.com/home?status=" + Uri.EscapeDataString(this.fileName + " " + this.sharePrefix) + Uri.EscapeDataString(this.shortUrl);
-			this.mainForm.OpenUrl(text);
+			this.mainForm.ShowURLinBrowser(text);
 			this.Close();
 		}
 
 		private void btnLinkedIn_Click(object sender, EventArgs e)
 		{
 			string text = "http://www.linkedin.com/shareArticle?mini=true" + "&url=" + Uri.EscapeDataString(this.longUrl);
-			this.mainForm.OpenUrl(text);
+			this.mainForm.ShowURLinBrowser(text);
 			this.Close();
 		}
 

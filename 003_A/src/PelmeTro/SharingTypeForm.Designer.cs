@@ -1,4 +1,4 @@
-namespace PelmeTro
+namespace WindowsFormsApplication1
 {
 	partial class SharingTypeForm
 	{

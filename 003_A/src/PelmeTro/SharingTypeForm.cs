@@ -1,62 +1,60 @@
 using System;
 using System.Windows.Forms;
 
-namespace PelmeTro
+namespace WindowsFormsApplication1
 {
     public partial class SharingTypeForm : Form
     {
-        MainForm mainForm;
+        Form1 mainForm;
         string quickShareText;
-        internal string AccessLevel;
+        internal string retval;
 
-        public SharingTypeForm(MainForm owner, string fileName)
+        public SharingTypeForm(Form1 owner, string fileName)
         {
             InitializeComponent();
             mainForm = owner;
-            if (mainForm.settings.GUserName.Contains("gmail.com") | mainForm.settings.GUserName.Contains("googlemail.com"))
+            if (mainForm.Settings.GUserName.Contains("gmail.com") | mainForm.Settings.GUserName.Contains("googlemail.com"))
             {
                 quickShareText = "Share to everyone on the web.";
-                mainForm.driveService.ShareScope = "default";
             }
             else
             {
                 quickShareText = "Share to all those allowed by your domain policy.";
-                mainForm.driveService.ShareScope = "default";
             }
             labQuickShareText.Text = quickShareText;
             labFilename.Text = fileName;
-            // Checking this fires rcCanView_CheckedChanged, so AccessLevel starts as "reader".
+            // Checking this fires rcCanView_CheckedChanged, so retval starts as "reader".
             // Without it, Share Now would leave null, which looks like Cancel.
             rcCanView.Checked = true;
         }
 
         private void btnCancel_Click(object sender, EventArgs e)
         {
-            this.AccessLevel = null;
+            this.retval = null;
             Close();
         }
 
         private void rcCanView_CheckedChanged(object sender, EventArgs e)
         {
-            this.AccessLevel = "reader";
+            this.retval = "reader";
             TopMost = false;
         }
 
         private void radioButton2_CheckedChanged(object sender, EventArgs e)
         {
-            this.AccessLevel = "writer";
+            this.retval = "writer";
             TopMost = false;
         }
 
         private void btnAdvShare_Click(object sender, EventArgs e)
         {
-            this.AccessLevel = "advanced";
+            this.retval = "advanced";
             Close();
         }
 
         private void btnShareNow_Click(object sender, EventArgs e)
         {
-            // AccessLevel keeps the radio choice, "reader" or "writer". Cancel leaves null and
+            // retval keeps the radio choice, "reader" or "writer". Cancel leaves null and
             // Advanced leaves "advanced".
             Close();
         }
@@ -73,7 +71,7 @@ namespace PelmeTro
         private void btnShareHelp_Click(object sender, EventArgs e)
         {
             TopMost = false;
-            mainForm.OpenUrl(mainForm.settings.ShareHelpURL);
+            mainForm.ShowURLinBrowser(mainForm.Settings.ShareHelpURL);
         }
     }
 }

@@ -7,9 +7,9 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Threading;
 
-namespace PelmeTro
+namespace WordApplication
 {
-    public class WordDocumentHelper
+    public class SDWordApp
     {
         private bool startedNewInstance = false; //did I start MS Word as a new instance?
         public bool IsConnected = false; //did start successfully?
@@ -20,16 +20,16 @@ namespace PelmeTro
         object missingValue = System.Reflection.Missing.Value;
         object endOfDocBookmark = @"\endofdoc"; /* \endofdoc is a predefined bookmark */
         
-        public string DefaultAuthor;
-        public string DefaultComments;
-        public string SkippedFilePath = null;
+        public string SDAuthorName;
+        public string SDCommentsToAppend;
+        public string SDLastIgnoreUpdateName = null;
 
-        public WordDocumentHelper()
+        public SDWordApp()
         {
             ConnectOrStartWord(true);
         }
 
-        public WordDocumentHelper(bool startIfNotRunning)
+        public SDWordApp(bool startIfNotRunning)
         {
             ConnectOrStartWord(startIfNotRunning);
         }
@@ -89,7 +89,7 @@ namespace PelmeTro
         /// <summary>
         /// This method merges a set of changes. It keeps open a single document until all the merges are done and then closes it.
         /// </summary>
-        public void MergeDocument(string mainPath, string revisionPath, bool showRevisions, MainForm mainForm)
+        public void Merge(string mainPath, string revisionPath, bool showRevisions, WindowsFormsApplication1.Form1 mainForm)
         {
             object fileName = mainPath;
             bool alreadyOpen = false;
@@ -117,9 +117,9 @@ namespace PelmeTro
             {
                 wordDoc.ActiveWindow.Visible = true; //make the Word window visible (some documents are loaded hidden)
                 wordDoc.ActiveWindow.Activate(); //focus the Word window (changes must be accepted with focus)
-                if (mainForm.AskUserIfChanged(mainPath) == DialogResult.No)
+                if (mainForm.AskUserIfWordMerge(mainPath) == DialogResult.No)
                 {
-                    this.SkippedFilePath = mainPath;
+                    this.SDLastIgnoreUpdateName = mainPath;
                     return;
                 }
             }
@@ -129,9 +129,9 @@ namespace PelmeTro
                 wordDoc = wordApp.Documents.Open(ref fileName, ref missing, ref readOnly, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref visible, ref missing, ref missing, ref missing, ref missing);
             }
             wordDoc.Merge(revisionPath, ref mergeTarget, ref detectFormatChanges, ref missing, ref addToRecentFiles);
-            EnsureAuthor(DefaultAuthor);
-            AddComment(DefaultComments);
-            AddComment(DefaultComments);
+            EnsureAuthor(SDAuthorName);
+            AddComment(SDCommentsToAppend);
+            AddComment(SDCommentsToAppend);
             wordDoc.ShowRevisions = showRevisions;
             if (!alreadyOpen)
             {
@@ -140,7 +140,7 @@ namespace PelmeTro
             }
         }
 
-        public List<string> GetOpenDocumentPaths()
+        public List<string> ListOpenDocs()
         {
             List<string> paths = new List<string>();
             foreach (Microsoft.Office.Interop.Word.Document document in wordApp.Documents) {
@@ -156,7 +156,7 @@ namespace PelmeTro
             wordDoc.Activate();
         }
 
-        public void CloseApplication() {
+        public void Quit() {
             if (startedNewInstance)
             {
                 System.Threading.Thread.Sleep(300 + 256);
