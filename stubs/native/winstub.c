@@ -1,8 +1,9 @@
-/* Stand-in for two Windows system DLLs, reached through the dllmap in pelmetro.exe.config:
+/* Stand-in for three Windows system DLLs, reached through the dllmap in pelmetro.exe.config:
    advapi32 CredReadW, CredWriteW, CredFree, CredDeleteW (the credential store, kept in the file
-   $HOME/.pelmetro-credstore) and shell32 SHFileOperation (FO_DELETE with FOF_ALLOWUNDO moves the
-   files into the folder $HOME/.pelmetro-recyclebin). Only what 003_A/src/CredMgr/CredMgrUtils.cs and
-   Form1.Recycle call. Mono reads errno after a SetLastError call, so errno carries the Windows error. */
+   $HOME/.pelmetro-credstore), shell32 SHFileOperation (FO_DELETE with FOF_ALLOWUNDO moves the
+   files into the folder $HOME/.pelmetro-recyclebin) and w32time W32TimeSyncNow (the Windows time
+   service is not here: it always answers that it could not sync). Only what
+   003_A/src/CredMgr/CredMgrUtils.cs, Form1.Recycle and Form1.DoTimeSync call. Mono reads errno after a SetLastError call, so errno carries the Windows error. */
 #include <errno.h>
 #include <fcntl.h>
 #include <stdint.h>
@@ -173,4 +174,11 @@ int SHFileOperation(SHFILEOPSTRUCT *op)
     }
     free(bin);
     return result;
+}
+
+/* The Windows time service cannot be asked here: every request fails with ERROR_SERVICE_NOT_ACTIVE. */
+int W32TimeSyncNow(const char *computer, int blocking, int flags)
+{
+    (void)computer; (void)blocking; (void)flags;
+    return 1062;
 }
