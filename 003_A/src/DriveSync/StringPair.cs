@@ -4,13 +4,11 @@ using System.Windows.Forms;
 using Google.GData.Client;
 using Google.GData.Extensions;
 
-using Utility;
 using Google.Apis.Drive.v2;
 using Google.Apis.Drive.v2.Data;
 
 using Google.Documents;
 
-using Alphaleonis.Win32.Security;
 using Alphaleonis.Win32.Filesystem;
 
 using AppSettings;
@@ -20,7 +18,6 @@ using System.Security.Cryptography;
 using System.Timers;
 using LocalFileListGen;
 using Google.GData.Documents;
-using Google.GData.Contacts;
 using File = Alphaleonis.Win32.Filesystem.File;
 
 namespace DriveSync

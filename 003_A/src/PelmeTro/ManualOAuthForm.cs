@@ -2,11 +2,11 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace PelmeTro
+namespace WindowsFormsApplication1
 {
     public class ManualOAuthForm : Form
     {
-        private MainForm m_set;
+        private Form1 m_set;
 
         /// <summary>
         /// Must be assigned before the form loads, because the Load handler copies it into the link
@@ -41,7 +41,7 @@ namespace PelmeTro
         /// </summary>
         public string AccessCode = "";
 
-        public ManualOAuthForm(MainForm set)
+        public ManualOAuthForm(Form1 set)
         {
             this.InitializeComponent();
             this.m_set = set;
