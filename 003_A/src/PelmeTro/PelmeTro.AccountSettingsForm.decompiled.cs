@@ -124,7 +124,16 @@ namespace WindowsFormsApplication1
 				{
 					comboFilter.Items.Add(controller.VolumeUtils1.CurrentDrive);
 				}
-				controller.VolumeUtils1.BuildDriveList();
+				try
+				{
+					controller.VolumeUtils1.BuildDriveList();
+				}
+				catch (Exception ex)
+				{
+					// Reported as MapGDrive reports it; the combo then stays empty.
+					controller.ProgramErrorHandler(1, ex, "Error during drive letter mapping");
+					return;
+				}
 				foreach (string allAssignedDriveLetter in controller.VolumeUtils1.availableDrives)
 				{
 					comboFilter.Items.Add(allAssignedDriveLetter);
