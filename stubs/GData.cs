@@ -49,7 +49,8 @@ namespace Google.GData.Client
         public bool ReadOnly { get { return AtomEntry.EditUri == null; } }
     }
 
-    // A request the server refused: the inner WebException names the HTTP status, e.g. "(404)".
+    // A request that failed or that the server refused, with the client's message "Execution of
+    // request failed: <uri>"; the inner WebException names the HTTP status, e.g. "(404)".
     public class GDataRequestException : Exception
     {
         public GDataRequestException(string message, Exception innerException) : base(message, innerException) { }

@@ -276,7 +276,7 @@ namespace Google.GData.Documents
 
         private static GDataRequestException Fail(int code, string status)
         {
-            return new GDataRequestException("The request failed: (" + code + ") " + status,
+            return new GDataRequestException("Execution of request failed: " + FeedUri,
                 new WebException("The remote server returned an error: (" + code + ") " + status + "."));
         }
 

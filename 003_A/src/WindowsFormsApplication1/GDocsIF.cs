@@ -358,11 +358,12 @@ namespace WindowsFormsApplication1
         }
 
         /// <summary>
-        /// Whether the document last merged in Word changed on Google after the merge.
+        /// Whether the document last merged in Word changed on Google after the merge; false while
+        /// there was no merge (the entry has no id) or the document is gone.
         /// </summary>
         internal bool CheckWordDocChanged(CDocFileInfo DFI)
         {
-            DocumentEntry e = GetDocumentEntryNoCache(DFI.fastResID, true);
+            DocumentEntry e = GetUnlessGone(DFI.fastResID, true);
             return e != null && e.Updated > DFI.FileTime;
         }
 
@@ -384,19 +385,28 @@ namespace WindowsFormsApplication1
             DocumentEntry e;
             if (string.IsNullOrEmpty(ResID)) return null;
             if (EntryCache.TryGetValue(ResID, out e)) return e;
-            return GetDocumentEntryNoCache(ResID, false);
+            return GetUnlessGone(ResID, false);
         }
 
         /// <summary>
-        /// Null when the item does not exist, or with SkipTrashed when it is in the trash.
+        /// Null with SkipTrashed when the item is in the trash. An item deleted for good is a
+        /// failed request (404), as the server answers it.
         /// </summary>
         internal DocumentEntry GetDocumentEntryNoCache(string ResID, bool SkipTrashed)
         {
+            DocumentEntry e = Service.Get(ResID);
+            EntryCache[e.ResourceId] = e;
+            return SkipTrashed && e.Deleted ? null : e;
+        }
+
+        /// <summary>
+        /// As GetDocumentEntryNoCache, but null when the item is deleted for good.
+        /// </summary>
+        private DocumentEntry GetUnlessGone(string ResID, bool SkipTrashed)
+        {
             try
             {
-                DocumentEntry e = Service.Get(ResID);
-                EntryCache[e.ResourceId] = e;
-                return SkipTrashed && e.Deleted ? null : e;
+                return GetDocumentEntryNoCache(ResID, SkipTrashed);
             }
             catch (GDataRequestException ex)
             {
@@ -443,7 +453,7 @@ namespace WindowsFormsApplication1
         /// </summary>
         internal int IsFileReallyDeleted(string ResID)
         {
-            DocumentEntry e = GetDocumentEntryNoCache(ResID, false);
+            DocumentEntry e = GetUnlessGone(ResID, false);
             if (e == null) return 2;
             if (e.Deleted) return 1;
             DocumentEntry top = e;
@@ -458,7 +468,7 @@ namespace WindowsFormsApplication1
         {
             foreach (AtomLink link in e.ParentFolders)
             {
-                DocumentEntry parent = GetDocumentEntryNoCache(ParentID(link), true);
+                DocumentEntry parent = GetUnlessGone(ParentID(link), true);
                 if (parent != null) return parent;
             }
             return null;
