@@ -696,7 +696,7 @@ namespace WindowsFormsApplication1
                         ProcessUploadList();
                     }
 
-                    string FilenameNoPath = Path.GetFileNameWithoutExtension(Path.GetFileName(PathFile));
+                    string FilenameNoPath = Path.GetFileNameWithoutExtension(Path.GetFileName(PathFile.TrimEnd('\\')));
                     ViewDone = false;
                     // Polls up to 4 times, 5 s apart (about 20 s), for the server to list the new
                     // document. The search window starts 2 minutes before uploadTime to allow for
