@@ -36,8 +36,13 @@ namespace Pelmetro.Tests
         {
             string file = Path.Combine(env.Store, "tester@example.com", "account.xml");
             if (!File.Exists(file)) return new DocumentsService.Item[0];
-            using (var s = File.OpenRead(file))
-                return ((DocumentsService.Account)new XmlSerializer(typeof(DocumentsService.Account)).Deserialize(s)).Items.Where(i => !i.Trashed && !i.Removed).ToArray();
+            for (int tries = 0; ; tries++)
+                try
+                {
+                    using (var s = File.OpenRead(file))
+                        return ((DocumentsService.Account)new XmlSerializer(typeof(DocumentsService.Account)).Deserialize(s)).Items.Where(i => !i.Trashed && !i.Removed).ToArray();
+                }
+                catch (InvalidOperationException) when (tries < 50) { System.Threading.Thread.Sleep(100); } // a child program is writing it
         }
         static DocumentsService.Item Item(TestEnv env, string name) { return Items(env).Single(i => Path.GetFileNameWithoutExtension(i.Title) == name); }
         static string Parent(TestEnv env, DocumentsService.Item i) { return string.Join(",", i.Parents.Select(p => Items(env).Single(x => x.Id == p).Title)); }
@@ -84,6 +89,21 @@ namespace Pelmetro.Tests
         }
 
         [Fact]
+        public void SecondStartHandsItsUploadToTheRunningCopyOverIpc()
+        {
+            // Mono gives client and server IPC channels one name, so the running copy is a child.
+            Signed((env, folder, f1, p) =>
+            {
+                string file = Put(env.Home + "/elsewhere/handed over.txt", "from the second start");
+                Assert.True(TestEnv.Pump(() => Items(env).Any(i => i.Title.StartsWith("ready")) && File.Exists(Socket), 90000));
+                Assert.True(System.Threading.Tasks.Task.Run(() => Program.NotifyPredecessor("upload", file)).Wait(60000));
+                Assert.True(TestEnv.Pump(() => Items(env).Any(i => i.Title.StartsWith("handed over")), 60000));
+                Assert.Equal("DirectUploads", Parent(env, Item(env, "handed over")));
+                Assert.True(File.Exists(folder + "DirectUploads\\handed over.txt"));
+            }, (env, folder) => Put(folder + "ready.txt", "synced once the running copy is up"), child: "");
+        }
+
+        [Fact]
         public void OpenUploadsAFileFromOutsideTheSyncFolderAndOpensItInTheBrowser()
         {
             Signed((env, folder, f1, p) =>
@@ -119,6 +139,30 @@ namespace Pelmetro.Tests
                 f1.IPCProcess("upload", env.Home + "\\outside\\holiday photos");
                 Assert.True(Item(env, "holiday photos").Id.StartsWith("folder:"));
                 Assert.True(File.Exists(folder + "holiday photos\\beach trip\\sea view.txt"));
+            });
+        }
+
+        [Fact]
+        public void ShareAsksTheSharingTypeSetsTheRoleShowsTheShortLinkAndMovesTheFile()
+        {
+            string asked = null, link = null;
+            Signed((env, folder, f1, p) =>
+            {
+                f1.IPCProcess("share", Put(env.Home + "/outside/share me.txt", "for everyone"));
+                Assert.Equal("share me.txt", asked);
+                Assert.StartsWith("https://goo.gl/", link);
+                var doc = Item(env, "share me");
+                Assert.Contains(doc.Acl, a => a.Scope == "default" && a.Role == "writer");
+                Assert.True(File.Exists(folder + "Public Share\\share me.txt"));
+                Assert.False(File.Exists(folder + "DirectUploads\\share me.txt"));
+                Assert.Equal("Public Share", Parent(env, doc));
+            }, answer: f =>
+            {
+                if (f is ShareLinkForm) { link = TestEnv.Field<LinkLabel>(f, "linkShort").Text; f.Close(); }
+                if (!(f is SharingTypeForm)) return;
+                asked = TestEnv.Field<Label>(f, "labFilename").Text;
+                TestEnv.Field<RadioButton>(f, "radioButton2").Checked = true; // can edit
+                TestEnv.Field<Button>(f, "btnShareNow").PerformClick();
             });
         }
 

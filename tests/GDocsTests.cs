@@ -14,17 +14,12 @@ namespace Pelmetro.Tests
     /// <summary>The program's Google Docs layer (Form1.GDocs) as Form1 drives it.</summary>
     public class GDocsTests
     {
-        static DocumentsService Store()
+        static void Seed(DocumentsService s, out DocumentEntry plans, out DocumentEntry one, out DocumentEntry note, out DocumentEntry gone)
         {
-            var s = new DocumentsService();
-            s.setUserCredentials("tester@example.com", "secretpw");
-            s.QueryClientLoginToken();
-            return s;
-        }
-
-        static DocumentEntry Put(DocumentsService s, string title, string folderId, string text, bool convert = false)
-        {
-            return new ResumableUploader().Insert(s, title, folderId, new MemoryStream(Encoding.ASCII.GetBytes(text)), convert);
+            plans = s.CreateFolder("Project Plans", null);
+            one = TestEnv.Put(s, "plan one.txt", plans.ResourceId, "one");
+            note = TestEnv.Put(s, "top note.txt", null, "top");
+            gone = TestEnv.Put(s, "old draft.txt", null, "draft");
         }
 
         /// <summary>Starts the program as Program.Main does and lets its first sync pass end paused.</summary>
@@ -49,14 +44,14 @@ namespace Pelmetro.Tests
             using (var env = new TestEnv())
             {
                 string folder = env.SignUp();
-                var s = Store();
+                var s = TestEnv.Google();
                 var plans = s.CreateFolder("Project Plans", null);
                 var level = s.CreateFolder("Second Level", plans.ResourceId);
-                Put(s, "top note.txt", null, "top");
-                Put(s, "plan one.txt", plans.ResourceId, "one");
-                Put(s, "deep file.txt", level.ResourceId, "deep");
-                Put(s, "Q1: costs?.txt", null, "bad name");    // characters Windows does not allow
-                Put(s, "Budget.csv", null, "a,b\n1,2\n", true); // becomes a native spreadsheet "Budget"
+                TestEnv.Put(s, "top note.txt", null, "top");
+                TestEnv.Put(s, "plan one.txt", plans.ResourceId, "one");
+                TestEnv.Put(s, "deep file.txt", level.ResourceId, "deep");
+                TestEnv.Put(s, "Q1: costs?.txt", null, "bad name");    // characters Windows does not allow
+                TestEnv.Put(s, "Budget.csv", null, "a,b\n1,2\n", true); // becomes a native spreadsheet "Budget"
 
                 var f1 = StartAndSyncOnce();
                 var paths = f1.FL2.DocFileInfo.Select(d => d.PathFile).OrderBy(p => p).ToArray();
@@ -88,7 +83,7 @@ namespace Pelmetro.Tests
                 Assert.Equal(Md5("written locally"), up.MD5Checksum);
                 Assert.StartsWith("file:", up.fastResID);
                 TestEnv.Stop(f1);
-                Assert.Equal(Md5("written locally"), Store().Get(up.fastResID).MD5Checksum);
+                Assert.Equal(Md5("written locally"), TestEnv.Google().Get(up.fastResID).MD5Checksum);
             }
         }
 
@@ -98,11 +93,9 @@ namespace Pelmetro.Tests
             using (var env = new TestEnv())
             {
                 string folder = env.SignUp();
-                var s = Store();
-                var plans = s.CreateFolder("Project Plans", null);
-                var one = Put(s, "plan one.txt", plans.ResourceId, "one");
-                var note = Put(s, "top note.txt", null, "top");
-                var gone = Put(s, "old draft.txt", null, "draft");
+                var s = TestEnv.Google();
+                DocumentEntry plans, one, note, gone;
+                Seed(s, out plans, out one, out note, out gone);
 
                 var f1 = StartAndSyncOnce();
                 Assert.True(f1.DoChangesFeedSync);
@@ -156,11 +149,11 @@ namespace Pelmetro.Tests
             using (var env = new TestEnv())
             {
                 env.SignUp();
-                var s = Store();
+                var s = TestEnv.Google();
                 var old = s.CreateFolder("old stuff", null);
-                var inOld = Put(s, "old plan.txt", old.ResourceId, "old");
-                var binned = Put(s, "binned note.txt", null, "bin");
-                var kept = Put(s, "kept note.txt", null, "keep");
+                var inOld = TestEnv.Put(s, "old plan.txt", old.ResourceId, "old");
+                var binned = TestEnv.Put(s, "binned note.txt", null, "bin");
+                var kept = TestEnv.Put(s, "kept note.txt", null, "keep");
 
                 var f1 = StartAndSyncOnce();
                 s.Delete(old.ResourceId, false);
@@ -185,6 +178,33 @@ namespace Pelmetro.Tests
                 Assert.True(f1.GeneralPauseAbort);
                 Assert.False(f1.GDocs.DoTrashListing);
                 TestEnv.Stop(f1);
+            }
+        }
+
+        [Fact]
+        public void GoogleDeletesAndMovesWhileTheProgramWasOffAreMirroredAtTheNextStart()
+        {
+            using (var env = new TestEnv())
+            {
+                string folder = env.SignUp();
+                var s = TestEnv.Google();
+                DocumentEntry plans, one, note, gone;
+                Seed(s, out plans, out one, out note, out gone);
+                var f1 = StartAndSyncOnce();
+                TestEnv.Stop(f1);
+                Assert.True(File.Exists(folder + "old draft.txt"));
+
+                s.Delete(gone.ResourceId, true);
+                s.Delete(note.ResourceId, false);
+                s.DeleteFromFolder(plans.ResourceId, one.ResourceId);
+                // the next start compares its first listing with the one saved at the last run
+                f1 = StartAndSyncOnce();
+                Assert.Equal(new[] { "plan one.txt", "Project Plans\\" }, f1.FL2.DocFileInfo.Select(d => d.PathFile).OrderBy(p => p).ToArray());
+                TestEnv.Stop(f1);
+                Assert.Equal("one", File.ReadAllText(folder + "plan one.txt"));
+                Assert.False(File.Exists(folder + "Project Plans\\plan one.txt"));
+                Assert.False(File.Exists(folder + "top note.txt"));    // trashed
+                Assert.False(File.Exists(folder + "old draft.txt"));   // deleted for good: the server answers 404
             }
         }
     }

@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using Google.GData.Client.ResumableUpload;
+using Google.GData.Documents;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -52,6 +54,21 @@ namespace Pelmetro.Tests
             settings.DoSerialization();
             f1.Dispose();
             return folder;
+        }
+
+        /// <summary>The stand-in Google Docs account that SignUp signs in to, seen by a second client.</summary>
+        public static DocumentsService Google()
+        {
+            var s = new DocumentsService();
+            s.setUserCredentials("tester@example.com", "secretpw");
+            s.QueryClientLoginToken();
+            return s;
+        }
+
+        /// <summary>Uploads a text file into a Google folder (null: the root) as another client would.</summary>
+        public static DocumentEntry Put(DocumentsService s, string title, string folderId, string text, bool convert = false)
+        {
+            return new ResumableUploader().Insert(s, title, folderId, new MemoryStream(System.Text.Encoding.ASCII.GetBytes(text)), convert);
         }
 
         /// <summary>Runs the message loop of this thread until the condition holds or the time is up.</summary>

@@ -36,12 +36,6 @@ namespace Pelmetro.Tests
         static string[] Hosts(TestEnv env) { return File.Exists(env.HostLog) ? File.ReadAllLines(env.HostLog) : new string[0]; }
         static bool Opened(TestEnv env, string line) { return TestEnv.Pump(() => Hosts(env).Contains(line), 10000); }
 
-        static DocumentsService Store()
-        {
-            var s = new DocumentsService(); s.setUserCredentials("tester@example.com", "secretpw"); s.QueryClientLoginToken();
-            return s;
-        }
-        static DocumentEntry Put(DocumentsService s, string title, string parent, string text) { return new ResumableUploader().Insert(s, title, parent, Bytes(text), false); }
         static Stream Bytes(string text) { return new MemoryStream(Encoding.ASCII.GetBytes(text)); }
 
         // A pass just started stops at its first Invoke until the UI thread runs again, so TestEnv.Stop
@@ -141,8 +135,8 @@ namespace Pelmetro.Tests
                 }
                 Assert.Equal(4, Hosts(env).Distinct().Count());
             }, env => {
-                var s = Store(); var work = s.CreateFolder("work stuff", null); var plans = s.CreateFolder("old plans", work.ResourceId);
-                foreach (var e in new[] { work, plans, Put(s, "plan a.txt", plans.ResourceId, "a"), Put(s, "budget sheet.txt", work.ResourceId, "b"), Put(s, "top note.txt", null, "t") })
+                var s = TestEnv.Google(); var work = s.CreateFolder("work stuff", null); var plans = s.CreateFolder("old plans", work.ResourceId);
+                foreach (var e in new[] { work, plans, TestEnv.Put(s, "plan a.txt", plans.ResourceId, "a"), TestEnv.Put(s, "budget sheet.txt", work.ResourceId, "b"), TestEnv.Put(s, "top note.txt", null, "t") })
                     uris[e.Title.Text + (e.ResourceId.StartsWith("folder") ? "\\" : "")] = e.AlternateUri.ToString();
             }, f1 => Click(f1, "noSyncYetToolStripMenuItem"), true); // nothing synced yet: nothing opens
         }
@@ -179,9 +173,9 @@ namespace Pelmetro.Tests
             Assert.EndsWith(" and folders are using 2.9 kB (0%)", TestEnv.Field<Label>(q, "labFilesUsage").Text);
             Assert.Equal("Trash is using 1000 bytes (0%)", TestEnv.Field<Label>(q, "labTrashUsage").Text);
         }, env => {
-            var s = Store();
-            Put(s, "big report.txt", s.CreateFolder("my folder", null).ResourceId, new string('x', 3000));
-            s.Delete(Put(s, "old notes.txt", null, new string('y', 1000)).ResourceId, false);
+            var s = TestEnv.Google();
+            TestEnv.Put(s, "big report.txt", s.CreateFolder("my folder", null).ResourceId, new string('x', 3000));
+            s.Delete(TestEnv.Put(s, "old notes.txt", null, new string('y', 1000)).ResourceId, false);
         }, f1 => {
             Click(f1, "moreInfoToolStripMenuItem"); // the account is not read yet
             Assert.Equal("No Quota Info", TestEnv.Field<Label>(f1.QuotaUsedForm1, "labQuotaUsed").Text);
@@ -221,6 +215,8 @@ namespace Pelmetro.Tests
         [Fact]
         public void AskWordMergeRemembersTheAnswerForOneDocument() => Run((env, f1) => {
             int asked = 0; bool keep = true; string answer = "&No";
+            f1.StatForm.PauseSyncNow(); // a pass's own boxes would open inside the asked dialog
+            Assert.True(TestEnv.Pump(() => !f1.MainLoopThreadBusy, 60000));
             using (var timer = new System.Windows.Forms.Timer { Interval = 200 })
             {
                 timer.Tick += (o, e) => // answers the dialog, ticking "do not ask again" or not
@@ -254,8 +250,8 @@ namespace Pelmetro.Tests
                 Assert.Contains(kept, f => !f.Contains("MergeTemp") && File.ReadAllText(f) == "local edit");
             }, env => {
                 AppSettings.AppSettingsC.Instance.SameTimeWindow = 10; AppSettings.AppSettingsC.Instance.DoSerialization();
-                var s = Store();
-                var doc = Put(s, "report plan.docx", s.CreateFolder("team docs", null).ResourceId, "first");
+                var s = TestEnv.Google();
+                var doc = TestEnv.Put(s, "report plan.docx", s.CreateFolder("team docs", null).ResourceId, "first");
                 var f0 = new Form1(); f0.Show();
                 try { WaitFirstSync(f0); } finally { TestEnv.Stop(f0); }
                 Assert.Equal("first", File.ReadAllText(local(env)));
@@ -273,7 +269,7 @@ namespace Pelmetro.Tests
             using (var env = new TestEnv())
             {
                 env.SignUp();
-                var s = Store(); Put(s, "exit note.txt", s.CreateFolder("last folder", null).ResourceId, "bye");
+                var s = TestEnv.Google(); TestEnv.Put(s, "exit note.txt", s.CreateFolder("last folder", null).ResourceId, "bye");
                 string exe = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../out/pelmetro.exe"));
                 // -onlyrunsynconce ends the program after one pass through NotifyMenuExit, the Exit item's path
                 var p = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" -onlyrunsynconce") { UseShellExecute = false });

@@ -59,6 +59,7 @@ namespace WindowsFormsApplication1
                 IPCInterruptedMainLoop = false;
 
                 this.GeneralPauseAbort = false;
+                GetDocListAbort = false;
                 RestartSyncFromLogin = false;
                 CriticalDownloadFailure = false;
                 LastFeedListWasChangesList = false;

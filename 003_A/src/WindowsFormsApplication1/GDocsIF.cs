@@ -701,9 +701,12 @@ namespace WindowsFormsApplication1
             Service.InsertIntoFolder(FolderResID ?? GetRootFolderResID(Settings.SharingSubDir.TrimEnd('\\')), Entry.ResourceId);
         }
 
+        /// <summary>
+        /// Takes the item out of the direct-upload folder (given by id, or found at the top by name).
+        /// </summary>
         internal void RemoveDocFromParent(DocumentEntry Entry, string ParentResID)
         {
-            Service.DeleteFromFolder(ParentResID, Entry.ResourceId);
+            Service.DeleteFromFolder(ParentResID ?? GetRootFolderResID(Settings.DirectUploadSubDir.TrimEnd('\\')), Entry.ResourceId);
         }
         #endregion
 
