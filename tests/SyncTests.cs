@@ -132,6 +132,31 @@ namespace Pelmetro.Tests
         }
 
         [Fact]
+        public void LocalRenamesAndDeletesAreMirroredToGoogle()
+        {
+            using (var env = new TestEnv())
+            {
+                string local = Path.Combine(env.Home, "my google docs");
+                env.SignUp();
+                Directory.CreateDirectory(local);
+                File.WriteAllText(Path.Combine(local, "old name.txt"), "kept text");
+                File.WriteAllText(Path.Combine(local, "drop me.txt"), "unwanted");
+                var s = TestEnv.Google();
+                var f1 = Start();
+                try
+                {
+                    Assert.True(Until(() => Passes(f1) >= 1 && !f1.MainLoopThreadBusy));
+                    Assert.Equal(new[] { "drop me.txt", "old name.txt" }, Titles(s));
+                    File.Move(Path.Combine(local, "old name.txt"), Path.Combine(local, "new name.txt"));
+                    File.Delete(Path.Combine(local, "drop me.txt"));
+                    Assert.True(Until(() => Titles(s).SequenceEqual(new[] { "new name.txt" })));
+                    Assert.Equal("kept text", Text(s, "new name.txt"));
+                }
+                finally { Stop(f1); }
+            }
+        }
+
+        [Fact]
         public void GoogleRenamesAndDeletesAreMirroredLocally()
         {
             using (var env = new TestEnv())

@@ -27,6 +27,9 @@ namespace WindowsFormsApplication1
 
         private static volatile String CurrentPFilename = "";
 
+        // The program's spelling of each watched folder, by the full path its watcher was given.
+        private static Dictionary<string, string> WatchedAs = new Dictionary<string, string>();
+
         public static volatile bool IgnoreEvents = false;
 
         private static String[] MSOfficeAndMiscExtensions = {  "doc", "docx", "xls", "xlsx", "ppt", "pps" , "pdf", "txt", "html", "htm", "rtf", "csv", "tsv", "tsb", "ods", "odt" };
@@ -35,14 +38,15 @@ namespace WindowsFormsApplication1
 
         public void AddWatcher(String PathToWatch)
         {
-            // Paths are lowercased and given a trailing backslash so the duplicate check below
-            // compares like with like; RemoveWatcher lowercases but adds no backslash.
-            PathToWatch = PathToWatch.ToLower();
-            if (!PathToWatch.EndsWith("\\")) PathToWatch += "\\";
+            // Paths are lowercased and the watcher gets the full path without a trailing
+            // backslash (Mono's watcher raises no events for a path holding one); the duplicate
+            // check below compares like with like. RemoveWatcher lowercases only.
+            PathToWatch = PathToWatch.ToLower().TrimEnd('\\');
+            string FullPath = Path.GetFullPath(PathToWatch);
 
             foreach (FileSystemWatcher fw in watcherList)
             {
-                if (fw.Path == PathToWatch)
+                if (fw.Path == FullPath)
                 {
                     return;
                 }
@@ -52,7 +56,8 @@ namespace WindowsFormsApplication1
             try
             {
                 FileSystemWatcher NewWatcher = new FileSystemWatcher();
-                NewWatcher.Path = PathToWatch;
+                NewWatcher.Path = FullPath;
+                WatchedAs[FullPath] = PathToWatch;
                 // 32768 bytes is a larger buffer than the default, so a burst of changes is less
                 // likely to overflow and drop events.
                 NewWatcher.InternalBufferSize = 32768;
@@ -178,20 +183,21 @@ namespace WindowsFormsApplication1
         private static void OnDeleted(object source, FileSystemEventArgs e)
         {
             if (IgnoreEvents) return;
+            string FullPath = ProgramPath(source, e.FullPath);
 
             try
             {
                 // Only the single most recent path is remembered, so a repeat delete is dropped
                 // only when no other delete came between.
-                if (LocalDelRenC.LastPFDel == e.FullPath) return; // drop the 2nd delete event (only works if the delete events come in quicker than other pelmetro events.
+                if (LocalDelRenC.LastPFDel == FullPath) return; // drop the 2nd delete event (only works if the delete events come in quicker than other pelmetro events.
 
 
-                if (IsIgnoredFile(e.FullPath)) return;
+                if (IsIgnoredFile(FullPath)) return;
 
                 // Order of the queue is the order events arrived; AddDelFailuresBack appends
                 // failures at the end, after any newer deletes.
-                LocalDelRenC.LocalDelPF.Add(e.FullPath);
-                LocalDelRenC.LastPFDel = e.FullPath;
+                LocalDelRenC.LocalDelPF.Add(FullPath);
+                LocalDelRenC.LastPFDel = FullPath;
                 DelCount++;
             }
             catch (Exception)
@@ -218,28 +224,29 @@ namespace WindowsFormsApplication1
         private static void OnRenamed(object source, RenamedEventArgs e)
         {
             if (IgnoreEvents) return;
+            string FullPath = ProgramPath(source, e.FullPath), OldFullPath = ProgramPath(source, e.OldFullPath);
 
             try
             {
-                if (LocalDelRenC.LastPFRen == e.FullPath) return; // drop the 2nd rename event
+                if (LocalDelRenC.LastPFRen == FullPath) return; // drop the 2nd rename event
 
                 // Office programs save by writing a temp file and renaming it over the real one,
                 // so such a rename counts as an edit even though the temp old name then stops it
                 // from being queued as a rename.
-                if (IsIgnoredOfficeTmpFile(e.OldFullPath) && IsKnownExtension(e.FullPath)) //word etc
+                if (IsIgnoredOfficeTmpFile(OldFullPath) && IsKnownExtension(FullPath)) //word etc
                 {
                     LocalDelRenC.ChangeCount++; //if you rename the tmp to a real name, we assume you edited it and saved it.
                 }
 
 
-                if (IsIgnoredFile(e.FullPath)) return;
-                if (IsIgnoredFile(e.OldFullPath)) return;
+                if (IsIgnoredFile(FullPath)) return;
+                if (IsIgnoredFile(OldFullPath)) return;
 
                 LocalDelRenC.LocalRenC lren = new LocalDelRenC.LocalRenC();
-                lren.OldPFName = e.OldFullPath;
-                lren.NewPFName = e.FullPath;
+                lren.OldPFName = OldFullPath;
+                lren.NewPFName = FullPath;
                 LocalDelRenC.LocalRen.Add(lren);
-                LocalDelRenC.LastPFRen = e.FullPath;
+                LocalDelRenC.LastPFRen = FullPath;
                 LocalDelRenC.RenCount++;
             }
             catch (Exception)
@@ -270,14 +277,24 @@ namespace WindowsFormsApplication1
         private static void OnChanged(object source, FileSystemEventArgs e)
         {
             if (IgnoreEvents) return;
+            string FullPath = ProgramPath(source, e.FullPath);
 
             // A rename or delete of a path is usually followed by Changed events for the same
             // path; these are not counted twice.
-            if (LocalDelRenC.LastPFRen == e.FullPath) return; //don't count if we just uploaded this as a rename
-            if (LocalDelRenC.LastPFDel == e.FullPath) return; //don't count if we just uploaded this as a delete
-            if (LocalDelRenC.CurrentPFilename == e.FullPath) return; // don't count if the sync system just opened it internall
-            if (IsIgnoredFile(e.FullPath)) return;
+            if (LocalDelRenC.LastPFRen == FullPath) return; //don't count if we just uploaded this as a rename
+            if (LocalDelRenC.LastPFDel == FullPath) return; //don't count if we just uploaded this as a delete
+            if (LocalDelRenC.CurrentPFilename == FullPath) return; // don't count if the sync system just opened it internall
+            if (IsIgnoredFile(FullPath)) return;
             LocalDelRenC.ChangeCount++;
+        }
+
+
+        // Under Mono the watcher reports a path under its full path with '/' separators; the
+        // program compares event paths with paths spelled the way it spells its folders.
+        private static string ProgramPath(object source, string EventPath)
+        {
+            string watched = ((FileSystemWatcher)source).Path;
+            return WatchedAs[watched] + EventPath.Substring(watched.Length).Replace('/', '\\');
         }
 
 
