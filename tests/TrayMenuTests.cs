@@ -221,11 +221,12 @@ namespace Pelmetro.Tests
             {
                 timer.Tick += (o, e) => // answers the dialog, ticking "do not ask again" or not
                 {
-                    foreach (var ask in Application.OpenForms.OfType<AskUserIfWordMergeForm>().ToList())
+                    foreach (var ask in Application.OpenForms.OfType<AskUserIfWordMergeForm>().Where(f => f.Visible && f.Tag == null).ToList())
                     {
                         asked++;
+                        ask.Tag = "answered";
                         TestEnv.Field<CheckBox>(ask, "cbDoNotAskAgain").Checked = keep;
-                        ask.Controls.OfType<Button>().Single(b => b.Text == answer).PerformClick();
+                        ask.BeginInvoke(new Action(ask.Controls.OfType<Button>().Single(b => b.Text == answer).PerformClick));
                     }
                 };
                 timer.Start();
