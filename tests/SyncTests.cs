@@ -76,8 +76,8 @@ namespace Pelmetro.Tests
             {
                 string local = Path.Combine(env.Home, "my google docs");
                 env.SignUp();
-                Directory.CreateDirectory(Path.Combine(local, "local dir"));
-                File.WriteAllText(Path.Combine(local, "local dir", "my notes.txt"), "nested");
+                Directory.CreateDirectory(Path.Combine(local, "local dir", "inner dir"));
+                File.WriteAllText(Path.Combine(local, "local dir", "inner dir", "my notes.txt"), "nested");
                 File.WriteAllText(Path.Combine(local, "top file.txt"), "top");
                 File.WriteAllText(Path.Combine(local, "scratch.tmp"), "ignored extension");
                 File.WriteAllText(Path.Combine(local, "~$draft.docx"), "office lock file");
@@ -87,8 +87,8 @@ namespace Pelmetro.Tests
                 var f1 = Start();
                 try { Assert.True(Until(() => Passes(f1) >= 1)); }
                 finally { Stop(f1); }
-                Assert.Equal(new[] { "deeper dir", "local dir", "my notes.txt", "remote note.txt", "remote stuff", "top file.txt" }, Titles(s));
-                string dirId = s.Query(new DocumentsListQuery()).First(e => e.Title.Text == "local dir").ResourceId;
+                Assert.Equal(new[] { "deeper dir", "inner dir", "local dir", "my notes.txt", "remote note.txt", "remote stuff", "top file.txt" }, Titles(s));
+                string dirId = s.Query(new DocumentsListQuery()).First(e => e.Title.Text == "inner dir").ResourceId;
                 Assert.EndsWith(Uri.EscapeDataString(dirId), s.Query(new DocumentsListQuery()).First(e => e.Title.Text == "my notes.txt").ParentFolders.Single().HRef.ToString());
                 Assert.Equal("nested", Text(s, "my notes.txt"));
                 Assert.Equal("from google", File.ReadAllText(Path.Combine(local, "remote stuff", "deeper dir", "remote note.txt")));

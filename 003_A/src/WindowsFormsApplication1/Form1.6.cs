@@ -261,7 +261,7 @@ namespace WindowsFormsApplication1
                     }
 
                     FileInfo f1 = new FileInfo(src);
-                    Dirname1 = Path.GetDirectoryName(INDst);
+                    Dirname1 = Path.GetDirectoryName(INDst).Replace('/', '\\'); // Mono with MONO_IOMAP answers with '/'
                     Filename1 = Path.GetFileName(INDst);
                     UpdateLogEvent("UL File from:" + src + " to GDOC:" + Dirname1 + " " + Filename1);
                 }
