@@ -172,8 +172,13 @@ namespace Pelmetro.Tests
             Signed((env, folder, f1, p) =>
             {
                 f1.IPCProcess("makeplaylist", folder + "my music");
-                Assert.StartsWith("#EXTM3U", File.ReadAllText(folder + "my music\\Google Playlist.m3u"));
-                Assert.StartsWith("[playlist]", File.ReadAllText(folder + "my music\\Google Playlist.pls"));
+                string m3u = File.ReadAllText(folder + "my music\\Google Playlist.m3u"), pls = File.ReadAllText(folder + "my music\\Google Playlist.pls");
+                Assert.StartsWith("#EXTM3U", m3u);
+                Assert.Contains("#EXTINF:1,song two", m3u);
+                Assert.Contains("#EXTINF:2,song one", m3u);
+                Assert.Contains("http://docs.google.com/uc?id=" + Item(env, "song one").Id.Split(':').Last() + "&export=wav", m3u);
+                Assert.StartsWith("[playlist]", pls);
+                Assert.Contains("NumberOfEntries=2", pls);
                 Assert.Contains(Item(env, "my music").Acl, a => a.Role == "reader" && a.WithKey);
             }, (env, folder) => { Wav(folder + "my music/song one.wav", 2); Wav(folder + "my music/more songs/song two.wav", 1); },
             answer: f => f.BeginInvoke((Action)(() => f.DialogResult = DialogResult.OK)));

@@ -452,7 +452,8 @@ namespace WindowsFormsApplication1
 
             // The incoming path is already lower case, so the root is lowered for the test. The
             // original root length still gives the right cut.
-            if (FullPathIn.StartsWith(Settings.SearchPath1.ToLower())) { FullPathIn = FullPathIn.Substring(Settings.SearchPath1.Length); }
+            // Mono lists a folder's files joined with '/', which FL2's paths spell '\'.
+            if (FullPathIn.StartsWith(Settings.SearchPath1.ToLower())) { FullPathIn = FullPathIn.Substring(Settings.SearchPath1.Length).Replace('/', '\\'); }
             string PathLessExt = StripExt(FullPathIn).ToLower();
             PathLessExt = StripAllExtLC(PathLessExt);
             int HashPLE = PathLessExt.GetHashCode();
