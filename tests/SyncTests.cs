@@ -14,7 +14,7 @@ namespace Pelmetro.Tests
     /// F1 two-way sync, F2 polling and F3 once-a-day / manual modes, each started as Program.Main
     /// starts the program, polling every second with a 2 s same-time window. From its second pass
     /// on, a start counts the matched files newer than the 2012 expiry and, above two, opens a timed
-    /// "getting old" box that closes itself through user32; tests that run more than one pass
+    /// "getting old" box that waits for an answer (no window is found to close it here); tests that run more than one pass
     /// therefore keep at most two synced files.
     /// </summary>
     public class SyncTests

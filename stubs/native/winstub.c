@@ -1,9 +1,10 @@
-/* Stand-in for three Windows system DLLs, reached through the dllmap in pelmetro.exe.config:
+/* Stand-in for four Windows system DLLs, reached through the dllmap in pelmetro.exe.config:
    advapi32 CredReadW, CredWriteW, CredFree, CredDeleteW (the credential store, kept in the file
    $HOME/.pelmetro-credstore), shell32 SHFileOperation (FO_DELETE with FOF_ALLOWUNDO moves the
    files into the folder $HOME/.pelmetro-recyclebin) and w32time W32TimeSyncNow (the Windows time
-   service is not here: it always answers that it could not sync). Only what
-   003_A/src/CredMgr/CredMgrUtils.cs, Form1.Recycle and Form1.DoTimeSync call. Mono reads errno after a SetLastError call, so errno carries the Windows error. */
+   service is not here: it always answers that it could not sync) and user32 FindWindow (there are no
+   Win32 windows here: none is found). Only what 003_A/src/CredMgr/CredMgrUtils.cs, Form1.Recycle,
+   Form1.DoTimeSync and PelmeTro.TimedMessageBox call. Mono reads errno after a SetLastError call, so errno carries the Windows error. */
 #include <errno.h>
 #include <fcntl.h>
 #include <stdint.h>
@@ -181,4 +182,12 @@ int W32TimeSyncNow(const char *computer, int blocking, int flags)
 {
     (void)computer; (void)blocking; (void)flags;
     return 1062;
+}
+
+/* TimedMessageBox looks for its own box by class and caption to close it when its time is up;
+   no Win32 window exists here, so none is found and the box stays until it is answered. */
+void *FindWindow(const char *class_name, const char *window_name)
+{
+    (void)class_name; (void)window_name;
+    return NULL;
 }
