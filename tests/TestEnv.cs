@@ -94,6 +94,7 @@ namespace Pelmetro.Tests
             Pump(() => !f1.MainLoopThreadBusy && !Alive(f1, "PULthread") && !Alive(f1, "PDLthread") && !Alive(f1, "LoginThread"), 60000);
             Pump(() => false, 1000);
             foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) f.Dispose();
+            f1.Dispose(); // a hidden Form1 may not be in OpenForms; what hangs on its Disposed must end too
         }
 
         static bool Alive(object owner, string thread)

@@ -215,18 +215,15 @@ namespace Pelmetro.Tests
         [Fact]
         public void AskWordMergeRemembersTheAnswerForOneDocument() => Run((env, f1) => {
             int asked = 0; bool keep = true; string answer = "&No";
-            f1.StatForm.PauseSyncNow(); // a pass's own boxes would open inside the asked dialog
-            Assert.True(TestEnv.Pump(() => !f1.MainLoopThreadBusy, 60000));
             using (var timer = new System.Windows.Forms.Timer { Interval = 200 })
             {
                 timer.Tick += (o, e) => // answers the dialog, ticking "do not ask again" or not
                 {
-                    foreach (var ask in Application.OpenForms.OfType<AskUserIfWordMergeForm>().Where(f => f.Visible && f.Tag == null).ToList())
+                    foreach (var ask in Application.OpenForms.OfType<AskUserIfWordMergeForm>().ToList())
                     {
                         asked++;
-                        ask.Tag = "answered";
                         TestEnv.Field<CheckBox>(ask, "cbDoNotAskAgain").Checked = keep;
-                        ask.BeginInvoke(new Action(ask.Controls.OfType<Button>().Single(b => b.Text == answer).PerformClick));
+                        ask.Controls.OfType<Button>().Single(b => b.Text == answer).PerformClick();
                     }
                 };
                 timer.Start();
