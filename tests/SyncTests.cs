@@ -244,14 +244,16 @@ namespace Pelmetro.Tests
                 Directory.CreateDirectory(local);
                 File.WriteAllText(Path.Combine(local, "daily note.txt"), "at the hour");
                 var s = TestEnv.Google();
-                DateTime due = DateTime.Now.AddMinutes(1);
+                // the minute ticks start at the program's start, so that start must come more than the
+                // program's 70 s window before the due minute for a tick to land inside it
+                DateTime due = DateTime.Now.AddSeconds(170);
                 var f1 = Start(st => { st.CurrentSyncType = SyncTypesC.SyncTypes.DayTime; st.SyncTimeOfDay = due; });
                 try
                 {
                     Assert.True(Until(() => Idle(f1)));
                     Assert.Empty(Titles(s));
                     Assert.Equal(new DateTime(due.Year, due.Month, due.Day, due.Hour, due.Minute, 0), AppSettings.AppSettingsC.Instance.SyncTimeOfDay);
-                    Assert.True(Until(() => Passes(f1) >= 1 && !f1.MainLoopThreadBusy, 90000));
+                    Assert.True(Until(() => Passes(f1) >= 1 && !f1.MainLoopThreadBusy, 240000));
                     Assert.Equal(new[] { "daily note.txt" }, Titles(s));
                     Assert.True(f1.GeneralPauseAbort);
                     Assert.Null(TestEnv.Field<System.Timers.Timer>(f1, "GDocsPollTimer"));
