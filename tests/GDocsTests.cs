@@ -4,7 +4,6 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using System.Windows.Forms;
-using Google.GData.Client.ResumableUpload;
 using Google.GData.Documents;
 using WindowsFormsApplication1;
 using Xunit;

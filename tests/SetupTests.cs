@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using Google.GData.Documents;
-using Google.GData.Client.ResumableUpload;
 using WindowsFormsApplication1;
 using Xunit;
 

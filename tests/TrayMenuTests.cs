@@ -8,7 +8,6 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using Google.GData.Client.ResumableUpload;
-using Google.GData.Documents;
 using WindowsFormsApplication1;
 using Xunit;
 
