@@ -141,4 +141,13 @@ namespace WindowsFormsApplication1
             return SpoofCnt;
         }
     }
+    [Serializable]
+    public class F1HashEntry
+    {
+        public int HashedMD5;
+        public int HashedPathFile;
+        public string FullMD5;
+        public string PathFileNameLC;
+        public DateTime FileTime;
+    }
 }

@@ -334,7 +334,7 @@ namespace WindowsFormsApplication1
             }
         }
 
-        // No quota dialog exists in any version: the detail is shown in a message box.
+        // Shows the quota detail in a message box.
         private void ShowQuotaMessage(string detail)
         {
             // Runs on the UI thread and blocks the caller until the message is closed.
@@ -740,7 +740,7 @@ namespace WindowsFormsApplication1
             PelmetroNotifyIcon.ShowBalloonTip(Settings.TooltipBalloonTime + 6, "Thank you for registering!",
                 "You now have full access to all \r\nthe powerful Pelmetro features.", ToolTipIcon.Info);
         }
-        // No "add licence" form exists in any version: the dialog offers the register page instead.
+        // Tells how many days are left and offers the register page.
         private void ShowSetupDialog()
         {
             if (MessageBox.Show("Pelmetro will expire in " + LicDaysToExpiry + " days.\r\nClick OK to register this copy.", "Pelmetro licence", MessageBoxButtons.OKCancel, MessageBoxIcon.Information) == DialogResult.OK)

@@ -137,8 +137,9 @@ namespace WindowsFormsApplication1
         {
             F1HashEntry f1Hashentry = new F1HashEntry();
             string prevMsg = StatForm.CurrentText;
-            // Counts from 1, and the ">50" check below reads it after GetLocalFileHash has run,
-            // which raises it for each hash it works out.
+            // Counts from 1, and the ">50" check below reads it after GetLocalFileHash has run.
+            // This suggests GetLocalFileHash raises it for each hash it works out, though its code
+            // is not shown.
             FL1Hash.NewHashesCalculated = 1;
             string newLocalMatchPath = "";
             foreach (CDocFileInfo fileInfo in FL1.DocFileInfo)
