@@ -2,9 +2,10 @@
    advapi32 CredReadW, CredWriteW, CredFree, CredDeleteW (the credential store, kept in the file
    $HOME/.pelmetro-credstore), shell32 SHFileOperation (FO_DELETE with FOF_ALLOWUNDO moves the
    files into the folder $HOME/.pelmetro-recyclebin) and w32time W32TimeSyncNow (the Windows time
-   service is not here: it always answers that it could not sync) and user32 FindWindow (there are no
-   Win32 windows here: none is found). Only what 003_A/src/CredMgr/CredMgrUtils.cs, Form1.Recycle,
-   Form1.DoTimeSync and PelmeTro.TimedMessageBox call. Mono reads errno after a SetLastError call, so errno carries the Windows error. */
+   service is not here: it always answers that it could not sync) and user32 FindWindow and
+   SendMessage (there are no Win32 windows here: none is found, and a message goes nowhere). Only what
+   003_A/src/CredMgr/CredMgrUtils.cs, Form1.Recycle, Form1.DoTimeSync, PelmeTro.TimedMessageBox and
+   QuotaUsedForm call. Mono reads errno after a SetLastError call, so errno carries the Windows error. */
 #include <errno.h>
 #include <fcntl.h>
 #include <stdint.h>
@@ -190,4 +191,12 @@ void *FindWindow(const char *class_name, const char *window_name)
 {
     (void)class_name; (void)window_name;
     return NULL;
+}
+
+/* QuotaUsedForm sets its progress bar's colour with a message; no Win32 window gets it here, so
+   nothing happens and the answer is 0. */
+uint32_t SendMessage(void *hwnd, uint32_t msg, uint32_t wparam, uint32_t lparam)
+{
+    (void)hwnd; (void)msg; (void)wparam; (void)lparam;
+    return 0;
 }

@@ -91,9 +91,9 @@ namespace WindowsFormsApplication1
                 
                 // Sends PBM_SETSTATE with PBST_PAUSED, which draws the bar in the paused colour
                 // under visual styles. Reading Handle creates the window handle if it does not
-                // exist yet. Only the colour depends on it, so a failure is ignored.
-                try { SendMessage(progressBarQuota.Handle, PbmSetState, PbstPaused, 0); }
-                catch { }
+                // exist yet.
+                uint result = SendMessage(progressBarQuota.Handle,
+                    PbmSetState, PbstPaused, 0);
 
                 labSharedWithMe.Text = AppController.LicFilesSharedWithMe + " files or folders shared with me by others";
 
