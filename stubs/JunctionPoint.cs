@@ -1,3 +1,5 @@
+// Stand-in for the JunctionPointUtils library (NTFS junctions on Windows): here a symbolic link made
+// with libc is the junction. Only the members that Form1, SelectiveSync and FileListSD call.
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
