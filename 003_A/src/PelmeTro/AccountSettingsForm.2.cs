@@ -422,5 +422,24 @@ namespace WindowsFormsApplication1
             controller.Settings.StartWithWindows = checkEventDebug.Checked;
             controller.SetStartupKeys();
         }
+
+        void buttonSelectiveSync_Click(object sender, EventArgs e)
+        {
+            controller.ShowSelectiveSync();
+        }
+
+        // Fills every tab still in mainTabs from its settings, in tab order. ShowOnlyProxyTab
+        // leaves only the proxy tab, so only that one is filled then. The General tab has no
+        // handler of its own.
+        void SettingsForm_Shown(object sender, EventArgs e)
+        {
+            if (mainTabs.TabPages.Contains(pageLogs)) OnAccountPageShown(sender, e);
+            if (mainTabs.TabPages.Contains(pageSetup)) btnBrowseModDocRoot_Click(sender, e);
+            if (mainTabs.TabPages.Contains(pageSync)) LoadSyncOptions(sender, e);
+            if (mainTabs.TabPages.Contains(pageOptions)) OnOptionsShown(sender, e);
+            if (mainTabs.TabPages.Contains(pageSearch)) EditSettingsForm_Shown(sender, e);
+            if (mainTabs.TabPages.Contains(pageAdvanced)) LoadLogOptions(sender, e);
+            if (mainTabs.TabPages.Contains(pageRestricted)) OnProxyTabShown(sender, e);
+        }
     }
 }
