@@ -226,6 +226,9 @@ namespace Pelmetro.Tests
                 Assert.Equal(0, p.ExitCode);
                 Assert.Contains(Items(env), i => i.Title.StartsWith("run once"));
                 Assert.Contains("Init GDocs interface", File.ReadAllText(env.Home + "/.config/Pelmetro/tester@example.com/logfile.txt"));
+                // the exit goes through NotifyMenuExit, the Exit item's path, whose teardown logs last: unregistering the hot key fails here
+                string errors = File.ReadAllText(env.Home + "/.config/Pelmetro/tester@example.com/error_logfile.txt");
+                Assert.Matches(@"^\(ver\. [^)]*\) Unregister Hotkey", errors.Substring(errors.LastIndexOf("(ver. ")));
                 // -wipevault overwrites the stored password only in the portable version.
                 Assert.EndsWith("secretpw", CredMgr.CredMgrUtils.ReadCred(AppSettings.AppSettingsC.Instance.CredManPrefix + "tester@example.com"));
             }, (env, folder) => Put(folder + "run once.txt", "synced by the run-once start"), child: "-logevent -wipevault -onlyrunsynconce");

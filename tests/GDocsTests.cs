@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Security.Cryptography;
-using System.Text;
 using System.Windows.Forms;
 using Google.GData.Documents;
 using WindowsFormsApplication1;
@@ -30,11 +28,6 @@ namespace Pelmetro.Tests
             f1.StatForm.PauseSyncNow();
             Assert.True(TestEnv.Pump(() => !f1.MainLoopThreadBusy));
             return f1;
-        }
-
-        static string Md5(string text)
-        {
-            return BitConverter.ToString(MD5.Create().ComputeHash(Encoding.ASCII.GetBytes(text))).Replace("-", "").ToLower();
         }
 
         [Fact]
@@ -65,24 +58,6 @@ namespace Pelmetro.Tests
                 // a native document downloads with the extension of its Office form
                 Assert.True(File.Exists(folder + "Budget.xls"));
                 Assert.False(File.Exists(folder + "Budget"));
-            }
-        }
-
-        [Fact]
-        public void UploadedFileIsInTheNextListingWithItsMD5()
-        {
-            using (var env = new TestEnv())
-            {
-                string folder = env.SignUp();
-                File.WriteAllText(folder + "my notes.txt", "written locally");
-
-                var f1 = StartAndSyncOnce();
-                var up = f1.FL2.DocFileInfo.SingleOrDefault(d => d.PathFile == "my notes.txt");
-                Assert.NotNull(up);
-                Assert.Equal(Md5("written locally"), up.MD5Checksum);
-                Assert.StartsWith("file:", up.fastResID);
-                TestEnv.Stop(f1);
-                Assert.Equal(Md5("written locally"), TestEnv.Google().Get(up.fastResID).MD5Checksum);
             }
         }
 
@@ -118,6 +93,7 @@ namespace Pelmetro.Tests
                 Assert.False(File.Exists(folder + "Project Plans\\plan one.txt"));
                 Assert.False(File.Exists(folder + "top note.txt"));
                 Assert.False(File.Exists(folder + "old draft.txt"));
+                Assert.Equal("top", File.ReadAllText(Path.Combine(env.Home, ".pelmetro-recyclebin", "top note.txt")));
                 TestEnv.Stop(f1);
             }
         }

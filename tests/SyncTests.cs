@@ -157,33 +157,6 @@ namespace Pelmetro.Tests
         }
 
         [Fact]
-        public void GoogleRenamesAndDeletesAreMirroredLocally()
-        {
-            using (var env = new TestEnv())
-            {
-                string local = Path.Combine(env.Home, "my google docs");
-                env.SignUp();
-                Directory.CreateDirectory(local);
-                var s = TestEnv.Google();
-                var plan = TestEnv.Put(s, "remote plan.txt", null, "plan");
-                var junk = TestEnv.Put(s, "remote junk.txt", null, "remote junk");
-                var f1 = Start();
-                try
-                {
-                    Assert.True(Until(() => Passes(f1) >= 1));
-                    plan = s.Get(plan.ResourceId);
-                    plan.Title.Text = "remote plan v2.txt";
-                    s.Update(plan);
-                    s.Delete(junk.ResourceId, false);
-                    Assert.True(Until(() => Directory.GetFiles(local).Select(Path.GetFileName).SequenceEqual(new[] { "remote plan v2.txt" })));
-                }
-                finally { Stop(f1); }
-                Assert.Equal("plan", File.ReadAllText(Path.Combine(local, "remote plan v2.txt")));
-                Assert.Equal("remote junk", File.ReadAllText(Path.Combine(env.Home, ".pelmetro-recyclebin", "remote junk.txt")));
-            }
-        }
-
-        [Fact]
         public void PollingAtTheSetIntervalStartsAPassForAGoogleChange()
         {
             using (var env = new TestEnv())

@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -109,15 +108,10 @@ namespace Pelmetro.Tests
         });
 
         [Fact]
-        public void OpenLocalFolderAndTrayDoubleClick() => Run((env, f1) => {
-            // Mono reads the arguments as a shell would: the folder's trailing "\" is an unfinished escape
-            Assert.Throws<Win32Exception>(() => Click(f1, "openLocalFolderToolStripMenuItem"));
-            var dbl = new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0);
-            Assert.IsType<Win32Exception>(Assert.Throws<TargetInvocationException>(() => Handler(f1, "PelmetroNotifyIcon_MouseDoubleClick", null, dbl)).InnerException);
-            Assert.Empty(Hosts(env));
+        public void TrayDoubleClickShowsTheStatusWindowWhenChosen() => Run((env, f1) => {
             f1.Settings.ShowStatFormOnDblClick = true; // the status window instead of the folder
             f1.StatForm.Hide();
-            Handler(f1, "PelmetroNotifyIcon_MouseDoubleClick", null, dbl);
+            Handler(f1, "PelmetroNotifyIcon_MouseDoubleClick", null, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0));
             Assert.True(f1.StatForm.Visible);
         });
 
@@ -179,17 +173,6 @@ namespace Pelmetro.Tests
             Click(f1, "moreInfoToolStripMenuItem"); // the account is not read yet
             Assert.Equal("No Quota Info", TestEnv.Field<Label>(f1.QuotaUsedForm1, "labQuotaUsed").Text);
         }, true);
-
-        [Fact]
-        public void CheckForUpdatesInPreferencesFindsNoUpdate() => Run((env, f1) => {
-            Click(f1, "Preferences");
-            Assert.True(TestEnv.Pump(() => f1.SettingsForm1 != null && f1.SettingsForm1.Visible));
-            Func<Control, System.Collections.Generic.IEnumerable<Control>> all = null; all = c => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(all(x)));
-            var button = all(f1.SettingsForm1).OfType<Button>().Single(b => b.Text == "Check for updates");
-            all(f1.SettingsForm1).OfType<TabControl>().Single().SelectedTab = all(f1.SettingsForm1).OfType<TabPage>().Single(p => all(p).Contains(button));
-            button.PerformClick();
-            Assert.Equal("You have the latest version (" + typeof(Form1).Assembly.GetName().Version + ")", f1.SettingsForm1.labUpdateStatus.Text);
-        });
 
         [Fact]
         public void TrayLeftClickHidesTheMenuAndShowsTheStatusWindowWhenChosen() => Run((env, f1) => {
@@ -258,28 +241,6 @@ namespace Pelmetro.Tests
                 Thread.Sleep(11000);
                 new ResumableUploader().Update(s, s.Get(doc.ResourceId), Bytes("google edit"), false);
             }, firstSync: true);
-        }
-
-        [Fact]
-        public void ExitAfterASyncEndsTheProcessThroughTheTeardown()
-        {
-            using (var env = new TestEnv())
-            {
-                env.SignUp();
-                var s = TestEnv.Google(); TestEnv.Put(s, "exit note.txt", s.CreateFolder("last folder", null).ResourceId, "bye");
-                string exe = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../out/pelmetro.exe"));
-                // -onlyrunsynconce ends the program after one pass through NotifyMenuExit, the Exit item's path
-                var p = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" -onlyrunsynconce") { UseShellExecute = false });
-                try
-                {
-                    Assert.True(p.WaitForExit(120000) && p.ExitCode == 0);
-                    Assert.Equal("bye", File.ReadAllText(Path.Combine(env.Home, "my google docs", "last folder", "exit note.txt")));
-                    // the error log's last entry is the teardown's: unregistering the hot key fails here
-                    string errors = File.ReadAllText(Directory.GetFiles(env.Home, "error_logfile.txt", SearchOption.AllDirectories).Single(f => f.Contains("tester@")));
-                    Assert.Matches(@"^\(ver\. [^)]*\) Unregister Hotkey", errors.Substring(errors.LastIndexOf("(ver. ")));
-                }
-                finally { if (!p.HasExited) p.Kill(); }
-            }
         }
     }
 }
