@@ -206,6 +206,31 @@ namespace Pelmetro.Tests
         }
 
         [Fact]
+        public void UploadAndShareGivenAtStartActOnce()
+        {
+            // the verb runs inside the login pass, whose compare and upload phase follows
+            var args = new[] { "upload", null };
+            Signed((env, folder, f1, p) => Assert.Single(Items(env), i => i.Title == "first upload.txt"),
+                (env, folder) => args[1] = Put(env.Home + "/outside/first upload.txt", "once"), args);
+            args = new[] { "share", null };
+            Signed((env, folder, f1, p) =>
+            {
+                var doc = Items(env).Single(i => i.Title == "shared once.txt");
+                Assert.Equal("Public Share", Parent(env, doc));
+                Assert.Contains(doc.Acl, a => a.Scope == "default");
+            }, (env, folder) =>
+            {
+                TestEnv.Google().CreateFolder("DirectUploads", null);
+                TestEnv.Stop(Run());
+                args[1] = Put(env.Home + "/outside/shared once.txt", "for all");
+            }, args, f =>
+            {
+                if (f is ShareLinkForm) f.Close();
+                if (f is SharingTypeForm) TestEnv.Field<Button>(f, "btnShareNow").PerformClick();
+            });
+        }
+
+        [Fact]
         public void DashUStartsASecondTrayCopyForAnotherAccount()
         {
             Signed((env, folder, f1, p) =>

@@ -162,10 +162,10 @@ namespace WindowsFormsApplication1
                     {
                         UpdateLogEvent("First instance command line upload: " + FirstViewFromCommandLine);
 
-                        // ReprocessCommandLine(2) above has acted on the path with its own verb; a
-                        // "different_user" value is left in place.
+                        // A "different_user" value is never uploaded and is left in place.
                         if (FirstViewFromCommandLine != "different_user")
                         {
+                            IPCProcess("-upload", FirstViewFromCommandLine);
                             FirstViewFromCommandLine = "";
                         }
                     }
