@@ -124,6 +124,33 @@ namespace Pelmetro.Tests
         }
 
         [Fact]
+        public void DashUForAUserWithoutSettingsLeavesTheFirstAccountAlone()
+        {
+            using (var env = new TestEnv())
+            using (var answers = new Answerer())
+            {
+                env.SignUp();
+                string data = Path.Combine(env.Home, ".config", "Pelmetro"), list = Path.Combine(data, "UserList.xml");
+                string first = Path.Combine(data, "tester@example.com", "appsettings.xml"), listBefore = File.ReadAllText(list), firstBefore = File.ReadAllText(first);
+                TestEnv.NewProcess();
+                var f1 = new Form1(new[] { "-u", "bob@example.com" });
+                f1.FirstViewFromCommandLine = "different_user"; // as Program.Main sets it
+                f1.Show();
+                Assert.True(TestEnv.Pump(() => Open<SetupAccountForm>() != null));
+                var acct = Open<SetupAccountForm>();
+                Assert.Equal("bob@example.com", Find<TextBox>(acct, "tbSetupUsername").Text);
+                Find<CheckBox>(acct, "cbTermsOfServiceAgree").Checked = true;
+                Find<MaskedTextBox>(acct, "maskedTbPassWd").Text = "bobspw";
+                Find<Button>(acct, "btnAcctNext").PerformClick();
+                Assert.True(TestEnv.Pump(() => Open<SetupSelectDir>() != null, 30000));
+                Assert.True(File.Exists(Path.Combine(data, "bob@example.com", "appsettings.xml")));
+                Assert.Equal(firstBefore, File.ReadAllText(first));
+                Assert.Equal(listBefore, File.ReadAllText(list));
+                TestEnv.Stop(f1);
+            }
+        }
+
+        [Fact]
         public void PreferencesShowChangeAndSaveSettingsThenSyncRunsAgain()
         {
             using (var env = new TestEnv())

@@ -31,7 +31,12 @@ namespace Pelmetro.Tests
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Home, "registry"));
             Environment.SetEnvironmentVariable("PELMETRO_GDOCS_STORE", Store);
             Environment.SetEnvironmentVariable("PELMETRO_HOSTLOG", HostLog);
-            // a new process starts with a new settings singleton
+            NewProcess();
+        }
+
+        /// <summary>A new process starts with a new settings singleton.</summary>
+        public static void NewProcess()
+        {
             typeof(AppSettings.AppSettingsC).GetField("instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
                 .SetValue(null, Activator.CreateInstance(typeof(AppSettings.AppSettingsC), true));
         }

@@ -663,15 +663,16 @@ namespace AppSettings
         }
 
         /// <summary>
-        /// Replaces the static singleton with a fresh object and carries over only the user name
-        /// and the three one-time flags. Everything else returns to its default, PortableVersion
-        /// and OwnSyncPath included. This object is not changed, so callers still holding it keep
-        /// the old values.
+        /// Replaces the static singleton with a fresh object and carries over only the user name,
+        /// the command-line user name and the three one-time flags. Everything else returns to its
+        /// default, PortableVersion and OwnSyncPath included. This object is not changed, so callers
+        /// still holding it keep the old values.
         /// </summary>
         public void ResetToDefaults()
         {
             // Save settings which are only set by installer & one-time wizard execution
             string oldUserName = instance.GUserName;
+            string oldCommandLineUsername = instance.CommandLineUsername;
             bool RunWiz_Txt_DidntExisted = instance.FirstRunAfterInstall;
             bool FullsyncDone_Txt_DidntExisted = instance.FirstFullSyncDone;
             bool AcceptSW_Txt_DidntExisted = instance.UserAcceptedLicense;
@@ -682,6 +683,7 @@ namespace AppSettings
             // Restore previously stored settings
             instance.UserInfo.CurrentUserName = oldUserName;
             instance.GUserName = oldUserName;
+            instance.CommandLineUsername = oldCommandLineUsername;
             instance.FirstRunAfterInstall = RunWiz_Txt_DidntExisted;
             instance.FirstFullSyncDone = FullsyncDone_Txt_DidntExisted;
             instance.UserAcceptedLicense = AcceptSW_Txt_DidntExisted;
