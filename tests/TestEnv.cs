@@ -100,6 +100,10 @@ namespace Pelmetro.Tests
             Pump(() => false, 1000);
             foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) f.Dispose();
             f1.Dispose(); // a hidden Form1 may not be in OpenForms; what hangs on its Disposed must end too
+            // the folder watchers are the process's (static) and outlive it: turned off, deleting this test's
+            // HOME adds no local deletes that the next program in this process would mirror to its Google
+            var watchers = typeof(WindowsFormsApplication1.Form1).GetField("LocalDelRen", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+            if (watchers != null) ((WindowsFormsApplication1.LocalDelRenC)watchers).StopWatchers();
         }
 
         static bool Alive(object owner, string thread)
