@@ -220,7 +220,7 @@ namespace Pelmetro.Tests
                 Assert.Contains(doc.Acl, a => a.Scope == "default");
             }, (env, folder) =>
             {
-                TestEnv.Google().CreateFolder("DirectUploads", null);
+                var s = TestEnv.Google(); s.CreateFolder("DirectUploads", null); s.CreateFolder("Public Share", null);
                 TestEnv.Stop(Run());
                 args[1] = Put(env.Home + "/outside/shared once.txt", "for all");
             }, args, f =>

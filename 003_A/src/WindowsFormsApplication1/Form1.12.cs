@@ -135,9 +135,10 @@ namespace WindowsFormsApplication1
                     string lower = CommandLine[1].ToLower();
                     UpdateLogEvent("doc from cmd line " + lower + ", " + CommandLine[0]);
                     IPCProcess(CommandLine[0], lower);
-                    // FL2 was listed before the verb ran: listed again and matched with FL1, it
-                    // holds what the verb put on Google, so this pass does not upload it again.
-                    GDocs.ListGDocs();
+                    // FL2 was listed before the verb ran: listed again in full (the change stamp is
+                    // not loaded yet) and matched with FL1, it holds what the verb put on Google, so
+                    // this pass does not upload it again.
+                    GDocs.MLListGDocs();
                     GDocs.ProcessGDocsAfterList();
                     HashReduce();
                     new FileListComparer.FileCompare(this).CompareDocFileList(FL1, FL2);
