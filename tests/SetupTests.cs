@@ -134,7 +134,6 @@ namespace Pelmetro.Tests
                 string first = Path.Combine(data, "tester@example.com", "appsettings.xml"), listBefore = File.ReadAllText(list), firstBefore = File.ReadAllText(first);
                 TestEnv.NewProcess();
                 var f1 = new Form1(new[] { "-u", "bob@example.com" });
-                f1.FirstViewFromCommandLine = "different_user"; // as Program.Main sets it
                 f1.Show();
                 Assert.True(TestEnv.Pump(() => Open<SetupAccountForm>() != null));
                 var acct = Open<SetupAccountForm>();

@@ -84,9 +84,9 @@ namespace WindowsFormsApplication1
             {
                 UpdateLogEvent("Successfully stored credentials for user " + Username);
                 // Settings are updated only after the credential write succeeds, so a failed write
-                // leaves the previous user selected. A different_user copy (-u) leaves the list of
-                // the default account alone.
-                if (FirstViewFromCommandLine != "different_user")
+                // leaves the previous user selected. A copy started with -u leaves the list, which
+                // names the default account, alone.
+                if (String.IsNullOrEmpty(Settings.CommandLineUsername))
                     Settings.SaveUserName(Username);
                 // GetPassWord reads the credential under GUserName, which is lower-cased here.
                 // StoreCreds writes under the name as typed, so the key only matches when the user
