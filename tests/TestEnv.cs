@@ -103,7 +103,8 @@ namespace Pelmetro.Tests
             // the folder watchers are the process's (static) and outlive it: turned off, deleting this test's
             // HOME adds no local deletes that the next program in this process would mirror to its Google
             var watchers = typeof(WindowsFormsApplication1.Form1).GetField("LocalDelRen", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
-            if (watchers != null) ((WindowsFormsApplication1.LocalDelRenC)watchers).StopWatchers();
+            if (watchers != null)
+                foreach (var w in Field<System.Collections.Generic.List<FileSystemWatcher>>(watchers, "watcherList")) w.EnableRaisingEvents = false;
         }
 
         static bool Alive(object owner, string thread)
