@@ -182,6 +182,31 @@ namespace Pelmetro.Tests
         }
 
         [Fact]
+        public void AccountTabListsTheAccountsMakesAShortcutAndDeletesAnother()
+        {
+            using (var env = new TestEnv())
+            using (var answers = new Answerer("Delete Pelmetro Account|Yes"))
+            {
+                env.SignUp("other@example.com", "otherpw");
+                env.SignUp();
+                Directory.CreateDirectory(Path.Combine(env.Home, "Desktop"));
+                var f1 = StartAndSync();
+                TestEnv.Field<ToolStripMenuItem>(f1, "Preferences").PerformClick();
+                var prefs = Open<SettingsForm>();
+                var accounts = TestEnv.Field<ComboBox>(prefs, "comboScheduleDay");
+                Assert.True(TestEnv.Pump(() => accounts.Items.Count == 2, 5000));
+                accounts.SelectedItem = "other@example.com";
+                TestEnv.Field<Button>(prefs, "buttonAccountShortcut").PerformClick();
+                Assert.Equal("-u other@example.com", File.ReadAllLines(Path.Combine(env.Home, "Desktop", "other.lnk"))[1]);
+                TestEnv.Field<Button>(prefs, "buttonDeleteAccount").PerformClick();
+                Assert.False(Directory.Exists(Path.Combine(env.Home, ".config", "Pelmetro", "other@example.com")));
+                Assert.Equal(new[] { "tester@example.com" }, accounts.Items.Cast<string>());
+                Assert.Equal(new[] { "Shortcut created", "Delete Pelmetro Account?" }, answers.Seen);
+                TestEnv.Stop(f1);
+            }
+        }
+
+        [Fact]
         public void SelectiveSyncKeepsAnUntickedRootFolderOutOfTheNextSync()
         {
             using (var env = new TestEnv())

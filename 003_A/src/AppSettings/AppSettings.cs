@@ -1229,7 +1229,7 @@ namespace AppSettings
 
             foreach (FileInfo fiTemp in fi)
             {
-                SubDirList.Add(GetTextAfterMarker(fiTemp.DirectoryName, BaseDocPath).ToLower());
+                SubDirList.Add(GetTextAfterMarker(fiTemp.DirectoryName.Replace('/', '\\'), BaseDocPath.Replace('/', '\\')).ToLower()); // both spelled with '\' (Mono answers with '/')
             }
             return SubDirList;
 
