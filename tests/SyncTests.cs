@@ -145,7 +145,8 @@ namespace Pelmetro.Tests
                 var f1 = Start();
                 try
                 {
-                    Assert.True(Until(() => Passes(f1) >= 1 && !f1.MainLoopThreadBusy));
+                    // after the start's second pass: a pass turns the watchers off while it mirrors Google's deletes
+                    Assert.True(Until(() => Passes(f1) >= 2 && !f1.MainLoopThreadBusy));
                     Assert.Equal(new[] { "drop me.txt", "old name.txt" }, Titles(s));
                     File.Move(Path.Combine(local, "old name.txt"), Path.Combine(local, "new name.txt"));
                     File.Delete(Path.Combine(local, "drop me.txt"));
