@@ -52,6 +52,7 @@ namespace Pelmetro.Tests
 
                 var ex = Assert.Throws<Exception>(() => new AESCryptoLib.AESUtils("wrong password", "0123456789abcdef", "salt").VerifyAndDecryptFile(enc, back));
                 Assert.Contains("passwords do not match", ex.Message);
+                Assert.Equal("two-way sync of My Google Docs", File.ReadAllText(back));
             }
         }
 

@@ -98,6 +98,7 @@ namespace CryptAES
       {
          //get the full path of the file (not the underlying File data in the DataObject
          string[] strFiles = (string[])e.Data.GetData(DataFormats.FileDrop);
+         bool outExisted = false;
 
          string strOutPut = "";
          
@@ -130,6 +131,7 @@ namespace CryptAES
                
                //remove the '.aes' file extension to build the destination path
                strOutPut = GetOutputPath(file);
+               outExisted = File.Exists(strOutPut);
 
                //do the decryption and save the result
                bool retVal = CryptoUtils.VerifyAndDecryptFile(file, strOutPut);
@@ -144,9 +146,9 @@ namespace CryptAES
             // CryptoUtils with whatever the user then enters.
             passWord = "";
             
-            //delete outfile (if it exists) since decryption went bad
+            //delete outfile (if it exists and was not there before) since decryption went bad
             
-            if (File.Exists(strOutPut)) File.Delete(strOutPut);
+            if (!outExisted && File.Exists(strOutPut)) File.Delete(strOutPut);
             
          }
       }
@@ -361,7 +363,7 @@ namespace CryptAES
          this.labelCrypt.Name = "labelCrypt";
          this.labelCrypt.Size = new System.Drawing.Size(231, 17);
          this.labelCrypt.TabIndex = 0;
-         this.labelCrypt.Text = "Drop Files to Have them Encrypted";
+         this.labelCrypt.Text = "Drag and Drop Here to Decrypt";
          this.labelCrypt.DragDrop += new System.Windows.Forms.DragEventHandler(this.HandleDecryptDrop);
          this.labelCrypt.DragEnter += new System.Windows.Forms.DragEventHandler(this.panelDecrypt_DragEnter);
          // 
@@ -372,7 +374,7 @@ namespace CryptAES
          this.labelDecrypt.Name = "labelDecrypt";
          this.labelDecrypt.Size = new System.Drawing.Size(230, 17);
          this.labelDecrypt.TabIndex = 1;
-         this.labelDecrypt.Text = "Drag and Drop Here to Decrypt";
+         this.labelDecrypt.Text = "Drop Files to Have them Encrypted";
          // 
          // panelCrypt
          // 

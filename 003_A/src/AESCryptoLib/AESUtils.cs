@@ -226,10 +226,13 @@ namespace AESCryptoLib
         public bool VerifyAndDecryptFile(string sourceFile, string destFile)
         {
             FileStream inStream = new FileStream(sourceFile, FileMode.Open);
-            FileStream outStream = new FileStream(destFile, FileMode.Create);
+            // opened without truncating: a file already at destFile is kept when verification fails
+            FileStream outStream = new FileStream(destFile, FileMode.OpenOrCreate);
             try
             {
-                return VerifyAndDecryptStream(inStream, outStream);
+                bool retVal = VerifyAndDecryptStream(inStream, outStream);
+                outStream.SetLength(outStream.Position);
+                return retVal;
 
             }
             finally
