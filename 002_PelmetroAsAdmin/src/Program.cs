@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Diagnostics;
 using System.ComponentModel;
+using System.Text;
 
 namespace PelmetroAsAdmin
 {
@@ -19,7 +20,7 @@ namespace PelmetroAsAdmin
                     /* process the args */
                     for (int i = 0; i < args.Length; i++)
                     {
-                        argument += " " + args[i];
+                        argument += " " + QuoteArg(args[i]);
                     }
                 }
 
@@ -77,6 +78,32 @@ namespace PelmetroAsAdmin
                 return true;
             }
             return false;
+        }
+
+        /// <summary>
+        /// quote one argument for the command line
+        /// </summary>
+        private static string QuoteArg(string arg)
+        {
+            if (arg.Length > 0 && arg.IndexOfAny(new[] { ' ', '\t', '"' }) < 0)
+            {
+                return arg;
+            }
+            StringBuilder sb = new StringBuilder("\"");
+            int backslashes = 0;
+            foreach (char c in arg)
+            {
+                if (c == '\\')
+                {
+                    backslashes++;
+                    continue;
+                }
+                sb.Append('\\', c == '"' ? backslashes * 2 + 1 : backslashes);
+                backslashes = 0;
+                sb.Append(c);
+            }
+            sb.Append('\\', backslashes * 2).Append('"');
+            return sb.ToString();
         }
     }
 }
