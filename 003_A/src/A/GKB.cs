@@ -7,7 +7,7 @@ namespace A
     /// Merges several BKB children into one. The order of the list sets priority: a read returns
     /// the first child in order that holds a value, a write goes to every child, and the flags from
     /// B are ORed across all children. Null entries stay in the list, and every read and write loop
-    /// except QC and RC passes over them.
+    /// passes over them.
     /// </summary>
     public class GKB : BKB
     {
@@ -685,7 +685,7 @@ namespace A
         {
             foreach (BKB child in children)
             {
-                if (child.QC()) return true;
+                if (child != null && child.QC()) return true;
             }
             return false;
         }
@@ -696,7 +696,7 @@ namespace A
         public override void RC()
         {
             foreach (BKB child in children)
-                child.RC();
+                if (child != null) child.RC();
         }
     }
 }
