@@ -271,7 +271,7 @@ namespace AESCryptoLib
 
             inStream.Seek((int)FileHeader.HeaderSize, SeekOrigin.Begin);
 
-            for (int i = 0; i < TempFileHeader.FileHashLengthBytes; i++)
+            for (int i = 0; i < filehash.Length; i++)
             {
                 if (filehash[i] != TempFileHeader.FileHash[i])
                 {
