@@ -858,7 +858,7 @@ namespace AppSettings
             }
 
             // if a default sync folder was just created in My Documents and a different path is chosen, remove it when it is empty
-            if (JustCreatedSearchPath & (SyncPath.ToLower() != (System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + "\\").ToLower()))
+            if (JustCreatedSearchPath & (SyncPath.ToLower() != (System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + "\\" + DefaultSearchPath1).ToLower()))
             {
                 // The folder is removed only when it has no files and no subfolders, so a default
                 // folder that EnsureBackupPaths already filled stays.
