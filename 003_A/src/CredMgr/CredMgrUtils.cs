@@ -292,20 +292,20 @@ namespace CredMgr
             string buffer = cleartext;
             xtea1.EncryptString(buffer, "Pelmetro1");
 
-            // One output byte per char, so only the low byte of each character is kept; characters
-            // above 255 do not come back out unchanged.
-            byte[] cipher = new byte[cleartext.Length];
+            // The cleartext is taken as UTF-8 bytes, giving one output byte per input byte.
+            byte[] plain = System.Text.Encoding.UTF8.GetBytes(cleartext);
+            byte[] cipher = new byte[plain.Length];
 
             int i = 0;
             // Each byte is xored with a key byte from DllName plus its index, and from the second
             // byte on with the previous output byte as well.
-            cipher[i] = (Byte)(cleartext[i] ^ (Byte)(DllName[i % 9] + i));
+            cipher[i] = (Byte)(plain[i] ^ (Byte)(DllName[i % 9] + i));
 
             // The loop starts at 1 because byte 0 has no previous byte; an empty cleartext throws
             // on byte 0 above.
-            for (i = 1; i < cleartext.Length; i++)
+            for (i = 1; i < plain.Length; i++)
             {
-                cipher[i] = (Byte)(cleartext[i] ^ (Byte)(DllName[i % 9] + i) ^ cipher[i - 1]);
+                cipher[i] = (Byte)(plain[i] ^ (Byte)(DllName[i % 9] + i) ^ cipher[i - 1]);
             }
 
             string b64cipher = System.Convert.ToBase64String(cipher);
@@ -333,7 +333,7 @@ namespace CredMgr
             }
 
             string middle;
-            // Decoded as UTF-8, so only ASCII characters come back the same as they went in.
+            // Decoded as UTF-8, matching the bytes ManglePassword encoded.
             middle = System.Text.Encoding.UTF8.GetString(bplain);
 
             string cleartext;
