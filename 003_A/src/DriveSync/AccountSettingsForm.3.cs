@@ -189,6 +189,7 @@ namespace DriveSync
             {
                 textLogFolder.Enabled = true;
                 maskedLogLimit.Enabled = true;
+                maskedHistoryLimit.Enabled = true;
                 appEngine.Settings.UseOAuth = false;
             }
             isFormReady = false;
