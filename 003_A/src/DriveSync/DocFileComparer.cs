@@ -655,7 +655,7 @@ namespace DriveSync
 
                             // Used as a key only while NoExt is set. The .docx/.xlsx cases below
                             // overwrite it.
-                            cTempPath = CurrDocInfo.Note + cFullPathNoExt.ToLower();
+                            cTempPath = cFullPathNoExt.ToLower();
                             NoExt = true;
                         }
                     }
