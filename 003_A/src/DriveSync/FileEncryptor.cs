@@ -84,7 +84,7 @@ namespace DriveSync
             (string sourcePath, string targetPath)
         {
             Stream source = Alphaleonis.Win32.Filesystem.File.OpenRead(sourcePath);
-            Stream target = Alphaleonis.Win32.Filesystem.File.OpenWrite(targetPath);
+            Stream target = Alphaleonis.Win32.Filesystem.File.Create(targetPath);
             EncryptStream(source, target);
             source.Close();
             target.Close();
@@ -210,6 +210,7 @@ namespace DriveSync
             try
             {
                 result = DecryptStream(source, target);
+                target.SetLength(target.Position);
             }
             finally
             {
@@ -241,7 +242,7 @@ namespace DriveSync
             byte[] mac = ComputeMac(input);
             long position = input.Seek(header.HeaderSize, SeekOrigin.Begin);
 
-            for (int i = 0; i < fileHeader.MacLength; i++)
+            for (int i = 0; i < mac.Length; i++)
             {
                 if (mac[i] != fileHeader.Mac[i])
                 {
