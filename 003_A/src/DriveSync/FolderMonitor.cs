@@ -19,6 +19,7 @@ namespace DriveSync
         
         //full paths of locally deleted files
         public static List<string> DeletedPaths = new List<string>();
+        private static readonly object deleteLock = new object();
         //path whose change events are ignored
         private static volatile string ignoredPath = "";
         public static volatile bool IsPaused = false;
@@ -41,6 +42,7 @@ namespace DriveSync
             public string NewPath;
         }
         public static List<RenameRecord> PendingRenames = new List<RenameRecord>();
+        private static readonly object renameLock = new object();
         //starts file monitoring to detect local changes
         public void AddWatch(string folderPath)
         {
@@ -153,16 +155,22 @@ namespace DriveSync
         /// </summary>
         public void ClearRenameHistory()
         {
-            LastRenamedPath = "";
-            PendingRenames.Clear();
-            RenamedCount = 0;
+            lock (renameLock)
+            {
+                LastRenamedPath = "";
+                PendingRenames.Clear();
+                RenamedCount = 0;
+            }
         }
 
         public void ClearDeleteHistory()
         {
-            LastDeletedPath = "";
-            DeletedPaths.Clear();
-            DeletedCount = 0;
+            lock (deleteLock)
+            {
+                LastDeletedPath = "";
+                DeletedPaths.Clear();
+                DeletedCount = 0;
+            }
         }
 
         public void ResetChangedCount()
@@ -189,9 +197,12 @@ namespace DriveSync
 
                 if (IsTemporaryFile(e.FullPath)) return;
 
-                DeletedPaths.Add(e.FullPath);
-                LastDeletedPath = e.FullPath;
-                DeletedCount++;
+                lock (deleteLock)
+                {
+                    DeletedPaths.Add(e.FullPath);
+                    LastDeletedPath = e.FullPath;
+                    DeletedCount++;
+                }
             }
             catch (System.Exception)
             {
@@ -206,8 +217,11 @@ namespace DriveSync
             int i = startIndex;
             while (i < paths.Count)
             {
-                DeletedPaths.Add(paths[i]);
-                DeletedCount++;
+                lock (deleteLock)
+                {
+                    DeletedPaths.Add(paths[i]);
+                    DeletedCount++;
+                }
                 i++;
             }
         }
@@ -245,9 +259,12 @@ namespace DriveSync
                 RenameRecord record = new RenameRecord();
                 record.OldPath = oldPath;
                 record.NewPath = e.FullPath;
-                PendingRenames.Add(record);
-                LastRenamedPath = e.FullPath;
-                RenamedCount++;
+                lock (renameLock)
+                {
+                    PendingRenames.Add(record);
+                    LastRenamedPath = e.FullPath;
+                    RenamedCount++;
+                }
             }
             catch (System.Exception)
             {
@@ -258,8 +275,11 @@ namespace DriveSync
         {
             for (int i = startIndex; i < renames.Count; i++)
             {
-                PendingRenames.Add(renames[i]);
-                RenamedCount++;
+                lock (renameLock)
+                {
+                    PendingRenames.Add(renames[i]);
+                    RenamedCount++;
+                }
             }
         }
 

@@ -16,8 +16,10 @@ namespace WindowsFormsApplication1
         private List<FileSystemWatcher> watcherList = new List<FileSystemWatcher>();
 
         public static List<String> LocalDelPF = new List<String>();
+        private static readonly object delLock = new object();
 
         public static List<LocalDelRenC.LocalRenC> LocalRen = new List<LocalDelRenC.LocalRenC>();
+        private static readonly object renLock = new object();
 
         public static String LastPFRen = "";
         public static String LastPFDel = "";
@@ -153,17 +155,23 @@ namespace WindowsFormsApplication1
 
         public void ResetRen()
         {
-            LastPFRen = "";
-            LocalRen.Clear();
-            RenCount = 0;
+            lock (renLock)
+            {
+                LastPFRen = "";
+                LocalRen.Clear();
+                RenCount = 0;
+            }
         }
 
 
         public void ResetDel()
         {
-            LastPFDel = "";
-            LocalDelPF.Clear();
-            DelCount = 0;
+            lock (delLock)
+            {
+                LastPFDel = "";
+                LocalDelPF.Clear();
+                DelCount = 0;
+            }
         }
 
 
@@ -196,9 +204,12 @@ namespace WindowsFormsApplication1
 
                 // Order of the queue is the order events arrived; AddDelFailuresBack appends
                 // failures at the end, after any newer deletes.
-                LocalDelRenC.LocalDelPF.Add(FullPath);
-                LocalDelRenC.LastPFDel = FullPath;
-                DelCount++;
+                lock (delLock)
+                {
+                    LocalDelRenC.LocalDelPF.Add(FullPath);
+                    LocalDelRenC.LastPFDel = FullPath;
+                    DelCount++;
+                }
             }
             catch (Exception)
             {
@@ -214,8 +225,11 @@ namespace WindowsFormsApplication1
             // list's end adds nothing.
             for (int q = startCount; q < OldDels.Count; q++)
             {
-                LocalDelRenC.LocalDelPF.Add(OldDels[q]);
-                LocalDelRenC.DelCount++;
+                lock (delLock)
+                {
+                    LocalDelRenC.LocalDelPF.Add(OldDels[q]);
+                    LocalDelRenC.DelCount++;
+                }
             }
         }
 
@@ -245,9 +259,12 @@ namespace WindowsFormsApplication1
                 LocalDelRenC.LocalRenC lren = new LocalDelRenC.LocalRenC();
                 lren.OldPFName = OldFullPath;
                 lren.NewPFName = FullPath;
-                LocalDelRenC.LocalRen.Add(lren);
-                LocalDelRenC.LastPFRen = FullPath;
-                LocalDelRenC.RenCount++;
+                lock (renLock)
+                {
+                    LocalDelRenC.LocalRen.Add(lren);
+                    LocalDelRenC.LastPFRen = FullPath;
+                    LocalDelRenC.RenCount++;
+                }
             }
             catch (Exception)
             {
@@ -261,8 +278,11 @@ namespace WindowsFormsApplication1
         {
             for (int q = startCount; q < OldRens.Count; q++)
             {
-                LocalDelRenC.LocalRen.Add(OldRens[q]);
-                LocalDelRenC.RenCount++;
+                lock (renLock)
+                {
+                    LocalDelRenC.LocalRen.Add(OldRens[q]);
+                    LocalDelRenC.RenCount++;
+                }
             }
         }
 
