@@ -125,7 +125,7 @@ namespace DriveSync
         internal bool WipeOnlineDuplicate(DocFileEntry filenew)
         {
             string UpperLowerLeft = filenew.Path;
-            int UpperLowerLeftHash = Sha256Hash(UpperLowerLeft).GetHashCode();
+            int UpperLowerLeftHash = Sha256Hash(RemoveEncryptedExtension(UpperLowerLeft).ToLower()).GetHashCode();
             foreach (DocFileEntry fli in FileList.DocFileInfo)
             {
                 // Revision is only a pre-filter because different hashes can share a GetHashCode.
@@ -191,6 +191,7 @@ namespace DriveSync
                             {
                                 if (Settings.RootFoldersToEncrypt == null)
                                 {
+                                    Settings.RootFoldersToEncrypt = new List<string>();
                                     Settings.RootFoldersToEncrypt.Add(FlkA);
                                     LogWrite("CheckAutoAddEncFolder added : " + FlkA);
                                     updateSettings = true;
