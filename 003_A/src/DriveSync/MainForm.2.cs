@@ -219,6 +219,10 @@ namespace DriveSync {
             string fileName = Settings.SyncConfigFileName;
             string str = "<!-- WARNING - this file is used by LorreVio PelmeTro - PLEASE DO NOT DELETE OR EDIT! -->";
 
+            if (SharedFileList == null) {
+                Log("FL3 empty, nothing serialized");
+                return;
+            }
             SharedFileList.UserName = Settings.GUserName;
             if (IsPortable) {
                 SharedFileList.LastChangeStampProcessedSerialized = BytesProcessed;
