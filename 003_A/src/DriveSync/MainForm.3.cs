@@ -96,12 +96,14 @@ namespace DriveSync
         }
         /// <summary>
         /// Decrypts encf into the same path minus the suffix. On failure the partial plaintext is
-        /// deleted. encf is deleted on every path, and on success the finally call finds no file.
+        /// deleted if no file was at that path before. encf is deleted on every path, and on
+        /// success the finally call finds no file.
         /// </summary>
         internal void DecryptDownloadedFile(string encf)
         {
             string Plaintext;
             Plaintext = RemoveEncryptedExtension(encf);
+            bool plaintextExisted = File.Exists(Plaintext);
             try
             {
                 DecryptLocalFile(encf, Plaintext);
@@ -113,7 +115,8 @@ namespace DriveSync
                 // error gives count 1 and a dialog. The second error gives 2, adds the notice,
                 // bumps the count to 3 and saves. Every later error is only logged.
                 Settings.EncryptionErrorsShown++;
-                DeleteTempFile(Plaintext);
+                if (!plaintextExisted)
+                    DeleteTempFile(Plaintext);
                 if (Settings.EncryptionErrorsShown < 3)
                 {
                     string mailbox = "";
