@@ -76,13 +76,14 @@ namespace DriveSync {
                         }
                     }
                     // When IsDownloading is already true, the wait was cut short by an abort. No
-                    // exception is thrown then, so the method returns true without an upload
+                    // exception is thrown then, so the method returns false without an upload
                     // result.
                     if (IsDownloading == false) {
                         // This text is matched word for word in the catch block, so both must
                         // change together.
                         throw new Exception("GD2: Upload error. Possible network timeout");
                     }
+                    return false;
                 }
             } catch (Exception eu) {
 
@@ -424,12 +425,17 @@ namespace DriveSync {
                         // The remote title is kept, and the local last-write time in UTC becomes
                         // the modified date. Conversion is requested only after an earlier
                         // conversion failure with UploadOnConvFailure set.
+                        bool replaced;
                         if (needsOnlyRCreate && Settings.UploadOnConvFailure)
-                            UploadFile(localPath, driveFile.Title,
+                            replaced = UploadFile(localPath, driveFile.Title,
                                 localEntry.ResourceId, true, lastMod, null, entry);
                         else
-                            UploadFile(localPath, driveFile.Title,
+                            replaced = UploadFile(localPath, driveFile.Title,
                                 localEntry.ResourceId, false, lastMod, null, entry);
+                        if (!replaced) {
+                            LogMessage("Failed updating by replacing " + entry.Path);
+                            return false;
+                        }
                     } catch { // exception to this is handled in separate subflow
                         LogMessage("Failed updating by replacing " + entry.Path);
                         return false;
