@@ -429,7 +429,7 @@ namespace DriveSync
                         // that has none.
                         if (ClientPath.TrimEnd('\\') == sShortPath)
                         {
-                            if (RenIsEncrypted)
+                            if (RenIsEncrypted & !cRen.NewPath.EndsWith(EncryptedExtension))
                             {
                                 cRen.NewPath = this.AddEncryptedExtension(cRen.NewPath);
                                 DebugText(" added enc extension");
