@@ -352,7 +352,7 @@ namespace DriveSync
                 // must point at the first one.
                 if (entry.Path.ToLower().StartsWith(oldpathl) | entry.Path.ToLower() == oldpathl)
                 {
-                    var NewTitle = entry.Path.Replace(oldPath, NewPath);
+                    var NewTitle = NewPath + entry.Path.Substring(oldpathl.Length);
                     UpdateEntry(entry, NewTitle);
                     FileList.DocFileInfo[z] = entry;
                 }
