@@ -37,9 +37,12 @@ namespace DriveSync
             this.FoundFiles.Clear();
             foreach (DocFileEntry c2 in this.ArchiveFileList.DocFileInfo)
             {
-                // Every archive entry starts as "older-1". Only entries that end the loop without
+                // Every archive entry not marked "older-1C" or "merge-olderA" starts as "older-1". Only entries that end the loop without
                 // "DelDupe", "Renamed" or "Orphan" become deletion candidates below.
-                c2.SyncStatus = "older-1";
+                if ((c2.SyncStatus != "older-1C") && (c2.SyncStatus != "merge-olderA"))
+                {
+                    c2.SyncStatus = "older-1";
+                }
             }
             try
             {
