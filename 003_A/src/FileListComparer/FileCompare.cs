@@ -477,7 +477,7 @@ class FileCompare
                         }
                         if (PDFG1 == Document.DocumentType.Unknown)
                         {
-                            PDFG1 = MainForm.GetGDocType(tf2Ext);
+                            PDFG1 = MainForm.GetGDocType(Path.GetExtension(tt1.PathFile).ToLower());
                         }
                         if (PDFG == PDFG1 && PDFG != Document.DocumentType.Folder && tf2 != tt1)
                         {
