@@ -110,7 +110,7 @@ namespace Microsoft.Office.Interop.Word
             {
                 // The count is captured once. Every matching path breaks right after RemoveAt, so
                 // the shrinking list is never indexed at the old count.
-                int iCount = m_aEventSinkHelpers.Count;
+                int iCount = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
                 for (int i = 0; (i < iCount); i = (i + 1))
                 {
                     ApplicationEvents2_SinkHelper tmpSinkHelper = ((ApplicationEvents2_SinkHelper)(m_aEventSinkHelpers[i]));
@@ -184,7 +184,7 @@ namespace Microsoft.Office.Interop.Word
             System.Threading.Monitor.Enter(this);
             try
             {
-                int iCount = m_aEventSinkHelpers.Count;
+                int iCount = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
                 for (int i = 0; (i < iCount); i = (i + 1))
                 {
                     ApplicationEvents2_SinkHelper tmpSinkHelper = ((ApplicationEvents2_SinkHelper)(m_aEventSinkHelpers[i]));
@@ -247,7 +247,7 @@ namespace Microsoft.Office.Interop.Word
             System.Threading.Monitor.Enter(this);
             try
             {
-                int iCount = m_aEventSinkHelpers.Count;
+                int iCount = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
                 for (int i = 0; (i < iCount); i = (i + 1))
                 {
                     ApplicationEvents2_SinkHelper tmpSinkHelper = ((ApplicationEvents2_SinkHelper)(m_aEventSinkHelpers[i]));
@@ -310,7 +310,7 @@ namespace Microsoft.Office.Interop.Word
             System.Threading.Monitor.Enter(this);
             try
             {
-                int iCount = m_aEventSinkHelpers.Count;
+                int iCount = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
                 for (int i = 0; (i < iCount); i = (i + 1))
                 {
                     ApplicationEvents2_SinkHelper tmpSinkHelper = ((ApplicationEvents2_SinkHelper)(m_aEventSinkHelpers[i]));
@@ -373,7 +373,7 @@ namespace Microsoft.Office.Interop.Word
             System.Threading.Monitor.Enter(this);
             try
             {
-                int iCount = m_aEventSinkHelpers.Count;
+                int iCount = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
                 for (int i = 0; (i < iCount); i = (i + 1))
                 {
                     ApplicationEvents2_SinkHelper tmpSinkHelper = ((ApplicationEvents2_SinkHelper)(m_aEventSinkHelpers[i]));
@@ -436,7 +436,7 @@ namespace Microsoft.Office.Interop.Word
             System.Threading.Monitor.Enter(this);
             try
             {
-                int iCount = m_aEventSinkHelpers.Count;
+                int iCount = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
                 for (int i = 0; (i < iCount); i = (i + 1))
                 {
                     ApplicationEvents2_SinkHelper tmpSinkHelper = ((ApplicationEvents2_SinkHelper)(m_aEventSinkHelpers[i]));
@@ -499,7 +499,7 @@ namespace Microsoft.Office.Interop.Word
             System.Threading.Monitor.Enter(this);
             try
             {
-                int iCount = m_aEventSinkHelpers.Count;
+                int iCount = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
                 for (int i = 0; (i < iCount); i = (i + 1))
                 {
                     ApplicationEvents2_SinkHelper tmpSinkHelper = ((ApplicationEvents2_SinkHelper)(m_aEventSinkHelpers[i]));
@@ -562,7 +562,7 @@ namespace Microsoft.Office.Interop.Word
             System.Threading.Monitor.Enter(this);
             try
             {
-                int iCount = m_aEventSinkHelpers.Count;
+                int iCount = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
                 for (int i = 0; (i < iCount); i = (i + 1))
                 {
                     ApplicationEvents2_SinkHelper tmpSinkHelper = ((ApplicationEvents2_SinkHelper)(m_aEventSinkHelpers[i]));
@@ -625,7 +625,7 @@ namespace Microsoft.Office.Interop.Word
             System.Threading.Monitor.Enter(this);
             try
             {
-                int iCount = m_aEventSinkHelpers.Count;
+                int iCount = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
                 for (int i = 0; (i < iCount); i = (i + 1))
                 {
                     ApplicationEvents2_SinkHelper tmpSinkHelper = ((ApplicationEvents2_SinkHelper)(m_aEventSinkHelpers[i]));
@@ -688,7 +688,7 @@ namespace Microsoft.Office.Interop.Word
             System.Threading.Monitor.Enter(this);
             try
             {
-                int iCount = m_aEventSinkHelpers.Count;
+                int iCount = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
                 for (int i = 0; (i < iCount); i = (i + 1))
                 {
                     ApplicationEvents2_SinkHelper tmpSinkHelper = ((ApplicationEvents2_SinkHelper)(m_aEventSinkHelpers[i]));
@@ -751,7 +751,7 @@ namespace Microsoft.Office.Interop.Word
             System.Threading.Monitor.Enter(this);
             try
             {
-                int iCount = m_aEventSinkHelpers.Count;
+                int iCount = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
                 for (int i = 0; (i < iCount); i = (i + 1))
                 {
                     ApplicationEvents2_SinkHelper tmpSinkHelper = ((ApplicationEvents2_SinkHelper)(m_aEventSinkHelpers[i]));
@@ -813,7 +813,7 @@ namespace Microsoft.Office.Interop.Word
             System.Threading.Monitor.Enter(this);
             try
             {
-                int iCount = m_aEventSinkHelpers.Count;
+                int iCount = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
                 for (int i = 0; (i < iCount); i = (i + 1))
                 {
                     ApplicationEvents2_SinkHelper tmpSinkHelper = ((ApplicationEvents2_SinkHelper)(m_aEventSinkHelpers[i]));
@@ -875,7 +875,7 @@ namespace Microsoft.Office.Interop.Word
             System.Threading.Monitor.Enter(this);
             try
             {
-                int iCount = m_aEventSinkHelpers.Count;
+                int iCount = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
                 for (int i = 0; (i < iCount); i = (i + 1))
                 {
                     ApplicationEvents2_SinkHelper tmpSinkHelper = ((ApplicationEvents2_SinkHelper)(m_aEventSinkHelpers[i]));
@@ -914,12 +914,20 @@ namespace Microsoft.Office.Interop.Word
 
         
         /// <summary>
-        /// Finalize runs first. SuppressFinalize then keeps the runtime from finalizing this object
-        /// again later.
+        /// Every sink is unadvised and the connection point released. SuppressFinalize then keeps
+        /// the runtime from finalizing this object later.
         /// </summary>
         public void Dispose()
         {
-            Finalize();
+            if (this.m_ConnectionPoint != null)
+            {
+                foreach (ApplicationEvents2_SinkHelper helper in this.m_aEventSinkHelpers)
+                {
+                    this.m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                }
+                System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_ConnectionPoint);
+                this.m_ConnectionPoint = null;
+            }
             System.GC.SuppressFinalize(this);
         }
     }
