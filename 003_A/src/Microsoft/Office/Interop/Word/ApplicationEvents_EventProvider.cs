@@ -49,7 +49,15 @@ namespace Microsoft.Office.Interop.Word
 
         public void Dispose()
         {
-            this.Finalize();
+            if (this.m_ConnectionPoint != null)
+            {
+                foreach (ApplicationEvents_SinkHelper helper in this.m_aEventSinkHelpers)
+                {
+                    this.m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                }
+                Marshal.ReleaseComObject(this.m_ConnectionPoint);
+                this.m_ConnectionPoint = null;
+            }
             GC.SuppressFinalize(this);
         }
     }
