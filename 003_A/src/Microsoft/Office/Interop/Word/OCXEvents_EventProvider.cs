@@ -39,7 +39,15 @@ namespace Microsoft.Office.Interop.Word
 
         public void Dispose()
         {
-            this.Finalize();
+            if (this.m_ConnectionPoint != null)
+            {
+                foreach (OCXEvents_SinkHelper helper in this.m_aEventSinkHelpers)
+                {
+                    this.m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                }
+                Marshal.ReleaseComObject(this.m_ConnectionPoint);
+                this.m_ConnectionPoint = null;
+            }
             GC.SuppressFinalize(this);
         }
 
@@ -85,7 +93,7 @@ namespace Microsoft.Office.Interop.Word
                     Monitor.Enter(this, ref flag);
                     // Count is read before RemoveAt, so a value of 1 or less below means the list
                     // has just become empty.
-                    int count = this.m_aEventSinkHelpers.Count;
+                    int count = (this.m_aEventSinkHelpers == null) ? 0 : this.m_aEventSinkHelpers.Count;
                     for (int i = 0; i < count; i++)
                     {
                         OCXEvents_SinkHelper helper = (OCXEvents_SinkHelper)this.m_aEventSinkHelpers[i];
@@ -154,7 +162,7 @@ namespace Microsoft.Office.Interop.Word
                 {
                     Monitor.Enter(this, ref flag);
                     // Same single-match removal and last-handler release as the LostFocus remove.
-                    int count = this.m_aEventSinkHelpers.Count;
+                    int count = (this.m_aEventSinkHelpers == null) ? 0 : this.m_aEventSinkHelpers.Count;
                     for (int i = 0; i < count; i++)
                     {
                         OCXEvents_SinkHelper helper = (OCXEvents_SinkHelper)this.m_aEventSinkHelpers[i];
