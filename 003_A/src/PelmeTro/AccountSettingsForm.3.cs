@@ -120,7 +120,7 @@ namespace WindowsFormsApplication1
 
         internal void CreateDesktopShortcut()
         {
-            string cUser = comboScheduleDay.SelectedItem.ToString();
+            string cUser = Convert.ToString(comboScheduleDay.SelectedItem);
             if ((!cUser.Contains("@")) | String.IsNullOrEmpty(cUser))
             {
                 MessageBox.Show("Invalid Pelmetro account name.", "Cannot create shortcut"
@@ -149,7 +149,7 @@ namespace WindowsFormsApplication1
         /// </summary>
         private void DeleteSelectedAccount()
         {
-            string cUser = comboScheduleDay.SelectedItem.ToString();
+            string cUser = Convert.ToString(comboScheduleDay.SelectedItem);
             if ((!cUser.Contains("@")) | String.IsNullOrEmpty(cUser))
             {
                 DialogResult result1 = MessageBox.Show("Invalid Pelmetro account name to delete.", "Cannot delete account"
