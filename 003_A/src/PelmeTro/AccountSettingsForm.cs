@@ -254,6 +254,7 @@ namespace WindowsFormsApplication1
 			isAdvancedShown = true;
 
 			pageAdvanced.BringToFront();
+			mainTabs.SelectedTab = pageAdvanced;
 		}
 
 		private void OnFormLoad(Object sender, EventArgs e)
