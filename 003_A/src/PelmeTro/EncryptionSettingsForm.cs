@@ -79,6 +79,9 @@ namespace PelmeTro {
                 Boolean sta = mainForm.SaveEncryptedCredentials(mainForm.settings.GUserName, fPasswordEntry.ResultPassword);
                 fPasswordEntry.ResultPassword = "pelmetropelmetropelmetro";
                 fPasswordEntry.ResultPassword = "";
+                if (!sta) {
+                    return;
+                }
                 mainForm.BeginPasswordChange();
                 mainForm.settings.DoFolderEncryption = true;
                 mainForm.settings.EncryptionErrorsShown = 0;
