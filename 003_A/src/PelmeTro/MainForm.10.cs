@@ -650,9 +650,9 @@ namespace PelmeTro {
 
                     errorLevel = 7;
                 }
-                // Only permission-type failures are reported from this handler. Other kinds only
-                // change flags, counters and delays. The first four are shown at errorLevel, each
-                // with pauses of about 1.1 s, and the fourth carries the notice.
+                // Permission-type failures are limited: the first four are shown at errorLevel, each
+                // with pauses of about 1.1 s, and the fourth carries the notice. Other kinds are
+                // reported at errorLevel.
                 if (PermissionErrorCount <= 4)
                 {
                     if (uploadException.Message.Contains("permission")
@@ -670,6 +670,10 @@ namespace PelmeTro {
                         System.Threading.Thread.Sleep(556);
 
                     }
+                    else
+                    {
+                        ReportError(errorLevel, uploadException, " Upload from: " + localPath + detail);
+                    }
                 }
                 else
                 {
@@ -681,8 +685,12 @@ namespace PelmeTro {
                         | uploadException.Message.Contains("GD2: Upload error. Possible network timeout"))
                         {
                             // After four permission errors, these are reported at level -1.
-                            // Network-timeout errors reach ReportError only on this path.
+                            // Other errors are reported at errorLevel.
                             ReportError(-1, uploadException, " Upload from: " + localPath + detail);
+                        }
+                        else
+                        {
+                            ReportError(errorLevel, uploadException, " Upload from: " + localPath + detail);
                         }
                     }
                 }

@@ -500,12 +500,16 @@ namespace WindowsFormsApplication1
                         Application.DoEvents();
                         Thread.Sleep(556);
                     }
+                    else
+                        ProgramErrorHandler(diag, ex, " Upload from: " + src + Extramessage);
                 }
                 else
                     if (AccessDeniedCounter > 4 && (ex.Message.Contains("permission") | ex.Message.Contains("folder mismatch")))
                     {
                     ProgramErrorHandler(-1, ex, " Upload from: " + src + Extramessage); //do not launch a dialog but still send error info
                     }
+                    else
+                        ProgramErrorHandler(diag, ex, " Upload from: " + src + Extramessage);
                 
                 return false;
             }
