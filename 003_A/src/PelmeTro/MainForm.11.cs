@@ -581,10 +581,18 @@ namespace PelmeTro
                         if (convertFailed && settings.UploadOnConvFailure)
                         {
                             bool uploaded = UploadFile(localPath, docEntry.Title, localEntry.ResourceId, true, lastWriteUtc, null, docFileEntry);
+                            if (!uploaded)
+                            {
+                                return false;
+                            }
                         }
                         else
                         {
                             bool uploaded = UploadFile(localPath, docEntry.Title, localEntry.ResourceId, false, lastWriteUtc, null, docFileEntry);
+                            if (!uploaded)
+                            {
+                                return false;
+                            }
                         }
                     }
                     catch
