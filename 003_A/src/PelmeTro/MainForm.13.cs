@@ -109,9 +109,8 @@ namespace PelmeTro
             {
                 innerException = ex.InnerException.Message;
             }
-            // Only the not-logged-in 401/403 case returns from this block. A 407 match, a first
-            // 401/403 while logged in, and a 503 all report and reschedule, then carry on into the
-            // message checks below.
+            // Both 401/403 cases return from this block. A 407 match and a 503 both report and
+            // reschedule, then carry on into the message checks below.
             if (ex.InnerException != null)
             {
                 if (ex.InnerException.Message.Contains("407"))
@@ -129,6 +128,7 @@ namespace PelmeTro
                         this.ReportError(0, ex, "Authentication failed, your session may have expired, trying to log in again.");
                         this.ScheduleSync();
                         this.ActionLoopRunning = false;
+                        return;
                     }
                     else
                     {

@@ -659,7 +659,7 @@ namespace WindowsFormsApplication1
                 return;
             }
 
-            // The 407 branch, the first-time 401/403 branch and the 503 branch do not return. The
+            // The 407 branch and the 503 branch do not return. The
             // message checks further down still run for the same exception and may report it again
             // or touch the timer.
             if (ex.InnerException != null)
@@ -685,6 +685,7 @@ namespace WindowsFormsApplication1
                         ProgramErrorHandler(0, ex, "Authentication failed, your session may have expired, trying to log in again.");
                         StartGDocsPollTimer();
                         MainLoopThreadBusy = false;
+                        return;
                     }
                     else
                     {
