@@ -203,6 +203,7 @@ namespace PelmeTro {
                 if (ext == s) {
                     return i;
                 }
+                i++;
             }
             return iDefault;
         }
