@@ -444,9 +444,10 @@ namespace PelmeTro
                                     {
                                         string newPathFile;
                                         // Both strings are lowercased so the prefix is found
-                                        // whatever the case. The stored path therefore ends up
-                                        // lowercase.
+                                        // whatever the case. The stored path keeps the original
+                                        // case of the new name.
                                         newPathFile = ExtractAfter(RL1.NewPFName.ToLower(), settings.SearchPath1.ToLower());
+                                        newPathFile = RL1.NewPFName.Substring(RL1.NewPFName.Length - newPathFile.Length);
 
                                         if (DF2.PersistentIsFolder == Google.Documents.Document.DocumentType.Folder)
                                         {
@@ -564,7 +565,7 @@ namespace PelmeTro
             df2.UploadedChecksum = upc;
             upc = GetFullPathKey(newname);
             df2.KeyFileChecksum = upc.GetHashCode();
-            df2.PathFileDecrypt = newname.ToLower();
+            df2.PathFileDecrypt = newname;
             df2.PathFile = newname;
 
             // Clearing both flags keeps the renamed entry from being handled as removed locally or
