@@ -78,6 +78,7 @@ namespace PelmeTro
                         trayIcon.ShowBalloonTip(
                             settings.TooltipBalloonTime / 2,
                             "Pelmetro", "You must set a password to encrypt", ToolTipIcon.Info);
+                        return;
                     }
                     encrypting = true;
                     command = 2;
