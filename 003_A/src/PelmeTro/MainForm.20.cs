@@ -120,7 +120,7 @@ namespace PelmeTro
                                 localPath2 = (settings.SearchPath1 + FileList.DocFileInfo[j].TrailOriginalName).ToLower();
                             }
 
-                            ExactFilenamesToDel.Add(localPath2);
+                            ExactFilenamesToDel.Add(localPath2.TrimEnd('\\'));
                             if (j >= FileList.DocFileInfo.Count - 1) break;
                             j++;
                         }
