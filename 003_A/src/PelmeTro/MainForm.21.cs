@@ -415,13 +415,13 @@ namespace PelmeTro
                 // The read-only bit is cleared first because deleting a read-only file or folder
                 // fails otherwise.
                 SetReadOnlyBit(filePath, false);
-                DeleteLocalPath(filePath);
+                SendToRecycleBin(filePath);
             }
             catch (System.Exception ex)
             {
                 // DeleteLocalPath catches all of its own errors. Exceptions reaching here come
-                // from the checks and SetReadOnlyBit above, and the listed kinds fall back to a
-                // plain delete.
+                // from the checks, SetReadOnlyBit and the recycle call above, and the listed
+                // kinds fall back to a plain delete.
                 if (ex.Message.Contains("DLL") || ex is AccessViolationException || ex is System.IO.IOException)
                 {
                     LogStatus("System does not support 32bit recycling, or Long file name, deleting file " + filePath);
@@ -430,6 +430,34 @@ namespace PelmeTro
                 else
                     throw;
             }
+        }
+
+        [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
+        private struct RecycleFileOpStruct
+        {
+            public IntPtr hwnd;
+            public uint wFunc;
+            public string pFrom;
+            public string pTo;
+            public ushort fFlags;
+            public bool fAnyOperationsAborted;
+            public IntPtr hNameMappings;
+            public string lpszProgressTitle;
+        }
+
+        [System.Runtime.InteropServices.DllImport("shell32.dll", EntryPoint = "SHFileOperationW", CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
+        private static extern int RecycleFileOperation(ref RecycleFileOpStruct op);
+
+        private static void SendToRecycleBin(string filePath)
+        {
+            // FO_DELETE with FOF_ALLOWUNDO | FOF_NOCONFIRMATION | FOF_SILENT | FOF_NOERRORUI.
+            RecycleFileOpStruct op = new RecycleFileOpStruct();
+            op.wFunc = 3;
+            op.pFrom = filePath.TrimEnd('\\') + "\0\0";
+            op.fFlags = 0x40 | 0x10 | 0x4 | 0x400;
+            int result = RecycleFileOperation(ref op);
+            if (result != 0 || op.fAnyOperationsAborted)
+                throw new System.IO.IOException("Recycle failed with code " + result + " for " + filePath);
         }
 
         /// <summary>
