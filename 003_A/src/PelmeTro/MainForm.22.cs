@@ -157,6 +157,7 @@ namespace PelmeTro
             }
             catch (Exception) // any error means assume it's not an NTFS drive
             {
+                settings.FollowReparsePoints = false; // no safe links, prevents Pelmetro changing other folders.
                 return false;
             }
 

@@ -1158,6 +1158,7 @@ namespace WindowsFormsApplication1
             }
             catch (System.Exception )
             {
+                Settings.FollowReparsePoints = false;
                 return false;
             }
         }
