@@ -49,6 +49,7 @@ namespace PelmeTro {
 			internal void ShowMergeDialog() {
 				Host.BringToFront();
 				Host.SetTopLevel(true);
+				Host.TopMost = true;
 				MergePromptForm prompt = new MergePromptForm(string.Concat("Pelmetro detected an updated version on Google Docs of the document that you are currently editing in Word.\r\n(", DocumentName, ") \r\nDo you want to merge the local and Google Docs versions?"));
 				try {
 					Host.lastDialogResult = prompt.ShowDialog();

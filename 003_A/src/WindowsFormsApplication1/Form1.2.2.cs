@@ -466,6 +466,7 @@ namespace WindowsFormsApplication1
             {
                 this.BringToFront();
                 this.SetTopLevel(true);
+                TopMost = true;
                 string sMessageBoxText = "Pelmetro detected an updated version on Google Docs of the document that you are currently editing in Word.\r\n(" + Doc1 + ") \r\nDo you want to merge the local and Google Docs versions?";
 
                 AskUserIfWordMergeForm AskUser1 = new AskUserIfWordMergeForm(sMessageBoxText);
