@@ -81,7 +81,7 @@ namespace PelmeTro
                     string urlAddress2 = sfFileToShare.AlternateLink;
                     if (settings.ViewHTMLasWebPage & HasIndexHtml(localPath) == true)
                     {
-                        string sfID_b64 = sfFileToShare.Id;
+                        string sfID_b64 = StripTypePrefix(sfFileToShare.Id);
                         urlAddress2 = "https://googledrive.com/host/" + sfID_b64;
                     }
                     searchEngineUrl = driveService.GetSearchEngineUrl(urlAddress2);
