@@ -57,15 +57,14 @@ namespace PelmeTro
                 fmy.Setup(this, DocumentName, Path.GetFileName(localFileList.Shortname));
                 if (fmy.ShowDialog(this) == DialogResult.OK)
                 {
-                    // The user's choice is kept in lastDialogResult. The returned value is No on
-                    // both paths.
+                    // The user's choice is kept in lastDialogResult, which is returned.
                     lastDialogResult = fmy.Result;
                 }
                 else
                 {
                     resdlg = DialogResult.No;
                 }
-                resdlg = DialogResult.No;
+                resdlg = lastDialogResult;
             }));
             return resdlg;
         }
@@ -267,8 +266,8 @@ namespace PelmeTro
                                     // ignoring case.
                                     if (s.ToLower() == (settings.SearchPath1 + entry.LocalFileName).ToLower())
                                     {
-                                        MergeWithWord(entry);
-                                        isopen = true;
+                                        if (MergeWithWord(entry))
+                                            isopen = true;
                                     }
                                 }
                                 // A matched open document is merged and the method returns at
@@ -312,6 +311,11 @@ namespace PelmeTro
 
 
                 }
+            }
+            else
+            {
+                LogStatus("ERROR: Backup of " + entry.LocalFileName + " failed, download skipped.");
+                return false;
             }
 
             // download the file, and move the old one to the backup dir
