@@ -32,7 +32,14 @@ namespace PelmeTro
             }
             // catch any exceptions, as at program closedown it gets disposed before the last event is logged
             catch (Exception) {
-                TextBoxLog.AppendText("Cannot write to log file. ");
+                try {
+                    if (!TextBoxLog.IsDisposed) {
+                        TextBoxLog.BeginInvoke(new MethodInvoker(delegate { TextBoxLog.AppendText("Cannot write to log file. "); }));
+                    }
+                }
+                catch (Exception) {
+                    // the log box is gone, nothing more can be shown
+                }
             }
         }
 

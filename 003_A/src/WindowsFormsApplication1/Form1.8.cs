@@ -591,7 +591,10 @@ namespace WindowsFormsApplication1
                 }
             }
             catch (Exception)
-            { messageRTextBox.AppendText("Cannot write to log file. "); }
+            {
+                try { messageRTextBox.AppendText("Cannot write to log file. "); }
+                catch { }
+            }
         }
 
         /// <summary>
