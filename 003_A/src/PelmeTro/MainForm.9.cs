@@ -570,7 +570,7 @@ namespace PelmeTro
 
         internal void ShowEncryptionDialog()
         {
-            if (PreferencesWindow != null)
+            if (encryptionDialog != null)
             {
                 encryptionDialog.BringToFront();
                 try { encryptionDialog.ShowDialog(); } catch {
