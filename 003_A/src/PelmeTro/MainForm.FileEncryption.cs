@@ -216,6 +216,7 @@ namespace PelmeTro
         /// <param name="fileName"></param>
         internal void DeleteTempFile(string fileName)
         {
+            bool acquired = false;
             try
             {
                 if (File.Exists(fileName))
@@ -223,6 +224,7 @@ namespace PelmeTro
                     // Deletion waits on PendingChanges, so it does not run alongside other holders
                     // of that mutex.
                     PendingChanges.WaitOne();
+                    acquired = true;
                     Thread.Sleep(0);
 
                     File.Delete(fileName);
@@ -233,7 +235,7 @@ namespace PelmeTro
                 ReportError(0, ec, "Could not delete temp encrypted file " + fileName + ". Folder may be read only.");
 
             }
-            finally { PendingChanges.ReleaseMutex(); }
+            finally { if (acquired) PendingChanges.ReleaseMutex(); }
         }
 
         internal void CopyLastWriteTime(string encLoadingPath, string EncCyptedfilePath)
