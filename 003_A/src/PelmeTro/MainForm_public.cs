@@ -235,7 +235,7 @@ namespace PelmeTro
 							DeleteTempFile(tempCopyPath);
 							tempCopyPath = "";
 						}
-						if (restoreOriginal)
+						if (restoreOriginal && entry.Status != status)
 						{
 							// This runs only after the encrypted copy has been uploaded
 							// successfully.
