@@ -95,6 +95,7 @@ namespace PelmeTro
 
             List<string> allRootFolders = new List<string>();
             List<string> allSharedFolders = new List<string>();
+            bool listingComplete = true;
 
             try
             {
@@ -176,6 +177,7 @@ namespace PelmeTro
                     // filled before it, and local folders are still merged in.
                     ShowStatus("Google server has returned incomplete data. Error " + ex.Message, true);
                     mainForm.UpdateStatusLabel("SelSync: Google server has returned incomplete data." + ex.Message);
+                    listingComplete = false;
                     Thread.Sleep(2556);
                 }
                 List<string> localFolders = GetLocalFolders(mainForm.settings.SearchPath1);
@@ -213,7 +215,7 @@ namespace PelmeTro
                 }
 
                 //This snippet cleans up the ignore list after sync
-                if (mode == "selsync")
+                if (mode == "selsync" & listingComplete)
                 {
                     // listedFolders is filled by PopulateTree, so this cleanup must run after it.
                     // Any ignored name no longer listed under either branch is dropped. Names are
@@ -452,6 +454,10 @@ namespace PelmeTro
                 {
                     mainForm.settings.RootFoldersToIgnore.Clear();
                 }
+                else
+                {
+                    mainForm.settings.RootFoldersToIgnore = new List<string>();
+                }
                 foreach (string folder in folders)
                 {
                     mainForm.settings.RootFoldersToIgnore.Add(folder.ToLower());
@@ -483,6 +489,10 @@ namespace PelmeTro
                     }
                     //clear the incoming list
                     mainForm.settings.RootFoldersToEncrypt.Clear();
+                }
+                else
+                {
+                    mainForm.settings.RootFoldersToEncrypt = new List<string>();
                 }
 
                     //Set Encrypted
