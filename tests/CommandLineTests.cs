@@ -320,12 +320,12 @@ namespace Pelmetro.Tests
                     string file = env.Home + "/.mono/registry/CurrentUser/software/" + k.ToLower().Replace('\\', '/') + "/values.xml";
                     return TestEnv.Pump(() => File.Exists(file), 60000) ? XDocument.Load(file).Root.Elements().Single(e => (string)e.Attribute("name") == "").Value : null;
                 };
-                Assert.Equal(Exe + " view \"%1\"", value("Classes\\*\\shell\\View in Google Docs\\command"));
-                Assert.Equal(Exe + " upload \"%L\"", value("Classes\\Directory\\shell\\SDUploadFolderCmd\\Command"));
-                Assert.Equal(Exe + " share \"%1\"", value("Classes\\*\\shell\\Share in Google Docs\\command"));
-                Assert.Equal(Exe + " makeplaylist \"%L\"", value("Classes\\Directory\\shell\\SDPlaylistFolderCmd\\Command"));
+                Assert.Equal("\"" + Exe + "\" view \"%1\"", value("Classes\\*\\shell\\View in Google Docs\\command"));
+                Assert.Equal("\"" + Exe + "\" upload \"%L\"", value("Classes\\Directory\\shell\\SDUploadFolderCmd\\Command"));
+                Assert.Equal("\"" + Exe + "\" share \"%1\"", value("Classes\\*\\shell\\Share in Google Docs\\command"));
+                Assert.Equal("\"" + Exe + "\" makeplaylist \"%L\"", value("Classes\\Directory\\shell\\SDPlaylistFolderCmd\\Command"));
                 Assert.Equal("Pelmetro.Office", value("Classes\\.docx"));
-                Assert.Equal(Exe + " open \"%1\"", value("Classes\\Pelmetro.Office\\shell\\WebView\\command"));
+                Assert.Equal("\"" + Exe + "\" open \"%1\"", value("Classes\\Pelmetro.Office\\shell\\WebView\\command"));
                 Assert.Contains(Exe, File.ReadAllText(env.Home + "/.mono/registry/CurrentUser/software/microsoft/windows/currentversion/run/values.xml"));
                 Assert.Equal(folder, File.ReadAllLines(env.Home + "/Desktop/My Google Docs.lnk")[0]);
             }, (env, folder) => Directory.CreateDirectory(env.Home + "/Desktop"), child: "");

@@ -99,7 +99,7 @@ namespace TorvoLia
             }
             // %1 is the selected file. It is quoted so paths with spaces reach the program as one
             // argument.
-            AnyFileRightClickCmd.SetValue("", Application.ExecutablePath + " view \"%1\""); // add the viewer to the context menu
+            AnyFileRightClickCmd.SetValue("", "\"" + Application.ExecutablePath + "\" view \"%1\""); // add the viewer to the context menu
         }
 
         /// <summary>
@@ -119,7 +119,7 @@ namespace TorvoLia
             if (AnyFileypeShare == null) {
                 AnyFileypeShare = Registry.CurrentUser.CreateSubKey(@"Software\Classes\*\shell\" + AnyFileShareClick + @"\command");
             }
-            AnyFileypeShare.SetValue("", Application.ExecutablePath + " share \"%1\""); // add sharing to the context menu
+            AnyFileypeShare.SetValue("", "\"" + Application.ExecutablePath + "\" share \"%1\""); // add sharing to the context menu
 
 
             // Add multi folder right click
@@ -137,7 +137,7 @@ namespace TorvoLia
             }
 
             // %L passes the folder's long path name.
-            ShareCmd.SetValue("", Application.ExecutablePath + " share \"%L\"");
+            ShareCmd.SetValue("", "\"" + Application.ExecutablePath + "\" share \"%L\"");
         }
 
         internal void RemoveContextShareClick() {
@@ -160,7 +160,7 @@ namespace TorvoLia
             {
                 AnyFileypeShare = Registry.CurrentUser.CreateSubKey(@"Software\Classes\*\shell\" + AnyFileUploadClick + @"\command");
             }
-            AnyFileypeShare.SetValue("", Application.ExecutablePath + " upload \"%1\""); // add uploading to the context menu
+            AnyFileypeShare.SetValue("", "\"" + Application.ExecutablePath + "\" upload \"%1\""); // add uploading to the context menu
 
 
             // Add multi folder right click
@@ -176,7 +176,7 @@ namespace TorvoLia
                 ShareCmd = Registry.CurrentUser.CreateSubKey(@"Software\Classes\Directory\shell\SDUploadFolderCmd\Command");
             }
 
-            ShareCmd.SetValue("", Application.ExecutablePath + " upload \"%L\"");
+            ShareCmd.SetValue("", "\"" + Application.ExecutablePath + "\" upload \"%L\"");
         }
 
         internal void RemoveContextUploadClick() {
@@ -208,7 +208,7 @@ namespace TorvoLia
                 ShareCmd = Registry.CurrentUser.CreateSubKey(@"Software\Classes\Directory\shell\SDEncryptFolderCmd\Command");
             }
 
-            ShareCmd.SetValue("", Application.ExecutablePath + " encrypt \"%L\"");
+            ShareCmd.SetValue("", "\"" + Application.ExecutablePath + "\" encrypt \"%L\"");
         }
 
         internal void RemoveContextEncryptClick() {
@@ -236,7 +236,7 @@ namespace TorvoLia
                 ShareCmd = Registry.CurrentUser.CreateSubKey(@"Software\Classes\Directory\shell\SDPlaylistFolderCmd\Command");
             }
 
-            ShareCmd.SetValue("", Application.ExecutablePath + " makeplaylist \"%L\"");
+            ShareCmd.SetValue("", "\"" + Application.ExecutablePath + "\" makeplaylist \"%L\"");
         }
 
         internal void RemoveContextPlaylistClick() {
@@ -368,6 +368,11 @@ namespace TorvoLia
                 }
             }
 
+            if (szExtHandler == "none")
+            {
+                ListOfExts.SetValue("", "");
+                return;
+            }
             ListOfExts.SetValue("", szExtHandler);
             // DeleteValue throws if the value is absent, for example when it was only visible
             // through the merged machine-wide view.
@@ -391,7 +396,7 @@ namespace TorvoLia
             RegistryKey openKey = shell.CreateSubKey(@"WebView", RegistryKeyPermissionCheck.ReadWriteSubTree);
             openKey.SetValue("", "Open in Google Docs");
             RegistryKey openCmd = openKey.CreateSubKey("command", RegistryKeyPermissionCheck.ReadWriteSubTree);
-            openCmd.SetValue("", Application.ExecutablePath + " open \"%1\"");
+            openCmd.SetValue("", "\"" + Application.ExecutablePath + "\" open \"%1\"");
             
             // this will make the file open when double clicked
             // use this after creating a relevant association reg

@@ -69,7 +69,7 @@ namespace PelmeTro
             if (r == null) r = Registry.CurrentUser.CreateSubKey("Software\\Classes\\*\\shell\\" + viewDriveLabel + "\\command");
             // The "*" key applies the verb to every file type; %1 becomes the selected file's
             // path.
-            r.SetValue("", Application.ExecutablePath + " view \"%1\"");
+            r.SetValue("", "\"" + Application.ExecutablePath + "\" view \"%1\"");
         }
 
         internal void UnregisterViewVerb()
@@ -81,7 +81,7 @@ namespace PelmeTro
         {
             RegistryKey r = Registry.CurrentUser.OpenSubKey("Software\\Classes\\*\\shell\\" + shareDriveLabel + "\\command", true);
             if (r == null) r = Registry.CurrentUser.CreateSubKey("Software\\Classes\\*\\shell\\" + shareDriveLabel + "\\command");
-            r.SetValue("", Application.ExecutablePath + " share \"%1\"");
+            r.SetValue("", "\"" + Application.ExecutablePath + "\" share \"%1\"");
 
             // Folder entries use a fixed key name, and the default value supplies the menu text.
             r = Registry.CurrentUser.OpenSubKey("Software\\Classes\\Directory\\shell\\SDShareFolderCmd", true);
@@ -91,7 +91,7 @@ namespace PelmeTro
             r = Registry.CurrentUser.OpenSubKey("Software\\Classes\\Directory\\shell\\SDShareFolderCmd\\Command", true);
             if (r == null) r = Registry.CurrentUser.CreateSubKey("Software\\Classes\\Directory\\shell\\SDShareFolderCmd\\Command");
             // %L passes the long form of the folder path.
-            r.SetValue("", Application.ExecutablePath + " share \"%L\"");
+            r.SetValue("", "\"" + Application.ExecutablePath + "\" share \"%L\"");
         }
 
         internal void UnregisterShareVerb()
@@ -105,7 +105,7 @@ namespace PelmeTro
             // Registry methods for Upload to Google Drive
             RegistryKey r = Registry.CurrentUser.OpenSubKey("Software\\Classes\\*\\shell\\" + uploadDriveLabel + "\\command", true);
             if (r == null) r = Registry.CurrentUser.CreateSubKey("Software\\Classes\\*\\shell\\" + uploadDriveLabel + "\\command");
-            r.SetValue("", Application.ExecutablePath + " upload \"%1\"");
+            r.SetValue("", "\"" + Application.ExecutablePath + "\" upload \"%1\"");
 
             r = Registry.CurrentUser.OpenSubKey("Software\\Classes\\Directory\\shell\\SDUploadFolderCmd", true);
             if (r == null) r = Registry.CurrentUser.CreateSubKey("Software\\Classes\\Directory\\shell\\SDUploadFolderCmd");
@@ -113,7 +113,7 @@ namespace PelmeTro
 
             r = Registry.CurrentUser.OpenSubKey("Software\\Classes\\Directory\\shell\\SDUploadFolderCmd\\Command", true);
             if (r == null) r = Registry.CurrentUser.CreateSubKey("Software\\Classes\\Directory\\shell\\SDUploadFolderCmd\\Command");
-            r.SetValue("", Application.ExecutablePath + " upload \"%L\"");
+            r.SetValue("", "\"" + Application.ExecutablePath + "\" upload \"%L\"");
         }
 
         internal void UnregisterUploadVerb()
@@ -131,7 +131,7 @@ namespace PelmeTro
 
             r = Registry.CurrentUser.OpenSubKey("Software\\Classes\\Directory\\shell\\SDEncryptFolderCmd\\Command", true);
             if (r == null) r = Registry.CurrentUser.CreateSubKey("Software\\Classes\\Directory\\shell\\SDEncryptFolderCmd\\Command");
-            r.SetValue("", Application.ExecutablePath + " encrypt \"%L\"");
+            r.SetValue("", "\"" + Application.ExecutablePath + "\" encrypt \"%L\"");
         }
 
         internal void UnregisterEncryptVerb()
@@ -147,7 +147,7 @@ namespace PelmeTro
 
             r = Registry.CurrentUser.OpenSubKey("Software\\Classes\\Directory\\shell\\SDPlaylistFolderCmd\\Command", true);
             if (r == null) r = Registry.CurrentUser.CreateSubKey("Software\\Classes\\Directory\\shell\\SDPlaylistFolderCmd\\Command");
-            r.SetValue("", Application.ExecutablePath + " makeplaylist \"%L\"");
+            r.SetValue("", "\"" + Application.ExecutablePath + "\" makeplaylist \"%L\"");
         }
 
         internal void UnregisterPlaylistVerb()
@@ -250,6 +250,12 @@ namespace PelmeTro
                 }
             }
 
+            if (previousHandler == "none")
+            {
+                userKey.SetValue("", ""); // blank the doctype, but do not remove any subkeys, orelse the clear CU view will return it to original settings.
+                return;
+            }
+
             // The old class goes back as the extension's default and the marker is dropped, so a
             // later call finds no marker and returns early.
             userKey.SetValue("", previousHandler);
@@ -267,7 +273,7 @@ namespace PelmeTro
             RegistryKey kk = k.CreateSubKey("WebView", RegistryKeyPermissionCheck.ReadWriteSubTree);
             kk.SetValue("", "Open in Google Docs");
             RegistryKey kk2 = kk.CreateSubKey("command", RegistryKeyPermissionCheck.ReadWriteSubTree);
-            kk2.SetValue("", Application.ExecutablePath + " open \"%1\"");
+            kk2.SetValue("", "\"" + Application.ExecutablePath + "\" open \"%1\"");
 
             // Either way the class's existing default verb is replaced; an empty value leaves the
             // choice of default verb to Explorer.
@@ -343,7 +349,7 @@ namespace PelmeTro
             // replaced by ours.
             RegistryKey op = k.CreateSubKey("open", RegistryKeyPermissionCheck.ReadWriteSubTree);
             RegistryKey cop = op.CreateSubKey("command", RegistryKeyPermissionCheck.ReadWriteSubTree);
-            cop.SetValue("", Application.ExecutablePath + " gopn \"%1\"");
+            cop.SetValue("", "\"" + Application.ExecutablePath + "\" gopn \"%1\"");
 
             if (setAsDefault) { k.SetValue("", "open"); }
             else { k.SetValue("", ""); }

@@ -85,7 +85,7 @@ namespace WindowsFormsApplication1
             }
 
             // add the PelmeTro key to allow users to view docs that are google docs natively
-            rk.SetValue("", Application.ExecutablePath + " view \"%1\"");
+            rk.SetValue("", "\"" + Application.ExecutablePath + "\" view \"%1\"");
         }
         internal void RemoveContextClick()
         {
@@ -110,7 +110,7 @@ namespace WindowsFormsApplication1
             }
 
             // add the PelmeTro key to allow users to view docs that are google docs natively
-            rk.SetValue("", Application.ExecutablePath + " share \"%1\"");
+            rk.SetValue("", "\"" + Application.ExecutablePath + "\" share \"%1\"");
 
             // for folders
             rk = Registry.CurrentUser.OpenSubKey("Software\\Classes\\Directory\\shell\\SDShareFolderCmd", true);
@@ -129,7 +129,7 @@ namespace WindowsFormsApplication1
             }
 
             // %L passes the long folder path, matching the quoting used for files.
-            rk.SetValue("", Application.ExecutablePath + " share \"%L\"");
+            rk.SetValue("", "\"" + Application.ExecutablePath + "\" share \"%L\"");
         }
         internal void RemoveContextShareClick()
         {
@@ -158,7 +158,7 @@ namespace WindowsFormsApplication1
             }
 
             // add the PelmeTro key to allow users to view docs that are google docs natively
-            rk.SetValue("", Application.ExecutablePath + " upload \"%1\"");
+            rk.SetValue("", "\"" + Application.ExecutablePath + "\" upload \"%1\"");
 
             // for folders
             rk = Registry.CurrentUser.OpenSubKey("Software\\Classes\\Directory\\shell\\SDUploadFolderCmd", true);
@@ -176,7 +176,7 @@ namespace WindowsFormsApplication1
                 rk = Registry.CurrentUser.CreateSubKey("Software\\Classes\\Directory\\shell\\SDUploadFolderCmd\\Command");
             }
 
-            rk.SetValue("", Application.ExecutablePath + " upload \"%L\"");
+            rk.SetValue("", "\"" + Application.ExecutablePath + "\" upload \"%L\"");
 
             
         }
@@ -214,7 +214,7 @@ namespace WindowsFormsApplication1
                 rk = Registry.CurrentUser.CreateSubKey("Software\\Classes\\Directory\\shell\\SDPlaylistFolderCmd\\Command");
             }
 
-            rk.SetValue("", Application.ExecutablePath + " makeplaylist \"%L\"");
+            rk.SetValue("", "\"" + Application.ExecutablePath + "\" makeplaylist \"%L\"");
         }
         internal void RemoveContextPlaylistClick()
         {
@@ -374,6 +374,11 @@ namespace WindowsFormsApplication1
                     return;
                 }
             }
+            if (szprevHandler == "none")
+            {
+                ext_key.SetValue("", "");
+                return;
+            }
             ext_key.SetValue("", szprevHandler);
 
             //Remove Previous Handler
@@ -397,7 +402,7 @@ namespace WindowsFormsApplication1
             RegistryKey skeyWebView = skeyshell.CreateSubKey("WebView", RegistryKeyPermissionCheck.ReadWriteSubTree); //Create 'shell\WebView'
             skeyWebView.SetValue("", "Open in Google Docs");  //Set it to 'Open in Google Docs'
             RegistryKey sckey = skeyWebView.CreateSubKey("command", RegistryKeyPermissionCheck.ReadWriteSubTree); //Create 'shell\WebView\command'
-            sckey.SetValue("", Application.ExecutablePath + " open \"%1\"");      //Set command to 'Path" open"
+            sckey.SetValue("", "\"" + Application.ExecutablePath + "\" open \"%1\"");      //Set command to 'Path" open"
 
             if (defHandler)
             {
