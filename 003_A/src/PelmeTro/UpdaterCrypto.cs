@@ -18,12 +18,12 @@ namespace TeaCrypto {
             uint[] keyWords = BuildKey(key);
             // Pad the plain string out within limits.
             //
-            if (plainString.Length % 2 != 0) {
+            if (System.Text.Encoding.UTF8.GetByteCount(plainString) % 2 != 0) {
                 plainString += "\0";
             }
             // Loop through the plain string and encrypt the characters in pairs.
             //
-            byte[] bytes = System.Text.Encoding.ASCII.GetBytes(plainString);
+            byte[] bytes = System.Text.Encoding.UTF8.GetBytes(plainString);
             string result = string.Empty;
             uint[] block = new uint[2];
             for (int i = 0; i < bytes.Length; i += 2) {
@@ -57,7 +57,7 @@ namespace TeaCrypto {
                 bytes[index++] = (byte)block[0];
                 bytes[index++] = (byte)block[1];
             }
-            result = System.Text.Encoding.ASCII.GetString(bytes, 0, bytes.Length);
+            result = System.Text.Encoding.UTF8.GetString(bytes, 0, bytes.Length);
             // Trim any padding nulls off the end before returning the string.	
             if (result.Length > 0 && result[result.Length - 1] == 0) {
                 result = result.Substring(0, result.Length - 1);
