@@ -7,11 +7,12 @@ using System.Runtime.InteropServices;
 namespace Microsoft.Office.Interop.Word
 {
     public enum WdGoToDirection { wdGoToFirst }
+    public enum WdGoToItem { wdGoToTable }
     public enum WdMergeTarget { wdMergeTargetCurrent }
     public enum WdParagraphAlignment { wdAlignParagraphLeft, wdAlignParagraphCenter, wdAlignParagraphRight, wdAlignParagraphJustify }
     public enum WdSaveFormat { wdFormatHTML }
     public enum WdUnderline { wdUnderlineNone, wdUnderlineSingle }
-    public enum WdUnits { wdLine, wdStory, wdCell, wdTable }
+    public enum WdUnits { wdLine, wdStory, wdCell }
 
     public interface _Application
     {

@@ -321,7 +321,7 @@ namespace WordApplication
         public void ClearSelection(int line)
         {
             object missing = System.Reflection.Missing.Value;
-            object what = Microsoft.Office.Interop.Word.WdUnits.wdTable;
+            object what = Microsoft.Office.Interop.Word.WdGoToItem.wdGoToTable;
             object which = Microsoft.Office.Interop.Word.WdGoToDirection.wdGoToFirst;
             object count = 1;
             Microsoft.Office.Interop.Word.Range range = wordApp.Selection.GoTo(ref what, ref which, ref count, ref missing);
