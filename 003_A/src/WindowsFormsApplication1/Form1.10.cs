@@ -44,12 +44,10 @@ namespace WindowsFormsApplication1
                 //replace reparse point target paths with their local link names
                 foreach (LocalFileListGen.FileList.ReparsePtC rpPair in FL1.ReparsePointPairs)
                 {
-                    // The test is done on the lowercased name, but the replacement runs on the
-                    // original-case string, so it only takes effect when the target path's case
-                    // matches the case in the event. The result is lowercased again below either
-                    // way.
+                    // The test and the replacement are both done on the lowercased name, so
+                    // earlier replacements are kept. The result is lowercased again below.
                     if (newDel.StartsWith(rpPair.TargetPath.ToLower()))
-                        newDel = del.Replace(rpPair.TargetPath, rpPair.LocalName);
+                        newDel = newDel.Replace(rpPair.TargetPath.ToLower(), rpPair.LocalName);
                 }
                 LocalDelCopy.Add(newDel.ToLower());
             }
@@ -150,7 +148,7 @@ namespace WindowsFormsApplication1
                         #endregion
 
                         //get rid of \ for comparison
-                        FiName = filename.Remove(0, Settings.SearchPath1.Length).ToLower();
+                        FiName = filename.Remove(0, Settings.SearchPath1.Length).ToLower().TrimEnd('\\');
 
                         //loop through all Gdoc entries for a match - maybe more than 1
                         int MaxL = FL2.DocFileInfo.Count;
@@ -259,7 +257,7 @@ namespace WindowsFormsApplication1
                 // A network failure or a user pause puts back the items from index i onward so
                 // they are retried on the next pass. Any other error is only reported, and those
                 // items are lost from the queue.
-                if ((x.Message.Contains("Execution of request failed")) | (x.Message.Contains("User Pause")))
+                if ((x.Message.Contains("Execution of request failed")) | (x.Message.Contains("not be resolved")) | (x.Message.Contains("User Pause")))
                 {
                     LocalDelRenC.AddDelFailuresBack(LocalDelCopy, i);
                     throw x; // skip overall list updating
@@ -512,10 +510,11 @@ namespace WindowsFormsApplication1
 
             GBugRootWipeList.Clear();
 
-            // Every old entry starts as "older-1". Anything still in that state after matching is
-            // treated as a candidate for deletion.
+            // Every old entry not marked "older-1C" or "merge-olderA" starts as "older-1". Anything
+            // still in that state after matching is treated as a candidate for deletion.
             foreach (LocalFileListGen.CDocFileInfo oldD in oldFL2.DocFileInfo)
-                oldD.SyncStatus = "older-1";
+                if (oldD.SyncStatus != "older-1C" & oldD.SyncStatus != "merge-olderA")
+                    oldD.SyncStatus = "older-1";
 
 
             try
