@@ -111,8 +111,11 @@ namespace WindowsFormsApplication1
             string ueString = "<!-- WARNING - this file is used by LorreVio PelmeTro - PLEASE DO NOT DELETE OR EDIT! -->";
 
             SyncConfigFileName = Settings.SyncConfigFileName;
-            // FL3 is dereferenced before the null check below, so a null FL3 throws here, outside
-            // the try.
+            if (FL3 == null)
+            {
+                UpdateLogEvent("FL3 empty, nothing serialized");
+                return;
+            }
             FL3.UserName = Settings.GUserName;
 
             // The stamp to save depends on the last feed: after a changes list it is the last
@@ -426,7 +429,7 @@ namespace WindowsFormsApplication1
                 // GetDirectoryName throws on characters that are invalid in a path, so bad
                 // characters are replaced and the call is tried again.
                 work = FixBadPF(pf);
-                sPath = System.IO.Path.GetDirectoryName(work);
+                sPath = System.IO.Path.GetDirectoryName(work) ?? String.Empty;
             }
 
             // Only a non-empty directory gets a separator, so a bare "file.txt" stays "file" with
@@ -462,7 +465,7 @@ namespace WindowsFormsApplication1
             catch (ArgumentException)
             {
                 work = FixBadPF(pf);
-                sPath = System.IO.Path.GetDirectoryName(work);
+                sPath = System.IO.Path.GetDirectoryName(work) ?? String.Empty;
                
             }
 
@@ -471,7 +474,7 @@ namespace WindowsFormsApplication1
                 sPath = sPath + "\\";
             }
 
-            string name = System.IO.Path.GetFileNameWithoutExtension(work);
+            string name = System.IO.Path.GetFileNameWithoutExtension(work) ?? String.Empty;
             string noext = name;
 
             // Strips repeatedly, so "a.tar.gz" becomes "a" while StripExt only gives "a.tar".
@@ -496,8 +499,7 @@ namespace WindowsFormsApplication1
             if (GDocs.IsUnfixableBadName(pfIn))
             {
                 // Returns null for a name GDocs marks as unfixable. GetDirectoryName(null) gives
-                // null, so sPath.Length in the callers then throws NullReferenceException, which
-                // is not caught here.
+                // null, which the callers treat as an empty path.
                 pfIn = null;
             }
             return pfIn;
@@ -627,9 +629,9 @@ namespace WindowsFormsApplication1
                 return false;
             }
 
+            String newpfnoext = "";
             try
             {
-                String newpfnoext = "";
 
                 if (String.IsNullOrEmpty(oldDoc.LocalMatchPathFile))
                 {
@@ -643,7 +645,7 @@ namespace WindowsFormsApplication1
 
                     // A remote name with no extension keeps the known local extension, so
                     // "report.doc" renamed to "summary" becomes "summary.doc" on disk. PathFile is
-                    // put back to the bare name after the move.
+                    // put back to the bare name before returning.
                     if (IsKnownExtension(oldext) &&
                         String.IsNullOrEmpty(newext))
                     {
@@ -714,6 +716,8 @@ namespace WindowsFormsApplication1
             {
                 LocalDelRen.StartWatchers(); ;
                 LocalDelRen.SetIgnoreEvents(false);
+                if (!String.IsNullOrEmpty(newpfnoext))
+                    currentDoc.PathFile = newpfnoext;
                 Application.DoEvents();
             }
         }
@@ -918,7 +922,7 @@ namespace WindowsFormsApplication1
         /// <summary>
         /// This method maps a folder to a drive letter just like the Subst command does.
         /// </summary>
-        /// <param name="driveLetter">String - Letter of the drive.  Do not include a colon as this is added inside the method</param>
+        /// <param name="driveLetter">String - Letter of the drive followed by its colon, such as "X:"</param>
         /// <param name="folderName">String - Full path of the folder to be mapped to a drive letter</param>
         /// <returns>A message describing the result of the mapping</returns>
 		internal static string MapFolderToDrive(string driveLetter, string folderName)
