@@ -284,9 +284,9 @@ namespace WindowsFormsApplication1
                                     // Windows file names.
                                     if (locFn.ToLower() == (Settings.SearchPath1 + DFI.LocalMatchPathFile).ToLower())
                                     {
-                                        // The merge result is not checked. Finding the document
-                                        // open counts as success.
-                                        DoWordMerge(DFI);
+                                        // A failed merge is reported as a failure.
+                                        if (!DoWordMerge(DFI))
+                                            return false;
                                         DocFound = true;
                                     }
                                 }
@@ -324,9 +324,13 @@ namespace WindowsFormsApplication1
                     }
                 }
             }
+            else
+            {
+                UpdateLogEvent("ERROR: File " + DFI.LocalMatchPathFile + " could not be backed up, download skipped.");
+                return false;
+            }
 
-            // Reached when the rename succeeded or the backup failed. After a failed backup there
-            // may be no .sdbak, and the revert below then goes to the catch.
+            // Reached when the rename succeeded.
             bool tempSuccess = DownloadDoc(DFI, true);
             if (tempSuccess == false)
             {
