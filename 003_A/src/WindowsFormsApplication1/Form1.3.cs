@@ -1286,6 +1286,7 @@ namespace WindowsFormsApplication1
                 catch (Exception ex)
                 {
                     ActionLoopExceptionHander(ex);
+                    return;
                 }
 
                 if (BackOnline)
