@@ -769,6 +769,7 @@ namespace WindowsFormsApplication1
             }
             if (!success)
             {
+                GetDocListBusy = true;
                 doclistDeleg = new ListGDocsDelegate(GDocs.MLListGDocs);
                 // Both lists are cleared before the async fetch, so FL2 is empty until
                 // GetDocListDone fills it in.
@@ -1124,7 +1125,7 @@ namespace WindowsFormsApplication1
                 if (LoginThread.IsAlive)
                 {
                     LoginThread.Abort();
-                    ProcessUploadListBusy = false;
+                    LoginThreadBusy = false;
                     LogEvent("LoginThread thread killed");
                 }
             }
