@@ -871,7 +871,7 @@ namespace WindowsFormsApplication1
 
                         // The trailing backslash is trimmed so a folder entry like "dir\" matches
                         // the rename of "dir".
-                        if (localPF.TrimEnd('\\') == SearchName) // so if its a search for a folder, it will find it.
+                        if (string.Equals(localPF.TrimEnd('\\'), SearchName, StringComparison.OrdinalIgnoreCase)) // so if its a search for a folder, it will find it.
                         {
                             UpdateLogEvent("  Rename - found matching GDoc.  Updating name from " + DFI2.PathFile + " to " + Path.GetFileName(PFRen.NewPFName));
                             DidUpOrDownloadRenDel = true;
@@ -1030,9 +1030,7 @@ namespace WindowsFormsApplication1
                 LocalFileListGen.CDocFileInfo DFI2 = FL2.DocFileInfo[DFI2Counter];
                 if (DFI2.PathFile.ToLower().StartsWith(cmpOldName) | DFI2.PathFile.ToLower() == cmpOldName)
                 {
-                    // Replace is case-sensitive while the test above is not. An entry whose case
-                    // differs from oldName passes the test but keeps its old path.
-                    string newPF = DFI2.PathFile.Replace(oldName, newName);
+                    string newPF = newName + DFI2.PathFile.Substring(cmpOldName.Length);
                     ReplacePathFileAndHashes(DFI2, newPF);
                     FL2.DocFileInfo[DFI2Counter] = DFI2;
                 }
