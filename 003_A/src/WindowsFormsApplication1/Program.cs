@@ -73,6 +73,7 @@ namespace WindowsFormsApplication1
                                 f1 = new Form1(args);
                                 f1.FirstViewFromCommandLine = "different_user"; // signal different user mode
                                 Application.Run(f1);
+                                GC.KeepAlive(UserMutexName); // Keep reference to mutex until now
                                 return;
                             }
                             NotifyPredecessor("-show_pelmetro_balloon", "");
