@@ -103,7 +103,7 @@ namespace WindowsFormsApplication1
                     ShowSSStatus("Google server may have returned incomplete data. Retrying, but list may be partial.", true);
                     MainForm.UpdateErrEvent("Google server may have returned incomplete data. Retrying, but list may be partial.");
                     System.Threading.Thread.Sleep(3556);
-                    cblist = myGMyFolders;
+                    cblist = new List<string>(myGMyFolders);
                 }
                 if (MainForm.Settings.SyncSharedWithMe)
                 {
@@ -119,7 +119,7 @@ namespace WindowsFormsApplication1
                         ShowSSStatus("Google server may have returned incomplete data. Retrying, but shared list may be partial.", true);
                         MainForm.UpdateErrEvent("Google server may have returned incomplete data. Retrying, but shared list may be partial.");
                         System.Threading.Thread.Sleep(2556);
-                        sharedcblist = sharedwithmecollections;
+                        sharedcblist = new List<string>(sharedwithmecollections);
                     }
                 }
                 else
