@@ -14,6 +14,7 @@ namespace WindowsFormsApplication1
 		private Form1 MainForm;
 		private SetupAccountForm SetupAccountForm1;
 		private bool NextClicked;
+		private bool ExitRequested;
 		
 		public SetupSelectDir(Form1 Form1In,SetupAccountForm SetupAccountFormIn)
 		{
@@ -103,10 +104,10 @@ namespace WindowsFormsApplication1
 
         private void btnVerifyCancel_Click(object sender, EventArgs e)
         {
-            // NextClicked is still false here, so Close asks the user to confirm quitting before
-            // the account form is shown.
+            // NextClicked is still false here, so Close asks the user to confirm quitting; the
+            // account form is shown unless the user chose to exit.
             Close();
-            SetupAccountForm1.Show();
+            if (!ExitRequested) { SetupAccountForm1.Show(); }
         }
 
         private void btnVerifyNext_Click(object sender, EventArgs e)
@@ -150,6 +151,7 @@ namespace WindowsFormsApplication1
             DialogResult result = MessageBox.Show("This will cancel your setup and exit Pelmetro.\r\nYou can rerun Pelmetro at any later time to resume the setup.\r\nDo you really want to quit now?", "Do you want to exit Pelmetro?", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 			if (result == DialogResult.Yes)
 			{
+				ExitRequested = true;
 				Application.Exit();
 				return false;
 			}
