@@ -1,12 +1,12 @@
 // Stand-in for Office interop types (Microsoft.Office.Core and Word) that the COM declarations in
-// 003_A/src/A/ name by their short names: empty interfaces and enums, since nothing calls
+// src/A/ name by their short names: empty interfaces and enums, since nothing calls
 // their members.
 namespace A
 {
     // Office's base dispatch interface (Application, Creator); the interfaces that derive from it redeclare both.
     public interface HUC { }
 
-    // Used only in member signatures of the interfaces and coclasses in 003_A/src/A/; nothing calls those members.
+    // Used only in member signatures of the interfaces and coclasses in src/A/; nothing calls those members.
     public interface BLC { }
     public interface UJC { }
     public interface VSB { }

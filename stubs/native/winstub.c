@@ -4,7 +4,7 @@
    files into the folder $HOME/.pelmetro-recyclebin) and w32time W32TimeSyncNow (the Windows time
    service is not here: it always answers that it could not sync) and user32 FindWindow and
    SendMessage (there are no Win32 windows here: none is found, and a message goes nowhere). Only what
-   003_A/src/CredMgr/CredMgrUtils.cs, Form1.Recycle, Form1.DoTimeSync, PelmeTro.TimedMessageBox and
+   src/CredMgr/CredMgrUtils.cs, Form1.Recycle, Form1.DoTimeSync, PelmeTro.TimedMessageBox and
    QuotaUsedForm call. Mono reads errno after a SetLastError call, so errno carries the Windows error. */
 #include <errno.h>
 #include <fcntl.h>
