@@ -208,7 +208,7 @@ namespace WindowsFormsApplication1
             // 
             this.btnSerialize.Location = new System.Drawing.Point(511, 35);
             this.btnSerialize.Name = "btnSerialize";
-            this.btnSerialize.Size = new System.Drawing.Size(FOF_ALLOWUNDO, 26);
+            this.btnSerialize.Size = new System.Drawing.Size(64, 26);
             this.btnSerialize.TabIndex = 14;
             this.btnSerialize.Text = "Serialize";
             this.btnSerialize.UseVisualStyleBackColor = true;
