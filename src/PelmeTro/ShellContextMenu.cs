@@ -242,12 +242,6 @@ namespace PelmeTro
 
                 // if still empty - leave "as-is", there is no record of what it was before.
                 if (string.IsNullOrEmpty(previousHandler)) { return; }
-
-                if (previousHandler == "none")
-                {
-                    userKey.SetValue("", ""); // blank the doctype, but do not remove any subkeys, orelse the clear CU view will return it to original settings.
-                    return;
-                }
             }
 
             if (previousHandler == "none")

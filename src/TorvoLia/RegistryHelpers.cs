@@ -359,15 +359,9 @@ namespace TorvoLia
                 // the previous handler is empty
                 if (string.IsNullOrEmpty(szExtHandler))
                     return;
-
-                // this is weird but possible
-                if (szExtHandler == "none")
-                {
-                    ListOfExts.SetValue("", "");
-                    return;
-                }
             }
 
+            // this is weird but possible
             if (szExtHandler == "none")
             {
                 ListOfExts.SetValue("", "");

@@ -366,16 +366,11 @@ namespace WindowsFormsApplication1
                     // Neither have one, get out of here
                     return;
                 }
-                else if (szprevHandler == "none")
-                {
-                    // "none" means the extension had no handler before, so the default value is
-                    // cleared rather than restored.
-                    ext_key.SetValue("", "");
-                    return;
-                }
             }
             if (szprevHandler == "none")
             {
+                // "none" means the extension had no handler before, so the default value is
+                // cleared rather than restored.
                 ext_key.SetValue("", "");
                 return;
             }
