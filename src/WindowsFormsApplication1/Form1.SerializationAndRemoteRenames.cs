@@ -133,7 +133,7 @@ namespace WindowsFormsApplication1
             {
                 // With an empty list nothing is written, so any old file on disk is kept instead
                 // of being truncated.
-                if (FL3 == null || FL3.DocFileInfo.Count == 0)
+                if (FL3.DocFileInfo.Count == 0)
                 {
                     UpdateLogEvent("FL3 empty, nothing serialized");
                     return;
@@ -683,8 +683,6 @@ namespace WindowsFormsApplication1
 
                     System.IO.File.Move(Settings.SearchPath1 + oldDoc.LocalMatchPathFile, Settings.SearchPath1 + currentDoc.PathFile);
                     currentDoc.LocalMatchPathFile = currentDoc.PathFile;
-                    if (!String.IsNullOrEmpty(newpfnoext))
-                        currentDoc.PathFile = newpfnoext;
                     DidUpOrDownloadRenDel = true;
                 }
                 else if (System.IO.Directory.Exists(Settings.SearchPath1 + oldDoc.LocalMatchPathFile) &&
