@@ -858,11 +858,11 @@ namespace AppSettings
             }
 
             // if a default sync folder was just created in My Documents and a different path is chosen, remove it when it is empty
-            if (JustCreatedSearchPath & (SyncPath.ToLower() != (System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + "\\" + DefaultSearchPath1).ToLower()))
+            string mySyncPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + "\\" + DefaultSearchPath1;
+            if (JustCreatedSearchPath & (SyncPath.ToLower() != mySyncPath.ToLower()))
             {
                 // The folder is removed only when it has no files and no subfolders, so a default
                 // folder that EnsureBackupPaths already filled stays.
-                string mySyncPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + "\\" + DefaultSearchPath1;
                 if (Alphaleonis.Win32.Filesystem.Directory.Exists(mySyncPath))
                 {
                     string[] subDirs = Alphaleonis.Win32.Filesystem.Directory.GetDirectories(mySyncPath);
