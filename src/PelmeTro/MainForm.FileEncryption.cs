@@ -174,6 +174,7 @@ namespace PelmeTro
                                 {
                                     if (settings.RootFoldersToEncrypt == null)
                                     {
+                                        settings.RootFoldersToEncrypt = new List<string>();
                                         settings.RootFoldersToEncrypt.Add(rootFolder);
                                         LogStatus("CheckAutoAddEncFolder added : " + rootFolder);
                                         doSave = true;
