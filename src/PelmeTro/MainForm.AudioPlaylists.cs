@@ -9,17 +9,20 @@ namespace PelmeTro {
     public partial class MainForm : System.Windows.Forms.Form
     {
         /// <summary>
-        /// The entries are gathered first and removed in a second loop because removing from the
-        /// list while a foreach runs over it throws InvalidOperationException.
+        /// Removes the entries that the ignore settings name: folders by name, files by name or
+        /// extension. The entries are gathered first and removed in a second loop because removing
+        /// from the list while a foreach runs over it throws InvalidOperationException.
         /// </summary>
         internal void PruneFileList(FileListSD cdFlist) {
             List<DocFileEntry> ListRemove = new List<DocFileEntry>();
             foreach (DocFileEntry dfi2 in cdFlist.DocFileInfo) {
                 string ext = Path.GetExtension(dfi2.FileName);
                 if (dfi2.CType == Document.DocumentType.Folder) {
-                    string dir = Path.GetFileName(dfi2.FileName);
+                    string dir = Path.GetFileName(dfi2.FileName).ToLower();
+                    if (!IsIgnoredName(dir) && !ContainsIgnoredText(dir)) continue;
                 } else {
-                    Path.GetFileName(dfi2.FileName);
+                    string name = Path.GetFileName(dfi2.FileName).ToLower();
+                    if (!IsIgnoredName(name) && !IsIgnoredExtension(ext) && !ContainsIgnoredText(name)) continue;
                 }
                 ListRemove.Add(dfi2);
             }
