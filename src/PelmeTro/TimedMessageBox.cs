@@ -51,6 +51,8 @@ namespace PelmeTro
             _MyTestTimer = new System.Threading.Timer(_timerFunction, null, timeout, -1);
             _timerResult = timerResult;
             _result = MessageBox.Show(msg, caption, buttons);
+            // Stops the timer when the user answers first, so it cannot close a later box.
+            _MyTestTimer.Dispose();
         }
 
         /// <summary>
