@@ -45,7 +45,7 @@ namespace PelmeTro
         }
         internal void SetDataFolder()
         {
-            if (!(ValidateDataFolder(this.dataFolderPath)))
+            if (!(ValidateDataFolder(this.dataFolderPath.Trim(new char[] { '\"' }))))
             {
                 this.ReportError(9, new System.Exception("Invalid path specified"), "Cannot set up the path " + this.dataFolderPath + " using default instead");
             }
