@@ -42,7 +42,7 @@ namespace WindowsFormsApplication1
         {
             // Paths are lowercased and the watcher gets the full path without a trailing
             // backslash (Mono's watcher raises no events for a path holding one); the duplicate
-            // check below compares like with like. RemoveWatcher lowercases only.
+            // check below and RemoveWatcher compare like with like.
             PathToWatch = PathToWatch.ToLower().TrimEnd('\\');
             string FullPath = Path.GetFullPath(PathToWatch);
 
@@ -91,7 +91,7 @@ namespace WindowsFormsApplication1
 
         public void RemoveWatcher(String PathToWatch)
         {
-            PathToWatch = PathToWatch.ToLower();
+            PathToWatch = Path.GetFullPath(PathToWatch.ToLower().TrimEnd('\\'));
 
             foreach (FileSystemWatcher fw in watcherList)
             {
@@ -349,12 +349,12 @@ namespace WindowsFormsApplication1
         private static Boolean IsKnownExtension(String FileNameToCheck)
         {
 
-            String g = System.IO.Path.GetExtension(FileNameToCheck);
+            String g = System.IO.Path.GetExtension(FileNameToCheck).ToLower();
 
             foreach (String ext in MSOfficeAndMiscExtensions)
             {
                 // Contains rather than equality, so ".docx" matches "doc" and ".xlsm" matches
-                // "xls"; the extension keeps its case, so ".DOC" does not match.
+                // "xls"; the extension is lowered first, so ".DOC" matches too.
                 if (g.Contains(ext)) return true;
             }
 
