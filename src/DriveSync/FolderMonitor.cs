@@ -339,11 +339,11 @@ namespace DriveSync
         private static bool IsDocumentExtension(string path)
         {
 
-            string fileExtension = Alphaleonis.Win32.Filesystem.Path.GetExtension(path);
+            string fileExtension = Alphaleonis.Win32.Filesystem.Path.GetExtension(path).ToLower();
             foreach (string extension in documentExtensions)
             {
-                // The extension keeps its dot and is matched by substring, so ".docm" matches
-                // through "doc".
+                // The extension keeps its dot, is lowered, and is matched by substring, so ".DOCM"
+                // matches through "doc".
                 if (fileExtension.Contains(extension)) return true;
             }
 
