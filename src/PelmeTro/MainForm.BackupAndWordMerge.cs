@@ -105,11 +105,10 @@ namespace PelmeTro
         // copy the remote file before modification
         public bool RestoreFromBackup(DocFileEntry entry)
         {
-            string backupPath = settings.BackupPath1 + entry.FilePath;
-            string sourcePath = settings.SearchPath1 + entry.FilePath;
-            // With overwrite false an existing file at the source path is left as it is, and
-            // CopyFileSafe then reports success.
-            return CopyFileSafe(backupPath, sourcePath, false);
+            string backupPath = settings.BackupPath1 + entry.LocalFileName;
+            string sourcePath = settings.SearchPath1 + entry.LocalFileName;
+            // Same relative path as BackupLocalFile; the backup replaces the local file.
+            return CopyFileSafe(backupPath, sourcePath, true);
         }
 
         // copy filename1 to backup directory

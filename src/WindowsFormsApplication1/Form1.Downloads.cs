@@ -524,11 +524,11 @@ namespace WindowsFormsApplication1
 
         public bool RestoreLocalFile(LocalFileListGen.CDocFileInfo DFI)
         {
-                // This uses PathFile, not LocalMatchPathFile as the backup does.
-                string fromFN = Settings.BackupPath1 + DFI.PathFile;
-                string toFN = Settings.SearchPath1 + DFI.PathFile;
+                // Same relative path as the backup; the backup replaces the local file.
+                string fromFN = Settings.BackupPath1 + DFI.LocalMatchPathFile;
+                string toFN = Settings.SearchPath1 + DFI.LocalMatchPathFile;
 
-                bool tempret = FileCopyHelp(fromFN, toFN, false);
+                bool tempret = FileCopyHelp(fromFN, toFN, true);
 
                 return tempret;
         }
