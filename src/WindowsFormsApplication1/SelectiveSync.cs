@@ -310,6 +310,8 @@ namespace WindowsFormsApplication1
             List<string> UncheckedItems = GetUnchecked();
             if (MainForm.Settings.RootFoldersToIgnore != null)
                 MainForm.Settings.RootFoldersToIgnore.Clear();
+            else
+                MainForm.Settings.RootFoldersToIgnore = new List<string>();
             foreach (string item in UncheckedItems)
                 MainForm.Settings.RootFoldersToIgnore.Add(item.ToLower());
             
